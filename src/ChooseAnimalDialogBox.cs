@@ -1,0 +1,62 @@
+using UnityEngine;
+using System;
+
+public class ChooseAnimalDialogBox : MonoBehaviour
+{
+  [SerializeField]
+  public UILabel FreeSpinCountLabel;
+  [SerializeField]
+  public UILabel MultiplierCount;
+
+  /// <summary>
+  /// Single scene instance reached through the static Activate; it is null until Start runs and
+  /// after destroy.
+  /// </summary>
+  private static ChooseAnimalDialogBox ChooseAnimalDialogBox_go = null;
+
+  void Start()
+  {
+    ChooseAnimalDialogBox_go = null;
+    ChooseAnimalDialogBox_go = this;
+    ChooseAnimalDialogBox_go.gameObject.SetActive(false);
+  }
+
+  /// <summary>
+  /// A value of -1 for either count leaves that label showing its previous text. The optional
+  /// action runs after the box is shown.
+  /// </summary>
+  public static void Activate(int freeSpinCount, int multiplier, Action a = null)
+  {
+    ChooseAnimalDialogBox_go.gameObject.SetActive(true);
+    if (freeSpinCount != -1)
+    {
+      ChooseAnimalDialogBox_go.FreeSpinCountLabel.text = freeSpinCount.ToString();
+    }
+    if (multiplier != -1)
+    {
+      ChooseAnimalDialogBox_go.MultiplierCount.text = multiplier.ToString();
+    }
+    if (a != null)
+    {
+      a();
+    }
+  }
+
+  public void ChooseAnimal(GameObject animal)
+  {
+    int animel;
+
+    // A button name that is not a number is passed on as mode -1.
+    if (!int.TryParse(animal.name, out animel))
+    {
+      animel = -1;
+    }
+    GameController.ControllerInstance.ChooseFreeSpinMode(animel);
+    gameObject.SetActive(false);
+  }
+
+  void OnDestroy()
+  {
+    ChooseAnimalDialogBox_go = null;
+  }
+}

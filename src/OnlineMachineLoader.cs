@@ -1,0 +1,99 @@
+using UnityEngine;
+using System.Collections;
+using Network;
+
+public class OnlineMachineLoader : IMachineLoader
+{
+
+    /// <summary>
+    /// A machine that is not downloaded only starts a download here and returns; loading happens on
+    /// a later call, once IsMachineDownloaded reports true.
+    /// </summary>
+    public IEnumerator LoadMachine(MachineType iMachineType)
+    {
+        bool downloaded = MachineDownLoader.IsMachineDownloaded((int)iMachineType);
+
+        int machineIndex = (int)iMachineType; int downloaderIndex = -1; bool containsDownloader = false;
+
+        //checking for existing downloader
+        for (int a = 0; a < GameController.downloaders.Count; a++)
+        {
+            if (GameController.downloaders[a].machineNumber == machineIndex)
+            {
+                downloaderIndex = a;
+                containsDownloader = true;
+                break;
+            }
+        }
+
+        //Creating new downloader if not existing
+        if (!containsDownloader)
+        {
+            GameController.downloaders.Add(new MachineDownLoader(machineIndex));
+            downloaderIndex = GameController.downloaders.Count - 1;
+            yield return new WaitForSeconds(0.2f);
+        }
+
+        //Checking if machine is already downloaded.
+        if (!downloaded) //machine is not downloaded
+        {
+            //Downloading
+            if (GameController.downloaders[downloaderIndex].DownloadMachine())
+            {
+                // machine started downloading.
+                EventManager.Downloading((int)iMachineType, true);
+                Debug.Log("Download Start");
+                yield break;
+            }
+        }
+        EventManager.ShowLoadingScreen (iMachineType);
+        Audiomanager.Audio.StopMusic(Music.LobbyMusic);
+        GameController.isShowingLoadingScreen = true;
+        //Loading machine cause machine has already been downloaded.
+        LoadDownloadedMachine(iMachineType);
+        yield return null;
+    }
+
+    private void LoadDownloadedMachine(MachineType machine)
+	{
+
+   		//finding the right downloader and extracting.
+   		var temp = -1;
+		for (var a = 0; a < GameController.downloaders.Count; a++)
+		{
+			if (GameController.downloaders[a].machineNumber != (int)machine)
+				continue;
+			temp = a;
+			break;
+		}
+
+		// If extraction fails, the downloader stays in the list and nothing loads.
+		if (!GameController.downloaders[temp].ExtractMachine()) return;
+		
+		var isEmptyMinigame = false;
+		
+		// The bundle and main math files use the .unity3d extension. An empty mini-game path marks
+		// a machine with no bonus game math.
+		var bundlePath = GameController.downloaders[temp].GetBundlePath() + ".unity3d";
+		var mathPath = GameController.downloaders[temp].GetMainMathPath() + ".unity3d";
+		var miniGamePath = GameController.downloaders[temp].GetMiniGameMathPath();
+		
+		if (string.IsNullOrEmpty(miniGamePath)) isEmptyMinigame = true;
+		else miniGamePath += ".txt";
+
+		//deleting the downloader.
+		GameController.downloaders.Sort();
+
+		for (var a = 0; a < GameController.downloaders.Count; a++)
+		{
+			if (GameController.downloaders[a].machineNumber != (int)machine)
+				continue;
+			GameController.downloaders.RemoveAt(a);
+			break;
+		}
+
+		//loading the machine by finding the correct file paths.
+		var temp2 = new BundleManager();
+		CoroutineStarter.Instance.StartCoroutine(temp2.LoadBundleFromFileAsync(bundlePath, mathPath, miniGamePath, isEmptyMinigame));
+    }
+}

@@ -1,0 +1,53 @@
+using System;
+using GameVersioning;
+using ParsersClasses;
+using UnityEngine;
+
+namespace SlotNetwork
+{
+	[Serializable]
+	public class NetworkStatus
+	{
+		private string jsontext;
+
+		//Chesk whether there is internet connection
+		bool IsNetworkStatus = true;
+		
+		/// <summary>
+		/// The setter assigns to value, not to jsontext, so writes through this property have no
+		/// effect and it keeps returning the field's current value.
+		/// </summary>
+		public string SERVERJSONTEXT{
+			get{
+				return jsontext;
+			}
+			set{
+				value = jsontext;
+			}
+		}
+		/// <summary>
+		/// Gets the network status.
+		/// </summary>
+		/// <returns><c>true</c>, if network status was gotten, <c>false</c> otherwise.</returns>
+		public bool getNetworkStatus()
+		{
+			return IsNetworkStatus;
+		}
+
+		/// <summary>
+		/// Gets the server.
+		/// </summary>
+		/// <returns>The server.</returns>
+		public ServerJsonFile getServer()
+		{
+			ServerJsonFile server = null;
+			if (!string.IsNullOrEmpty(jsontext))
+			{
+				server = new ServerJsonFile(jsontext);
+			}
+			
+			return server;
+		}
+
+	}
+}

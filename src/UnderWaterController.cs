@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class UnderWaterController : Controller
+{
+    public override void ControllerInitialized(bool initialized)
+    {
+        if (initialized)
+        {
+            EventManager.FreeSpinEndEvent += HandleEndSpinEvent;
+            EventManager.FreeSpinStartEvent += HandleFreeSpinStartEvent;
+        }
+        else
+        {
+            EventManager.FreeSpinEndEvent -= HandleEndSpinEvent;
+            EventManager.FreeSpinStartEvent -= HandleFreeSpinStartEvent;
+        }
+    }
+
+    /// <summary>
+    /// Shows the sticky wild on reel index 2 when free spins start; HideStickyWild(-1) at the end
+    /// clears it.
+    /// </summary>
+    void HandleFreeSpinStartEvent()
+    {
+       pool.ShowStickyWild(2, false);
+    }
+
+    void HandleEndSpinEvent()
+    {
+        Debug.Log("StartFreeSpinEvent");
+        pool.HideStickyWild(-1);
+    }
+}
