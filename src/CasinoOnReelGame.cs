@@ -1,4 +1,3 @@
-using Model.Gameplay;
 using Model.Machine;
 using Network.Data;
 using System.Collections;

@@ -68,13 +68,21 @@ public static class Constants
     /// </summary>
     private static void SetProductionMode()
     {
-        httpAPIUrl = "api.slots.example";
-        gateServerPort = "3014";
+        httpAPIUrl = Setting("SLOTS_API_HOST", "api.slots.example");
+        gateServerPort = Setting("SLOTS_GATE_PORT", "3014");
         apiEndPoint = "http://" + httpAPIUrl + "/api/v1/";
         apiAccessToken = "YOUR_API_ACCESS_TOKEN";
-        maintainenceServerURL = "http://maintenance.slots.example/api/v1/games/slot.json";
-        gateServerURL = "gate.slots.example";
+        maintainenceServerURL = "http://" + Setting("SLOTS_MAINTENANCE_HOST", "maintenance.slots.example") + "/api/v1/games/slot.json";
+        gateServerURL = Setting("SLOTS_GATE_HOST", "gate.slots.example");
 
+    }
+
+    /// <summary>
+    /// A server name from the environment setting of that name, else the given one.
+    /// </summary>
+    static string Setting(string name, string fallback)
+    {
+        return System.Environment.GetEnvironmentVariable(name) ?? fallback;
     }
     public static int MinJackpotsInADay = 8;
     public static int MajorJackpotsInADay = 2;

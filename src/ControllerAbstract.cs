@@ -137,7 +137,7 @@ public abstract class ControllerAbstract
         UpdateData(GameStates != GameStatesTypes.FreeSpin);
     }
 
-    public void SpinTheReel(bool freshSpin)
+    public void SpinTheReel(bool freshSpin = true)
     {
         InGameJackpot.instance.Hide();
 
@@ -212,7 +212,7 @@ public abstract class ControllerAbstract
 
         // The spin is reported only when online and the API is idle; otherwise the report is
         // dropped, not retried.
-        if (API.IsInternetAvailable(false) && API.state == APIStates.Idle)
+        if (API.IsInternetAvailable(false) && API.state == OnlineState.LOGGED_IN)
         {
             API.Request("slot.slotHandler.spinStatus", new object[] { bet, coins });
         }

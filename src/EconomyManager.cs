@@ -149,14 +149,14 @@ public class EconomyManager : MonoBehaviour
         {
             saveData.SaveDataToFile();
         }
-        else if (PlayerLocalData.LoginTypeProp == LoginType.FACEBOOK)
+        else if (PlayerLocalData.LoginTypeProp == LoginType.FB)
         {
             saveData.SaveFBData();
         }
 
         // Server sync runs only when update is true, the device is online and login succeeded, so
         // offline saves stay local until a later call.
-        if (update && API.IsInternetAvailable() && API.state == API.APIState.STATE_LOGIN_SUCCESS)
+        if (update && API.IsInternetAvailable() && API.state == OnlineState.LOGGED_IN)
             HttpAPI.UpdateServerWithLocalData();
     }
 

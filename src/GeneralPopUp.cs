@@ -1,8 +1,6 @@
 using UnityEngine;
 using Game.SlotGame.Server;
-using Game.Core;
 using SimpleJson;
-using Game.UI.Common;
 
 public class GeneralPopUp: MonoBehaviour
 {
@@ -54,7 +52,7 @@ public class GeneralPopUp: MonoBehaviour
 		Logger.UnityLog("ServerEvents_CONNECTION_BREAK");
 		// Scene 0 never shows the lost-connection prompt.
 		if (Application.loadedLevel != 0)		
-		if( PlayerLocalData.LoginTypeProp == LoginType.FACEBOOK ){
+		if( PlayerLocalData.LoginTypeProp == LoginType.FB ){
 
 			ShowPopUp(
 

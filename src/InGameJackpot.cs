@@ -51,7 +51,7 @@ public class InGameJackpot : MonoBehaviour
             TournamentMessage = "No Internet";
 
         else
-            if (API.state == PromotionState.UPDATED)
+            if (API.state == OnlineState.LOGGED_IN)
                 TournamentMessage = " 0";
 
             else

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Game.SlotGame.Server;
-using Happy.COMMON.Game;
 
 /// <summary>
 /// Lobby screen controller: shows coins, level, XP progress and jackpots, runs the two-hour
@@ -169,7 +168,7 @@ public class LobbyMenu : MonoBehaviour
 		
 		// The Facebook gift dialog shows once: FirstFBSync is cleared before the dialog is
 		// created.
-		if (API.state == OnlineState.LOGGED_IN && PlayerLocalData.LoginTypeProp == LoginType.FACEBOOK &&
+		if (API.state == OnlineState.LOGGED_IN && PlayerLocalData.LoginTypeProp == LoginType.FB &&
 		    Game.SlotGame.Server.ProfileManager.MyProfile != null && Game.SlotGame.Server.ProfileManager.MyProfile.FirstFBSync)
 		{
 			Game.SlotGame.Server.ProfileManager.MyProfile.FirstFBSync = false;
@@ -311,7 +310,7 @@ public class LobbyMenu : MonoBehaviour
 	{
 		if (API.IsInternetAvailable(true))
 		{
-			if (API.state == OnlineState.LOGGED_IN && PlayerLocalData.LoginTypeProp == LoginType.FACEBOOK)
+			if (API.state == OnlineState.LOGGED_IN && PlayerLocalData.LoginTypeProp == LoginType.FB)
 			{
 				FB.AppRequest(
 					

@@ -34,7 +34,7 @@ public class OutOfCoinsDialogbox : MonoBehaviour
 		}
 	}
 
-	public static void Activate(string text, System.Action callBack)
+	public static void Activate(string text, System.Action callBack = null)
 	{
 		OutOfCoinsDialogbox_go.titleLabel.text = text;
 		// Loyalty values are recalculated first so the offer shown below reflects the current

@@ -169,7 +169,7 @@ public class PurchaseDialogBox : CrossHandler {
                       
             EventManager.ChangeTotalCoins(EconomyManager.totalCoins,0f);
         }
-        else if (PlayerLocalData.LoginTypeProp == LoginType.GUEST || Game.SlotGame.Server.API.IsInternetAvailable() && Game.SlotGame.Server.API.state == APIState.IDLE)
+        else if (PlayerLocalData.LoginTypeProp == LoginType.GUEST || Game.SlotGame.Server.API.IsInternetAvailable() && Game.SlotGame.Server.API.state == OnlineState.LOGGED_IN)
         {
             PlayerLocalData.IsBankrupt = false;
             Constants.IAPKeys tempKTey = (Constants.IAPKeys)(Enum.Parse(typeof(Constants.IAPKeys), tempKey));
@@ -202,7 +202,7 @@ public class PurchaseDialogBox : CrossHandler {
             }
             EconomyManager.saveData.TotalIAPmade += key;
 
-			if (Game.SlotGame.Server.API.state == APIState.IDLE)
+			if (Game.SlotGame.Server.API.state == OnlineState.LOGGED_IN)
 			{
 				string[] atr = new string[] {"total_iap_made"};
 				string[] attrVal = new string[] {EconomyManager.saveData.TotalIAPmade.ToString()};

@@ -30,7 +30,7 @@ public class Send_AskGiftDialogBox : MonoBehaviour {
             return;
         }
 
-		if (API.state == APIState.IDLE && PlayerLocalData.LoginTypeProp == LoginType.FACEBOOK)
+		if (API.state == OnlineState.LOGGED_IN && PlayerLocalData.LoginTypeProp == LoginType.FB)
         {
 			Send_AskGiftDialogBox script = Send_AskGiftDialogBox_go.GetComponent<Send_AskGiftDialogBox>();
 			Send_AskGiftDialogBox_go.SetActive(true);

@@ -1,4 +1,3 @@
-using Controller;
 using Model.Reindeer;
 using SimpleJson;
 using System;
@@ -158,7 +157,7 @@ public class SettingDialogBox : CrossHandler
         AdjustSprites();
         // The player id is shown only with a live connection; otherwise the UI falls back to the
         // logged-out state with "None".
-        if (Game.SlotGame.Server.API.state == Game.SlotGame.Server.ConnectionState.CONNECTED)
+        if (Game.SlotGame.Server.API.state == OnlineState.LOGGED_IN)
         {
 			PlayerId.text = Game.SlotGame.Server.ProfileManager.MyProfile.UniqueId;
             if (Game.SlotGame.Server.PlayerLocalData.LoginTypeProp == Game.SlotGame.Server.LoginType.FB)

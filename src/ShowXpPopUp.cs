@@ -1,4 +1,3 @@
-using DataControllers;
 using UnityEngine;
 
 /// <summary>

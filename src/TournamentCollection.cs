@@ -160,7 +160,7 @@ public class TournamentCollection : MonoBehaviour
 
         // When disconnected, only a join for the default machine is sent and no gate request is
         // made.
-        if (API.state == API.State.DISCONNECTED)
+        if (API.state == OnlineState.LOGGED_OUT)
         {
             JoinMachine();
             return;
@@ -366,7 +366,7 @@ public class TournamentCollection : MonoBehaviour
     {
         // The first pass runs at once only when online and disconnected. Otherwise it waits for
         // the 30-second timer in Update.
-        if (API.IsInternetAvailable(false) && API.state == API.State.DISCONNECTED)
+        if (API.IsInternetAvailable(false) && API.state == OnlineState.LOGGED_OUT)
         {
             Logger.UnityLog("Request Count 1" + API.RequestsCount);
             ServerEvents.TriggerRequestingServer(3);

@@ -104,7 +104,7 @@ public class TournamentHandler : MonoBehaviour {
 
         if (obj == 3)
         {
-            if (API.state != API.State.Idle)
+            if (API.state != OnlineState.LOGGED_IN)
             {
                 // Disconnects only when the API is not idle, then raises the break event so the
                 // usual connection-lost UI is shown.
@@ -141,7 +141,7 @@ public class TournamentHandler : MonoBehaviour {
     {
         Logger.UnityLog("SignInAndJoin called " + API.state);
         API.Disconnect(false);
-        if (API.state == API.State.Idle)
+        if (API.state == OnlineState.LOGGED_IN)
         {
             JoinMachine();
         }
@@ -204,7 +204,7 @@ public class TournamentHandler : MonoBehaviour {
 
         // Joins automatically only when there is internet and the API is idle; in every other case
         // the no-internet screen and the connect button are shown.
-        if (API.IsInternetAvailable(false) && API.state == API.State.Idle)
+        if (API.IsInternetAvailable(false) && API.state == OnlineState.LOGGED_IN)
         {
             SiginingIn.SetActive(true);
             ConnectButton.SetActive(false);
@@ -232,7 +232,7 @@ public class TournamentHandler : MonoBehaviour {
         {
             Connectivity.text = "Internet is\nrequired to\nparticipate in\ntournament";
         }
-        else if (API.state != API.State.Idle)
+        else if (API.state != OnlineState.LOGGED_IN)
         {
             Connectivity.text = "Connection\nto our\nserver failed";
         }

@@ -48,7 +48,7 @@ public class WinCelebrationDialogBox : MonoBehaviour {
 		
 		WinAmount.text = winamount.ToString();
 		
-		if(SlotMachineBase.winCelebration == WinCelebration.SuperWin) {
+		if(SlotMachineBase.winCelebration == WinCelebration.UltimateWin) {
 			WinCelebrationSprite.gameObject.SetActive(true);
 			WinCelebrationSprite.spriteName = "Super_Win";
 		}

@@ -150,7 +150,7 @@ namespace SlotNetwork
 				isAssetProcessed = true;
 			}
 			
-			if(vermode == SLOTVERSIONMODE.MATHMODEL) 
+			if(vermode == SLOTVERSIONMODE.MATHMODE) 
 			{
 				Debug.Log("MATH MODEL ******************************************************");
 				_serverparser.AddMathVersion (machinenumber, propertyname);

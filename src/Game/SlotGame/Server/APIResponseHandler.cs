@@ -2,7 +2,6 @@
 
 using System;
 using Game.SlotGame.Server.Exceptions;
-using PaymentManager;
 using SimpleJson;
 using UnityEngine;
 using Object = UnityEngine.Object;

@@ -3,8 +3,6 @@ using System.Collections;
 using Facebook;
 using System;
 using System.Collections.Generic;
-using players;
-using Audiomanager;
 using SimpleJson;
 
 namespace Game.SlotGame.Server

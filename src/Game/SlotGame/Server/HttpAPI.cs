@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using SimpleJson;
 using UnityEngine;
-using players;
-using Audiomanager;
 using Game.SlotGame.Server;
 using Game.SlotGame.Server.Exceptions;
 

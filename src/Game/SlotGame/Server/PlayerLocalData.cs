@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
-using players;
 using SimpleJson;
 using Game.SlotGame;
-using Audiomanager;
 
 namespace Game.SlotGame.Server
 {
@@ -366,7 +364,7 @@ namespace Game.SlotGame.Server
             {
                 PlayerPrefs.SetString(MUSIC, value.ToString());
                 music = value;
-                Audio._musicAudioSource.mute = !Music;
+                Audiomanager.Audio._musicAudioSource.mute = !Music;
             }
         }
 
@@ -380,8 +378,8 @@ namespace Game.SlotGame.Server
             {
                 PlayerPrefs.SetString(SFX, value.ToString());
                 sfx = value;
-                Audio._sfxAudioSource.mute = !Sfx;
-                Audio._sfxLoudVolAudioSource.mute = !Sfx;
+                Audiomanager.Audio._sfxAudioSource.mute = !Sfx;
+                Audiomanager.Audio._sfxLoudVolAudioSource.mute = !Sfx;
             }
         }
 

@@ -1,5 +1,4 @@
 using System;
-using Game.Util;
 using Model.Machine;
 using SimpleJson;
 using UnityEngine;

@@ -1,0 +1,139 @@
+// The start: does Unity's part for the game's scripts. It starts the game server stand-in (unless the settings name a
+// running one), points the game's settings at it, hands the scene and prefab tables to the stand-in engine, loads
+// scene 0 and plays the commands a player types.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using SlotGameServer;
+using UnityEngine;
+
+namespace SlotHost
+{
+	public static class GameHost
+	{
+		public static SlotServer Server;
+
+		/// <summary>Starts the server stand-in on loopback when no gate is set, then loads scene 0.</summary>
+		public static void Start(SlotServer server = null)
+		{
+			if (server == null && Environment.GetEnvironmentVariable("SLOTS_GATE_HOST") == null)
+			{
+				server = new SlotServer(Environment.GetEnvironmentVariable("SLOTS_SERVER_DATA"));
+				server.Start();
+			}
+			Server = server;
+			if (server != null)
+			{
+				string http = SlotServer.Loopback + ":" + server.HttpPort;
+				Environment.SetEnvironmentVariable("SLOTS_API_HOST", http);
+				Environment.SetEnvironmentVariable("SLOTS_MAINTENANCE_HOST", http);
+				Environment.SetEnvironmentVariable("SLOTS_GATE_HOST", SlotServer.Loopback);
+				Environment.SetEnvironmentVariable("SLOTS_GATE_PORT", server.GatePort.ToString(CultureInfo.InvariantCulture));
+				Constants.IsProduction = true;
+			}
+			EngineHost.Reset();
+			EngineHost.SceneNames = SceneTable.Names;
+			EngineHost.SceneBuilder = SceneTable.Build;
+			EngineHost.PrefabProvider = PrefabTable.Load;
+			Application.LoadLevel(0);
+			EngineHost.Run(0.5f);
+		}
+
+		public static void Stop()
+		{
+			EngineHost.Reset();
+			if (Server != null)
+				Server.Stop();
+			Server = null;
+		}
+
+		/// <summary>Plays one typed command and answers what it printed (empty for none).</summary>
+		public static string Command(string line)
+		{
+			string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0)
+				return "";
+			switch (words[0])
+			{
+			case "click":
+				return words.Length == 2 && Click(words[1]) ? "" : "no active object " + string.Join(" ", words.Skip(1));
+			case "press":
+				return words.Length == 3 && Press(words[1], Seconds(words[2])) ? "" : "no active object " + words[1];
+			case "wait":
+				EngineHost.Run(words.Length > 1 ? Seconds(words[1]) : 1f);
+				return "";
+			case "show":
+				return Show();
+			default:
+				return "unknown command: " + words[0];
+			}
+		}
+
+		static float Seconds(string text)
+		{
+			float seconds;
+			return float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) ? seconds : 0f;
+		}
+
+		/// <summary>What NGUI does on a tap of the active object NAME (a name or a path).</summary>
+		public static bool Click(string name)
+		{
+			return Press(name, 0f);
+		}
+
+		/// <summary>Holds the active object NAME down for that long, then lets go: OnPress(true), OnPress(false), OnClick.</summary>
+		public static bool Press(string name, float seconds)
+		{
+			GameObject target = GameObject.Find(name);
+			Collider collider = target != null ? target.GetComponent<Collider>() : null;
+			if (target == null || (collider != null && !collider.enabled))
+				return false;
+			UICamera.currentTouch = new UICamera.MouseOrTouch { current = target, pressed = target };
+			UICamera.hoveredObject = target;
+			Input.mouseButtonsDown.Add(0);
+			Input.mouseButtonsHeld.Add(0);
+			target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			EngineHost.Frame();
+			Input.mouseButtonsDown.Clear();
+			EngineHost.Run(seconds);
+			Input.mouseButtonsHeld.Clear();
+			target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			UICamera.currentTouch = null;
+			EngineHost.Run(0.2f);
+			return true;
+		}
+
+		/// <summary>The screen: the active objects, indented by depth, with their labels' text and sprites' names.</summary>
+		public static string Show()
+		{
+			var text = new StringBuilder();
+			text.Append("scene ").Append(Application.loadedLevelName);
+			foreach (GameObject root in Roots())
+				Show(root.transform, 0, text);
+			return text.ToString();
+		}
+
+		static void Show(Transform t, int depth, StringBuilder text)
+		{
+			if (!t.gameObject.activeSelf)
+				return;
+			text.Append('\n').Append(' ', depth * 2).Append(t.name);
+			UILabel label = t.GetComponent<UILabel>();
+			if (label != null && label.text.Length > 0)
+				text.Append(" \"").Append(label.text.Replace("\n", "\\n")).Append('"');
+			UISprite sprite = t.GetComponent<UISprite>();
+			if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName))
+				text.Append(" [").Append(sprite.spriteName).Append(']');
+			for (int i = 0; i < t.childCount; i++)
+				Show(t.GetChild(i), depth + 1, text);
+		}
+
+		static GameObject[] Roots()
+		{
+			return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Select(t => t.gameObject).ToArray();
+		}
+	}
+}

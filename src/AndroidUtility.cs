@@ -1,0 +1,96 @@
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// Device helpers: the back key, closing every open dialog, the free storage, the native alert
+/// and the flag that the server asked for an app update. It is created on first use when no
+/// scene object carries it, and survives scene loads.
+/// </summary>
+public class AndroidUtility : MonoBehaviour
+{
+	private static AndroidUtility utility;
+
+	/// <summary>
+	/// Set when the login reply says this version is too old; online play then stays off.
+	/// </summary>
+	public static bool updateRequired;
+
+	public static AndroidUtility instance
+	{
+		get
+		{
+			if (utility == null)
+			{
+				GameObject go = new GameObject("AndroidUtility");
+				DontDestroyOnLoad(go);
+				utility = go.AddComponent<AndroidUtility>();
+			}
+			return utility;
+		}
+	}
+
+	void Awake()
+	{
+		utility = this;
+	}
+
+	/// <summary>
+	/// The back key closes the open dialog; with none open it asks whether to quit.
+	/// </summary>
+	void Update()
+	{
+		if (!Input.GetKeyDown(KeyCode.Escape))
+			return;
+
+		foreach (CrossHandler dialog in FindObjectsOfType<CrossHandler>())
+		{
+			if (dialog.gameObject.activeInHierarchy)
+			{
+				dialog.ReverseAnimation();
+				return;
+			}
+		}
+
+		if (GeneralPopUp.instance != null && !GeneralPopUp.instance.gameObject.activeSelf)
+		{
+			GeneralPopUp.ShowPopUp(PopUpConstants.EXIT, () => Application.Quit(), () => GeneralPopUp.instance.SetActive(false));
+		}
+	}
+
+	/// <summary>
+	/// Closes every dialog and pop-up, then loads the given scene (the splash by default).
+	/// </summary>
+	public void CloseAllPopUps(int level = 0)
+	{
+		foreach (CrossHandler dialog in FindObjectsOfType<CrossHandler>())
+		{
+			dialog.gameObject.SetActive(false);
+		}
+		if (GeneralPopUp.instance != null)
+		{
+			GeneralPopUp.instance.SetActive(false);
+		}
+		if (GeneralPopUpSingle.instance != null)
+		{
+			GeneralPopUpSingle.instance.gameObject.SetActive(false);
+		}
+		Application.LoadLevel(level);
+	}
+
+	/// <summary>
+	/// Free storage where downloads are saved, in MiB.
+	/// </summary>
+	public static long GetFileSize()
+	{
+		DriveInfo drive = new DriveInfo(Path.GetFullPath(Application.persistentDataPath));
+		return drive.AvailableFreeSpace / (1024 * 1024);
+	}
+
+	/// <summary>
+	/// The device's own alert box; without a device it goes to the log.
+	/// </summary>
+	public static void ShowAlertDialogBox(string message, string title, string button)
+	{
+		Debug.Log(title + " : " + message + " [" + button + "]");
+	}
+}

@@ -1,0 +1,89 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using Network.Data;
+using SimpleJson;
+using UnityEngine;
+
+namespace Network
+{
+	/// <summary>
+	/// Loads a downloaded machine from its saved files and builds it the way OfflineMachineLoader
+	/// builds a machine from Resources. The graphic bundle file lists the machine's prefabs
+	/// ({"prefabs":["Machines/5/reel_5", ...]}), the math file is the JSON that
+	/// MathModelServerData.FromJson reads, and the mini-game file is the bonus game's table as text.
+	/// </summary>
+	public class BundleManager
+	{
+		public IEnumerator LoadBundleFromFileAsync(string bundlePath, string mathPath, string miniGamePath, bool isEmptyMinigame)
+		{
+			GameObject reel = null;
+			GameObject miniGame = null;
+			var dialogueBoxes = new List<GameObject>();
+
+			// Prefab roles come from names, as for offline machines.
+			foreach (GameObject prefab in LoadPrefabs(bundlePath))
+			{
+				if (prefab.name.ToLower().Contains("reel_"))
+				{
+					reel = prefab;
+				}
+				else if (prefab.name.ToLower().Contains("minigame_"))
+				{
+					miniGame = prefab;
+				}
+				else if (!prefab.name.ToLower().Contains("screen"))
+				{
+					dialogueBoxes.Add(prefab);
+				}
+			}
+			yield return null;
+
+			MathModelServerData mathData = MathModelServerData.FromJson(File.ReadAllText(mathPath));
+			GameController.ControllerInstance.SetMathModelNetwork(mathData);
+
+			ReelData reelData = new ReelData();
+			reelData.reel = reel;
+			yield return CoroutineStarter.Instance.StartCoroutine(GameController.SetSlotMachineView(reelData));
+
+			MiniGameServerData bonusGameData = new MiniGameServerData();
+			if (!isEmptyMinigame && File.Exists(miniGamePath))
+			{
+				bonusGameData.tempminiGameMath = File.ReadAllText(miniGamePath);
+			}
+			bonusGameData.miniGameSceneName = string.Empty;
+			bonusGameData.bundleData = miniGame;
+			yield return CoroutineStarter.Instance.StartCoroutine(GameController.SetMiniGame(bonusGameData));
+
+			InGameUIServerData inGameUI = new InGameUIServerData();
+			Object[] common = Resources.LoadAll("Machines/Common/NGUI");
+			inGameUI.EffectObjectsArray = Resources.LoadAll("Machines/Common/UI");
+			inGameUI.UIObjectsArray = new Object[dialogueBoxes.Count + common.Length];
+			int idx = 0;
+			for (int i = 0; i < dialogueBoxes.Count; i++)
+			{
+				inGameUI.UIObjectsArray[idx++] = dialogueBoxes[i];
+			}
+			for (int i = 0; i < common.Length; i++)
+			{
+				inGameUI.UIObjectsArray[idx++] = common[i];
+			}
+			yield return CoroutineStarter.Instance.StartCoroutine(GameController.SetInGameUI(inGameUI));
+		}
+
+		private static List<GameObject> LoadPrefabs(string bundlePath)
+		{
+			var prefabs = new List<GameObject>();
+			JsonObject bundle = SimpleJson.SimpleJson.DeserializeObject<JsonObject>(File.ReadAllText(bundlePath));
+			foreach (object name in (JsonArray)bundle["prefabs"])
+			{
+				GameObject prefab = Resources.Load(name.ToString(), typeof(GameObject)) as GameObject;
+				if (prefab != null)
+				{
+					prefabs.Add(prefab);
+				}
+			}
+			return prefabs;
+		}
+	}
+}

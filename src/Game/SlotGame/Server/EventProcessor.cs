@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Game.SlotGame.Server
+{
+	/// <summary>
+	/// Runs queued server events on the main loop, in the order they came, once per frame. It is
+	/// created on first use when no scene object carries it.
+	/// </summary>
+	public class EventProcessor : MonoBehaviour
+	{
+		private static EventProcessor processor;
+
+		private readonly Queue<KeyValuePair<Action<APIOperationData>, APIOperationData>> events = new Queue<KeyValuePair<Action<APIOperationData>, APIOperationData>>();
+
+		public static EventProcessor instance
+		{
+			get
+			{
+				if (processor == null)
+				{
+					GameObject go = new GameObject("EventProcessor");
+					DontDestroyOnLoad(go);
+					processor = go.AddComponent<EventProcessor>();
+				}
+				return processor;
+			}
+		}
+
+		void Awake()
+		{
+			processor = this;
+		}
+
+		/// <summary>
+		/// Safe from any thread; the action runs in the next Update.
+		/// </summary>
+		public void QueueEvent(Action<APIOperationData> action, APIOperationData data)
+		{
+			lock (events)
+			{
+				events.Enqueue(new KeyValuePair<Action<APIOperationData>, APIOperationData>(action, data));
+			}
+		}
+
+		void Update()
+		{
+			List<KeyValuePair<Action<APIOperationData>, APIOperationData>> ready;
+			lock (events)
+			{
+				ready = new List<KeyValuePair<Action<APIOperationData>, APIOperationData>>(events);
+				events.Clear();
+			}
+
+			foreach (var item in ready)
+			{
+				try
+				{
+					item.Key(item.Value);
+				}
+				catch (Exception e)
+				{
+					// A failing report is only logged, so reporting can never loop.
+					if (item.Value != null && item.Value.Operation == Operations.OP_REPORT_SERVER)
+						Debug.LogException(e);
+					else
+						Exceptions.SlotExceptionHandler.Handle(e, "EventProcessor", item.Value != null ? item.Value.Route : string.Empty, true);
+				}
+			}
+		}
+	}
+}
