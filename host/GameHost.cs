@@ -14,25 +14,38 @@ namespace SlotHost
 	public static class GameHost
 	{
 		public static SlotServer Server;
+		static bool ownServer;
 
 		/// <summary>Starts the server stand-in on loopback when no gate is set, then loads scene 0.</summary>
 		public static void Start(SlotServer server = null)
 		{
-			if (server == null && Environment.GetEnvironmentVariable("SLOTS_GATE_HOST") == null)
+			ownServer = server == null && Environment.GetEnvironmentVariable("SLOTS_GATE_HOST") == null;
+			if (ownServer)
 			{
-				server = new SlotServer(Environment.GetEnvironmentVariable("SLOTS_SERVER_DATA"));
+				server = new SlotServer();
 				server.Start();
 			}
+			PointAt(server);
+			LoadSplash();
+		}
+
+		/// <summary>Points the game's server settings at the stand-in (none: the settings stay as they are).</summary>
+		public static void PointAt(SlotServer server)
+		{
 			Server = server;
-			if (server != null)
-			{
-				string http = SlotServer.Loopback + ":" + server.HttpPort;
-				Environment.SetEnvironmentVariable("SLOTS_API_HOST", http);
-				Environment.SetEnvironmentVariable("SLOTS_MAINTENANCE_HOST", http);
-				Environment.SetEnvironmentVariable("SLOTS_GATE_HOST", SlotServer.Loopback);
-				Environment.SetEnvironmentVariable("SLOTS_GATE_PORT", server.GatePort.ToString(CultureInfo.InvariantCulture));
-				Constants.IsProduction = true;
-			}
+			if (server == null)
+				return;
+			string http = SlotServer.Loopback + ":" + server.HttpPort;
+			Environment.SetEnvironmentVariable("SLOTS_API_HOST", http);
+			Environment.SetEnvironmentVariable("SLOTS_MAINTENANCE_HOST", http);
+			Environment.SetEnvironmentVariable("SLOTS_GATE_HOST", SlotServer.Loopback);
+			Environment.SetEnvironmentVariable("SLOTS_GATE_PORT", server.GatePort.ToString(CultureInfo.InvariantCulture));
+			Constants.IsProduction = true;
+		}
+
+		/// <summary>Hands the scene and prefab tables to the engine and loads scene 0.</summary>
+		public static void LoadSplash()
+		{
 			EngineHost.Reset();
 			EngineHost.SceneNames = SceneTable.Names;
 			EngineHost.SceneBuilder = SceneTable.Build;
@@ -41,10 +54,13 @@ namespace SlotHost
 			EngineHost.Run(0.5f);
 		}
 
+		/// <summary>What quitting the program does: the scenes go, and with the process its connection.</summary>
 		public static void Stop()
 		{
 			EngineHost.Reset();
-			if (Server != null)
+			if (Game.SlotGame.Server.API.POMELO_CLIENT != null)
+				Game.SlotGame.Server.API.POMELO_CLIENT.disconnect();
+			if (ownServer)
 				Server.Stop();
 			Server = null;
 		}

@@ -7,7 +7,7 @@ using static SlotHost.Builder;
 
 namespace SlotHost
 {
-	public static class PrefabTable
+	public static partial class PrefabTable
 	{
 		public static UnityEngine.Object Load(string path)
 		{
@@ -16,7 +16,7 @@ namespace SlotHost
 			case "DontDestroyOnLoad":
 				return DontDestroyOnLoad();
 			default:
-				return null;
+				return LobbyPrefab(path) ?? MachinePrefab(path);
 			}
 		}
 

@@ -60,7 +60,7 @@ public class SaveData
 
 	public void GetDataFromFile()
 	{
-		ReadFile(GuestFileName);
+		ReadFile(GuestFileName, long.MinValue);
 	}
 
 	public void SaveFBData()
@@ -69,14 +69,14 @@ public class SaveData
 	}
 
 	/// <summary>
-	/// A Facebook player takes the record saved under their Facebook id, when there is one; a
-	/// guest's record is left as it is.
+	/// A Facebook player takes the record saved on this device under their Facebook id, unless it
+	/// is older (a lower version) than the one held; a guest's record is left as it is.
 	/// </summary>
 	public void GetFBData()
 	{
 		if (PlayerLocalData.LoginTypeProp == LoginType.FB)
 		{
-			ReadFile(FBFileName());
+			ReadFile(FBFileName(), version);
 		}
 	}
 
@@ -99,16 +99,17 @@ public class SaveData
 	}
 
 	/// <summary>
-	/// Copies the stored record into this one; nothing changes when the file is missing.
+	/// Copies the stored record into this one when the file exists and its version is at least
+	/// minVersion.
 	/// </summary>
-	void ReadFile(string fileName)
+	void ReadFile(string fileName, long minVersion)
 	{
 		string path = Path.Combine(Application.persistentDataPath, fileName);
 		if (!File.Exists(path))
 			return;
 
 		SaveData stored = JsonSerializer.Deserialize<SaveData>(File.ReadAllText(path), JsonOptions());
-		if (stored == null)
+		if (stored == null || stored.version < minVersion)
 			return;
 
 		level = stored.level;

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Game.SlotGame.Server;
 using SlotGameServer;
 using SlotHost;
 using UnityEngine;
@@ -21,12 +22,42 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable("SLOTS_DATA_PATH", Path.Combine(Folder, "game"));
 		Server = new SlotServer(Path.Combine(Folder, "server"));
 		Server.Start();
+		// A new player logs in as a guest; the game keeps the login type in a static read once a process.
+		EngineHost.Reset();
+		PlayerLocalData.LoginTypeProp = LoginType.GUEST;
 	}
 
 	/// <summary>Loads scene 0, as `dotnet run --project host` does.</summary>
 	protected void Start()
 	{
 		GameHost.Start(Server);
+	}
+
+	/// <summary>Quits and starts again with the same saved data, as a new run of the program would.</summary>
+	protected void Restart()
+	{
+		Quit();
+		Start();
+	}
+
+	void Quit()
+	{
+		GameHost.Stop();
+		Game.SlotGame.Server.API.Disconnect(true);
+		FB.Logout();
+	}
+
+	/// <summary>Waits for the active object of that name, then taps it as the host's `click` does.</summary>
+	protected static void Click(string name)
+	{
+		WaitFor(() => GameObject.Find(name) != null, name + " not shown on:\n" + GameHost.Show());
+		Assert.True(GameHost.Click(name), name + " not clickable");
+	}
+
+	/// <summary>Runs frames until the condition holds.</summary>
+	protected static void WaitFor(Func<bool> done, string what, float seconds = 10f)
+	{
+		Assert.True(EngineHost.RunUntil(done, seconds), what);
 	}
 
 	/// <summary>Runs frames until the scene of that name is loaded.</summary>
@@ -37,8 +68,9 @@ public abstract class GameTest : IDisposable
 
 	public void Dispose()
 	{
-		GameHost.Stop();
-		Game.SlotGame.Server.API.Disconnect(true);
+		Quit();
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Server.Stop();
 		try { Directory.Delete(Folder, true); } catch (IOException) { }
 	}
 }
