@@ -61,9 +61,9 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>Runs frames until the scene of that name is loaded.</summary>
-	protected void WaitForScene(string name)
+	protected void WaitForScene(string name, float seconds = 10f)
 	{
-		Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == name, 10f), "scene " + name + " not loaded");
+		Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == name, seconds), "scene " + name + " not loaded");
 	}
 
 	public void Dispose()

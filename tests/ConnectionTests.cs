@@ -1,0 +1,57 @@
+using System.Net;
+using System.Net.Sockets;
+using Game.SlotGame.Server;
+using SlotHost;
+using UnityEngine;
+using Xunit;
+
+public class ConnectionTests : GameTest
+{
+	[Fact]
+	public void FacebookPlayerWhoLosesTheConnectionReconnectsFromThePopUp()
+	{
+		Start();
+		Click("LoginButton");
+		WaitForScene("Lobby");
+		foreach (var connection in Server.LiveConnections())
+			connection.Close();
+		WaitFor(() => GameObject.Find("OkButton") != null, "connection lost popup");
+		Assert.Equal(PopUpConstants.CONNECTION_LOST.title, GameObject.Find("Message").GetComponent<UILabel>().text);
+		Assert.Equal(OnlineState.LOGGED_OUT, API.state);
+
+		Click("OkButton");
+		WaitFor(() => API.state == OnlineState.LOGGED_IN, "logged in again");
+		WaitFor(() => !GeneralPopUp.instance.gameObject.activeSelf, "popup closed");
+		Assert.True(Server.IsOnline(ProfileManager.MyProfile.Id));
+	}
+
+	[Fact]
+	public void PlayingOfflineFromTheConnectionLostPopUpGoesBackToTheSplashAsAGuest()
+	{
+		Start();
+		Click("LoginButton");
+		WaitForScene("Lobby");
+		foreach (var connection in Server.LiveConnections())
+			connection.Close();
+		Click("CancelButton");
+		WaitForScene("Init");
+		Assert.Equal(LoginType.GUEST, PlayerLocalData.LoginTypeProp);
+	}
+
+	[Fact]
+	public void GateThatNeverAnswersTimesOutAndTheGuestPlaysOffline()
+	{
+		var silent = new TcpListener(IPAddress.Loopback, 0);
+		silent.Start();
+		Start();
+		System.Environment.SetEnvironmentVariable("SLOTS_GATE_PORT", ((IPEndPoint)silent.LocalEndpoint).Port.ToString());
+		Constants.IsProduction = true;
+		Click("LaterButton");
+		Assert.NotNull(GameObject.Find("LoadingIcon1"));
+		WaitForScene("Lobby", 15f);
+		Assert.Null(GameObject.Find("LoadingIcon1"));
+		Assert.Equal(OnlineState.LOGGED_OUT, API.state);
+		Assert.Equal(0, API.RequestsCount);
+		silent.Stop();
+	}
+}
