@@ -54,4 +54,20 @@ public class ConnectionTests : GameTest
 		Assert.Equal(0, API.RequestsCount);
 		silent.Stop();
 	}
+
+	[Fact]
+	public void RepliesReachTheirRequestersByRouteAndReleaseTheRequestCounter()
+	{
+		Start();
+		Click("LaterButton");
+		WaitForScene("Lobby");
+		SimpleJson.JsonObject joined = null, stoodUp = null;
+		API.Request("connector.entryHandler.joinMachine", reply => joined = reply, (int)MachineType.Roman);
+		API.Request("connector.entryHandler.standUp", reply => stoodUp = reply);
+		Assert.Equal(1, API.RequestsCount);
+		WaitFor(() => joined != null && stoodUp != null, "replies");
+		Assert.Equal("connector.entryHandler.joinMachine", joined["route"]);
+		Assert.Equal("connector.entryHandler.standUp", stoodUp["route"]);
+		Assert.Equal(0, API.RequestsCount);
+	}
 }
