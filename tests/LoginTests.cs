@@ -97,7 +97,7 @@ public class LoginTests : GameTest
 	}
 
 	[Fact]
-	public void StatusWithoutReplyShowsTheRetryPopUpAfterTenSeconds()
+	public void StatusWithoutReplyShowsTheRetryPopUpAfterTenSecondsAndRetryLogsIn()
 	{
 		var silent = new TcpListener(IPAddress.Loopback, 0);
 		silent.Start();
@@ -107,8 +107,11 @@ public class LoginTests : GameTest
 		GameHost.LoadSplash();
 		WaitFor(() => GameObject.Find("CancelButton") != null, "retry popup", 12f);
 		Assert.Equal(PopUpConstants.NO_INTERNET_RETRY_SPLASH.title, GameObject.Find("Message").GetComponent<UILabel>().text);
-		Click("CancelButton");
-		WaitForScene("Lobby");
 		silent.Stop();
+		GameHost.PointAt(Server);
+		Click("OkButton");
+		Click("LaterButton");
+		WaitForScene("Lobby");
+		Assert.Equal(OnlineState.LOGGED_IN, API.state);
 	}
 }
