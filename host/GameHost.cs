@@ -93,6 +93,9 @@ namespace SlotHost
 			return float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) ? seconds : 0f;
 		}
 
+		/// <summary>How long a tap waits for its object to show, as a player waits for a button.</summary>
+		public static float WaitForObject = 10f;
+
 		/// <summary>What NGUI does on a tap of the active object NAME (a name or a path).</summary>
 		public static bool Click(string name)
 		{
@@ -102,6 +105,7 @@ namespace SlotHost
 		/// <summary>Holds the active object NAME down for that long, then lets go: OnPress(true), OnPress(false), OnClick.</summary>
 		public static bool Press(string name, float seconds)
 		{
+			EngineHost.RunUntil(() => GameObject.Find(name) != null, WaitForObject);
 			GameObject target = GameObject.Find(name);
 			Collider collider = target != null ? target.GetComponent<Collider>() : null;
 			if (target == null || (collider != null && !collider.enabled))
