@@ -50,6 +50,7 @@ namespace SlotHost
 			EngineHost.SceneNames = SceneTable.Names;
 			EngineHost.SceneBuilder = SceneTable.Build;
 			EngineHost.PrefabProvider = PrefabTable.Load;
+			EngineHost.PrefabList = PrefabTable.List;
 			Application.LoadLevel(0);
 			EngineHost.Run(0.5f);
 		}
@@ -105,13 +106,14 @@ namespace SlotHost
 		/// <summary>Holds the active object NAME down for that long, then lets go: OnPress(true), OnPress(false), OnClick.</summary>
 		public static bool Press(string name, float seconds)
 		{
-			EngineHost.RunUntil(() => GameObject.Find(name) != null, WaitForObject);
-			GameObject target = GameObject.Find(name);
+			EngineHost.RunUntil(() => Shown(name) != null, WaitForObject);
+			GameObject target = Shown(name);
 			Collider collider = target != null ? target.GetComponent<Collider>() : null;
 			if (target == null || (collider != null && !collider.enabled))
 				return false;
 			UICamera.currentTouch = new UICamera.MouseOrTouch { current = target, pressed = target };
 			UICamera.hoveredObject = target;
+			Input.mousePosition = Camera.main != null ? Camera.main.WorldToScreenPoint(target.transform.position) : Vector3.zero;
 			Input.mouseButtonsDown.Add(0);
 			Input.mouseButtonsHeld.Add(0);
 			target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
@@ -126,6 +128,16 @@ namespace SlotHost
 			return true;
 		}
 
+		/// <summary>The active object NAME, unless it is scaled down to nothing, as a closed popup is.</summary>
+		static GameObject Shown(string name)
+		{
+			GameObject target = GameObject.Find(name);
+			for (Transform t = target != null ? target.transform : null; t != null; t = t.parent)
+				if (t.localScale.x == 0f || t.localScale.y == 0f)
+					return null;
+			return target;
+		}
+
 		/// <summary>The screen: the active objects, indented by depth, with their labels' text and sprites' names.</summary>
 		public static string Show()
 		{
@@ -138,12 +150,15 @@ namespace SlotHost
 
 		static void Show(Transform t, int depth, StringBuilder text)
 		{
-			if (!t.gameObject.activeSelf)
+			if (!t.gameObject.activeSelf || t.localScale.x == 0f || t.localScale.y == 0f)
 				return;
 			text.Append('\n').Append(' ', depth * 2).Append(t.name);
 			UILabel label = t.GetComponent<UILabel>();
 			if (label != null && label.text.Length > 0)
 				text.Append(" \"").Append(label.text.Replace("\n", "\\n")).Append('"');
+			UnityEngine.UI.Text uiText = t.GetComponent<UnityEngine.UI.Text>();
+			if (uiText != null && !string.IsNullOrEmpty(uiText.text))
+				text.Append(" \"").Append(uiText.text.Replace("\n", "\\n")).Append('"');
 			UISprite sprite = t.GetComponent<UISprite>();
 			if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName))
 				text.Append(" [").Append(sprite.spriteName).Append(']');

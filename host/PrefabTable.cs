@@ -16,7 +16,7 @@ namespace SlotHost
 			case "DontDestroyOnLoad":
 				return DontDestroyOnLoad();
 			default:
-				return LobbyPrefab(path) ?? MachinePrefab(path);
+				return LobbyPrefab(path) ?? MachinePrefab(path) ?? TournamentPrefab(path) ?? FeaturePrefab(path);
 			}
 		}
 
@@ -30,12 +30,15 @@ namespace SlotHost
 			Add<CoroutineStarter>(root);
 			Add<FacebookAPI>(root);
 			Add<AndroidUtility>(root);
+			Add<EconomyManager>(root);
 			Add<Audiomanager>(root, "_sfxitems", Array.ConvertAll((SFX[])Enum.GetValues(typeof(SFX)), sfx => new SFXItem { _sfx = sfx, _audioClip = new AudioClip() }),
 				"_musicItems", Array.ConvertAll((Music[])Enum.GetValues(typeof(Music)), music => new MusicItem { _music = music, _audioMusic = new AudioClip() }),
 				"_sfxAudioSource", Add<AudioSource>(Obj("Sfx", root)),
 				"_musicAudioSource", Add<AudioSource>(Obj("Music", root)),
 				"_sfxLoudVolAudioSource", Add<AudioSource>(Obj("SfxLoud", root)));
 			GeneralPopUps(camera);
+			LoadingScreen(camera);
+			SceneTable.TournamentObjects(camera, "DontDestroyOnLoad");
 			GameObject spinner = Obj("MachineLoading", camera);
 			Add<MachineLoading>(spinner, "parentGO", Obj("Spinner", spinner), "up", Obj("Up", camera).transform, "btm", Obj("Bottom", camera).transform);
 			foreach (int id in new[] { 1, 3, 5, 10 })

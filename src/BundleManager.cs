@@ -37,10 +37,9 @@ namespace Network
 					dialogueBoxes.Add(prefab);
 				}
 			}
-			yield return null;
-
 			MathModelServerData mathData = MathModelServerData.FromJson(File.ReadAllText(mathPath));
 			GameController.ControllerInstance.SetMathModelNetwork(mathData);
+			yield return null;
 
 			ReelData reelData = new ReelData();
 			reelData.reel = reel;

@@ -279,11 +279,9 @@ public class CollectGiftsDialogBox : MonoBehaviour
       MachineLoading.Activate(true);
       SocialAPI.CollectGift(GiftRecievedList[int.Parse(param.name)].Id, (success) =>
       {
-        // Unlike the plain collect path, the badge count drops even when collection fails, and the
-        // spinner stays up until the send-back reply.
+        // After a successful collect the spinner stays up until the send-back reply.
         if (gameObject.activeInHierarchy)
         {
-          ChangeGiftCount();
           GameObject tempObject = param.transform.FindChild("ButtonParent").gameObject;
           tempObject.transform.GetChild(0).gameObject.SetActive(false);
           tempObject.transform.GetChild(1).gameObject.SetActive(false);
@@ -291,6 +289,7 @@ public class CollectGiftsDialogBox : MonoBehaviour
           if (success)
           {
             tempObject.transform.GetChild(2).GetComponentInChildren<UILabel>().text = "Collected";
+            ChangeGiftCount();
             if (GiftRecievedList[int.Parse(param.name)].Gift_type == "coins")
             {
               EconomyManager.totalCoins += Loyaltycoinsgift();
@@ -341,6 +340,8 @@ public class CollectGiftsDialogBox : MonoBehaviour
           CustomEventProperties.Add("GiftType", GiftRecievedList[int.Parse(param.name)].Gift_type.ToString());
           UnityEngine.Cloud.Analytics.UnityAnalytics.CustomEvent(eventName, CustomEventProperties);
         }
+        else
+          MachineLoading.Activate(false);
       });
     }
     GoogleAnalytics.gaInstance.TrackEvent("CollectGift", "ClickOnCollect_GiftBackButton");

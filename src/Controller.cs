@@ -207,6 +207,7 @@ public class Controller : ControllerAbstract
 		// gives 30 XP.
 		EconomyManager.ChangeXp(Model.Machine.SlotMachineBase.xpSymbolWinned * BetHandler.totalBet * 0.2f);
         HandleWinnedCoins();
+        OnWinCelebration();
 
         if (Model.Machine.SlotMachineBase.miniGameWinned == true)
         {
@@ -261,9 +262,41 @@ public class Controller : ControllerAbstract
         }
         CommandQueue.AddAction(delegate (Action callBack)
         {
-			EventManager.StartOnReelBonus(callBack);
+			OnReelBonusDialogbox.Activate(callBack);
 		}, 1f);
 		
+    }
+
+    /// <summary>
+    /// A celebrated win shows its overlay; closing the overlay shows the win in the celebration
+    /// dialog, and collecting it lets the queue go on.
+    /// </summary>
+    protected virtual void OnWinCelebration()
+    {
+        Action<Action> overlay = null;
+        switch (Model.Machine.SlotMachineBase.winCelebration)
+        {
+            case Model.Machine.WinCelebration.UltimateWin:
+                overlay = SuperWin.ActiveWinAnim;
+                break;
+            case Model.Machine.WinCelebration.MegaWin:
+                overlay = MegaWin.ActiveWinAnim;
+                break;
+            case Model.Machine.WinCelebration.BigWin:
+                overlay = BigWin.ActiveWinAnim;
+                break;
+            case Model.Machine.WinCelebration.FiveOfaKind:
+                overlay = FiveOfKind.ActiveWinAnim;
+                break;
+            case Model.Machine.WinCelebration.FourOfaKind:
+                overlay = FourOfKind.ActiveWinAnim;
+                break;
+        }
+        float win = Model.Machine.SlotMachineBase.winnedCoins * Model.Machine.SlotMachineBase.Multiplier;
+        if (overlay != null)
+        {
+            CommandQueue.AddAction((Action callBack) => overlay(() => WinCelebrationDialogBox.Activate(callBack, win)));
+        }
     }
 
     protected virtual void OnMiniGameWin()

@@ -133,8 +133,8 @@ public abstract class ControllerAbstract
         {
             this.callBack();
         }
-        // Free spins are not counted as bets.
-        UpdateData(GameStates != GameStatesTypes.FreeSpin);
+        // Free spins, won or gifted, are not counted as bets.
+        UpdateData(GameStates != GameStatesTypes.FreeSpin && freeSpinsRewardedCount <= 0);
     }
 
     public void SpinTheReel(bool freshSpin = true)
@@ -502,14 +502,14 @@ public abstract class ControllerAbstract
         EconomyManager.saveData.bonusGameWinned = false;
         // ActiveBonusDialogBox must have stored miniGameCallBack first, or this throws.
         miniGameCallBack.Invoke();
-        ActiveGameScreen();
         float a = iCoins;
 
-        // A bonus game started from free spins adds to the free-spin total and is not paid into
-        // totalCoins here.
+        // A bonus game started from free spins adds to the free-spin total as well as to
+        // totalCoins. ActiveGameScreen runs after this test, because it clears the entry state.
         if (specialGameEntryState == GameStatesTypes.FreeSpin)
         {
             SlotMachineBase.FreeSpinWinnedCoins += a;
+            EconomyManager.totalCoins += a;
             EventManager.ChangeWinningCoins(SlotMachineBase.FreeSpinWinnedCoins);
         }
         else
@@ -522,6 +522,7 @@ public abstract class ControllerAbstract
             EventManager.ChangeTotalCoins(EconomyManager.totalCoins, 0, 20);
             EconomyManager.SaveDataToFile(true);
         }
+        ActiveGameScreen();
     }
 
     /// <summary>

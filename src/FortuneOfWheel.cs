@@ -287,8 +287,7 @@ public class FortuneOfWheel : MonoBehaviour {
             confirm += ProbValueList[i].Probability;
             // Rounding keeps float sums such as 0.03 + 0.06 from landing just under a band edge,
             // so a draw of 1.00 still hits the last entry.
-            confirm = Math.Round(confirm, 2);
-            if (selectedValue <= confirm) {
+            if (Math.Round(selectedValue, 2) <= Math.Round(confirm, 2)) {
                 int winningValue = ProbValueList[i].Bonus;
                 return winningValue;
             }

@@ -260,8 +260,7 @@ public class FortuneOfWheelForAdd : MonoBehaviour
             confirm += ProbValueList[i].Probability;
             // Rounds the running sum to two places so float error does not leave a draw of 1.00
             // unmatched.
-            confirm = Math.Round(confirm, 2);
-            if (selectedValue <= confirm)
+            if (Math.Round(selectedValue, 2) <= Math.Round(confirm, 2))
             {
                 int winningValue = ProbValueList[i].Bonus;
                 return winningValue;

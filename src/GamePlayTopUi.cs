@@ -28,7 +28,7 @@ public class GamePlayTopUi : MonoBehaviour
     {
         // N format adds two decimals, for example 12345 becomes "12,345.00"; removing the last
         // three characters leaves "12,345".
-        String str = string.Format(new CultureInfo("en-US"), "{0:N}", v);
+        String str = string.Format(new CultureInfo("en-US"), "{0:N2}", v);
         List<char> temp_str = new List<char>(str.ToCharArray());
         temp_str.RemoveAt(temp_str.Count - 1);
         temp_str.RemoveAt(temp_str.Count - 1);

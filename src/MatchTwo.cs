@@ -213,6 +213,7 @@ public class MatchTwo : MonoBehaviour
     {
         GameController.ControllerInstance.MiniGameOver(FinalAmount,6);
         gameObject.SetActive(false);
+        Reset();
 
         if(!isTesting)
             anim.exitDialogBox.SetActive(false);

@@ -210,7 +210,7 @@ public class PurchaseDialogBox : CrossHandler {
 			}
 
             EconomyManager.SaveDataToFile();
-            GamePlayTopUi.UpdateLabel(EconomyManager.totalCoins);
+            if (GamePlayTopUi.instance != null) GamePlayTopUi.UpdateLabel(EconomyManager.totalCoins);
 
             EventManager.ChangeTotalCoins(EconomyManager.totalCoins,0f);
             

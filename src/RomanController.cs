@@ -13,8 +13,8 @@ public class RomanController : Controller
 
     /// <summary>
     /// The choice picks a trade-off between spins and multiplier: 1 gives 5 spins at ×4, 2 gives 10
-    /// spins at ×2, and 3 gives 20 spins at ×1, each with its own math model. The saved
-    /// freeSpinMathModel is 1 for all three choices.
+    /// spins at ×2, and 3 gives 20 spins at ×1, each with its own math model, which is the one
+    /// saved in freeSpinMathModel.
     /// </summary>
     protected override void SetFreeSpinVariables(int choice)
     {
@@ -30,14 +30,14 @@ public class RomanController : Controller
         {
             Model.Machine.SlotMachineBase.CurrentFreeSpins = 10;
             currentMachine.Setup(mathData, 2);
-            EconomyManager.saveData.freeSpinMathModel = 1;
+            EconomyManager.saveData.freeSpinMathModel = 2;
             Model.Machine.SlotMachineBase.Multiplier = 2;
         }
         else if(choice == 3)
         {
             Model.Machine.SlotMachineBase.CurrentFreeSpins = 20;
             currentMachine.Setup(mathData, 3);
-            EconomyManager.saveData.freeSpinMathModel = 1;
+            EconomyManager.saveData.freeSpinMathModel = 3;
             Model.Machine.SlotMachineBase.Multiplier = 1;
         }
     }

@@ -166,7 +166,7 @@ public class RomanBonus : MonoBehaviour
 
 
     /// <summary>
-    /// Rewinds to the start of the current sequence. A new sequence is drawn only by LoadMathData.
+    /// Clears the round and draws the next round's sequence.
     /// </summary>
     public void Reset()
     {
@@ -175,6 +175,7 @@ public class RomanBonus : MonoBehaviour
         prizeList.Clear();
         FinalAmount = 0;
         sequenceIndex = 0;
+        GetSequence();
         scoreUpdateRoutine = null;
         exitRoutine = null;
     }
@@ -199,7 +200,8 @@ public class RomanBonus : MonoBehaviour
     /// <summary>
     /// Draws a total multiplier. The draw runs 0.001..1.000 in steps of 0.001 and is matched
     /// against running sums of probabilities. With the default rows in declared order, 0.15 gives 6
-    /// and 0.30 gives 7 (0.21 &lt; 0.30 &lt;= 0.42). Returns 0 if no running sum reaches the draw.
+    /// and 0.30 gives 7 (0.21 &lt; 0.30 &lt;= 0.42). Both sides are compared at three decimals, so float sums
+    /// such as 0.9999998 still take a draw of 1.000. Returns 0 if no running sum reaches the draw.
     /// </summary>
     float GetTotalMultiplier()
     {
@@ -209,7 +211,7 @@ public class RomanBonus : MonoBehaviour
         for (int i = 0; i < probabilities.MaxRows; i++)
         {
             breakPoint = breakPoint + probabilities[i, 1];
-            if (selectedRandomNumber <= breakPoint)
+            if (Math.Round(selectedRandomNumber, 3) <= Math.Round(breakPoint, 3))
             {
                 value = probabilities[i, 0];
                 break;

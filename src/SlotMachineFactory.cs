@@ -299,6 +299,9 @@ public class SlotMachineFactory
             case MachineType.Underwater:
                 controller = new UnderWaterController();
                 break;
+            case MachineType.Gems:
+                controller = new GemsController();
+                break;
         }
 
         if (controller == null)

@@ -43,6 +43,7 @@ public class SpecialSymbolCalculator : IExtraSymbolCalculator
             for (int i = 0; i < symCount; i++)
             {
                 int matchIndex = -1;
+                found = false;
                 // Scans shuffled positions after the last used one, so each symbol goes to a later
                 // entry in the shuffled column order and no column gets two.
                 for (int j = lastUsedColIndex + 1; j < Model.Machine.SlotMachineBase.columnCount; j++)
@@ -85,9 +86,10 @@ public class SpecialSymbolCalculator : IExtraSymbolCalculator
                         if (t <= sum)
                         {
                             // E.g. a prize factor of 2 with a total bet of 50 adds 100 coins to
-                            // the free-spin winnings.
+                            // the free-spin winnings and to the balance.
                             float amount = Model.Machine.SlotMachineBase.currentMathData.specialMathData.cashRewarded[j] * BetHandler.totalBet;
                             Model.Machine.SlotMachineBase.FreeSpinWinnedCoins += amount;
+                            EconomyManager.totalCoins += amount;
                             AnimatedText.CreateAnimatedText(amount + " coins", matchIndex, "3", -1);
                             break;
                         }

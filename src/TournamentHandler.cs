@@ -521,7 +521,7 @@ public class TournamentHandler : MonoBehaviour {
         if (TimeValue.TotalSeconds > 0)
         {
             // Rounds to the nearest second. Example: 1:59:59.6 rounds to 60 s and is carried into
-            // 2:00:00. Days are not shown, so totals of 24 h or more lose the day part.
+            // 2:00:00.
             int seconds = Mathf.RoundToInt(TimeValue.Seconds + (0.001f * TimeValue.Milliseconds));
             int minutes = TimeValue.Minutes;
 
@@ -531,7 +531,7 @@ public class TournamentHandler : MonoBehaviour {
                 seconds = 0;
             }
 
-            int hours = TimeValue.Hours;
+            int hours = (int)TimeValue.TotalHours;
             if (minutes == 60)
             {
                 hours++;

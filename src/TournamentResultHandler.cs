@@ -52,7 +52,7 @@ public class TournamentResultHandler : MonoBehaviour {
 
 		// Pending results are dropped on disconnect, and the pop-up is closed so the queue
 		// callback still fires.
-		StopCoroutine (ShowTournamentOver ());
+		StopAllCoroutines ();
 
 		DeactiveCoinPFX();
 	}

@@ -2,7 +2,8 @@ using Model.Machine;
 
 /// <summary>
 /// Sets the celebration tier of the spin just computed, once its math is complete: the size of
-/// the win against the total bet decides Big, Mega and Ultimate wins, and a smaller win on a line
+/// the win as paid (times the free-spin multiplier) against the total bet decides Big, Mega and
+/// Ultimate wins, and a smaller win on a line
 /// of five or four equal symbols counts as five or four of a kind.
 /// </summary>
 public static class WinTypeHandler
@@ -13,7 +14,7 @@ public static class WinTypeHandler
 
 	public static void SetWinType()
 	{
-		float win = SlotMachineBase.winnedCoins;
+		float win = SlotMachineBase.winnedCoins * SlotMachineBase.Multiplier;
 		float bet = BetHandler.totalBet;
 
 		if (win <= 0 || bet <= 0)

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Game.SlotGame.Server;
 using SlotGameServer;
 using SlotHost;
@@ -22,9 +23,16 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable("SLOTS_DATA_PATH", Path.Combine(Folder, "game"));
 		Server = new SlotServer(Path.Combine(Folder, "server"));
 		Server.Start();
-		// A new player logs in as a guest; the game keeps the login type in a static read once a process.
+		// The game's statics as a new process has them: a new player logs in as a guest, no events are subscribed, no
+		// machine is open or downloading, and the data folder is this test's.
 		EngineHost.Reset();
 		PlayerLocalData.LoginTypeProp = LoginType.GUEST;
+		foreach (FieldInfo field in typeof(EventManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+			if (typeof(Delegate).IsAssignableFrom(field.FieldType))
+				field.SetValue(null, null);
+		GameController.ControllerInstance = null;
+		GameController.downloaders.Clear();
+		SlotNetwork.FilePath.versioncontrolpath = SlotNetwork.FilePath.persistentpath = Application.persistentDataPath + "/";
 	}
 
 	/// <summary>Loads scene 0, as `dotnet run --project host` does.</summary>

@@ -182,11 +182,12 @@ namespace SlotGameServer
 			return Answer.Json(list);
 		}
 
-		/// <summary>PUT tournament_users/{id}.json with tournament_user[status]=true: succeeds once per reward.</summary>
+		/// <summary>PUT tournament_users/{id}.json with tournament_user[status]=true: marks the reward taken (again
+		/// too: the game sends it for a result without prize when shown and again on its OK).</summary>
 		Answer TakeReward(string id, string status)
 		{
 			RewardRecord r = Data.Rewards.FirstOrDefault(x => x.Id == id);
-			bool success = r != null && !r.Taken && string.Equals(status, "true", StringComparison.OrdinalIgnoreCase);
+			bool success = r != null && string.Equals(status, "true", StringComparison.OrdinalIgnoreCase);
 			if (success)
 			{
 				r.Taken = true;

@@ -169,7 +169,8 @@ namespace SlotGameServer
 		/// <summary>
 		/// joinMachine / levelUpdated: the tournament of this machine for the user's level band, with the
 		/// JoinData, LeaderBoardData and the lobby's CacheData keys. The connection counts as playing
-		/// this machine until standUp.
+		/// this machine until standUp. Before the start endsIn is the tournament's length, which the game
+		/// counts down from gameStarted.
 		/// </summary>
 		JsonObject JoinMachine(PomeloConnection c, UserRecord u, int machine)
 		{
@@ -183,7 +184,7 @@ namespace SlotGameServer
 				["machineId"] = machine, ["tournamentId"] = machine > 0 ? TournamentId(machine, band, cycle) : "",
 				["machineName"] = machine > 0 ? MachineName(machine) : "",
 				["startsIn"] = machine > 0 ? Seconds(CycleStart(cycle) - now) : 0,
-				["endsIn"] = machine > 0 ? Seconds(CycleEnd(cycle) - now) : 0,
+				["endsIn"] = machine > 0 ? Seconds(started ? CycleEnd(cycle) - now : TournamentLength) : 0,
 				["level"] = LevelText(band), ["playerPoints"] = 0, ["pointsRequired"] = PointsRequired,
 			};
 			if (machine == 0)

@@ -49,11 +49,11 @@ namespace Model.Machine
             groupMemberCountPerReel = data[modelNumber].GroupMemberCountPerReel;
             matchDirection = data.matchingDirection;
 
-            // Outside test mode, a session that already has free spins rewarded zeroes
+            // Outside test mode, a session that still has rewarded free spins left zeroes
             // special-symbol row 0 on every reel.
             if (!Constants.TestMathModel)
             {
-                if (GameController.ControllerInstance.freeSpinsRewardedCount > 0)
+                if (GameController.ControllerInstance.currentfreeSpinsRewardedCount > 0)
                 {
                     ResetSpecialSymbolFrequency(0, 0);
                 }

@@ -177,14 +177,12 @@ namespace Model.Machine
             miniGameWinned = false;
 
             winnedCoins = 0f;
-            // The properties are assigned instead of their backing fields, so the persisted save
-            // data is reset too.
-            CurrentFreeSpins = 0;
-            freeSpinCount = 0;
-            // Redundant with the line above, but harmless. The property setter already cleared
-            // this field.
+            // The backing fields are cleared, not the properties, so free spins saved for a machine
+            // stay in the save data until that machine resumes them.
+            currentFreeSpins = 0;
             totalFreeSpins = 0;
-            Multiplier = 1;
+            freeSpinWonCoins = 0;
+            multiplier = 1;
             freeSpinWinnedCount = 0;
             cascading_freespinsPlaying = false;
             cascading_stopSavingSymboloutcome = false;
@@ -197,11 +195,13 @@ namespace Model.Machine
         }
 
         /// <summary>
-        /// Sets one special-symbol row to val across every reel. Reel sizes are sums of these
-        /// counts, so this changes how often the symbol is drawn.
+        /// Sets one special-symbol row to val across every reel, on a copy of the counts so that the
+        /// loaded math model keeps its own. Reel sizes are sums of these counts, so this changes how
+        /// often the symbol is drawn.
         /// </summary>
         public void ResetSpecialSymbolFrequency(int row, int val)
         {
+            specialSymbolCount = (int[,])specialSymbolCount.Clone();
             for (int i = 0; i < columnCount; i++)
             {
                 specialSymbolCount[row, i] = val;

@@ -374,6 +374,8 @@ namespace UnityEngine
 		internal static void RunFixedUpdate() { ForEachRunning("FixedUpdate", b => b.started); }
 		internal static void RunUpdate() { ForEachRunning("Update", b => b.started); }
 		internal static void RunLateUpdate() { ForEachRunning("LateUpdate", b => b.started); }
+		/// <summary>Each enabled camera renders once a frame: OnPreRender on the scripts beside it.</summary>
+		internal static void RunPreRender() { ForEachRunning("OnPreRender", b => b.started && b.GetComponent<Camera>() != null && b.GetComponent<Camera>().enabled); }
 		internal static void RunTimers() { RunCoroutines(false); RunInvokes(); }
 		internal static void RunEndOfFrame() { RunCoroutines(true); }
 

@@ -28,7 +28,7 @@ namespace UnityEngine
 		/// <summary>Thread-safe; the action runs on the main loop at the next frame.</summary>
 		public static void Post(Action a) { if (a != null) posted.Enqueue(a); }
 
-		/// <summary>One frame: posted actions, pending level load, Start, FixedUpdate, Update, coroutines and Invoke
+		/// <summary>One frame: posted actions, pending level load, Start, FixedUpdate (and trigger contacts), Update, coroutines and Invoke
 		/// timers, LateUpdate, end-of-frame coroutines, destroy queue.</summary>
 		public static void Frame()
 		{
@@ -51,6 +51,7 @@ namespace UnityEngine
 			Engine.RunUpdate();
 			Engine.RunTimers();
 			Engine.RunLateUpdate();
+			Engine.RunPreRender();
 			Engine.RunEndOfFrame();
 			Engine.RunDestroyQueue();
 		}
@@ -68,6 +69,7 @@ namespace UnityEngine
 					Time.fixedTime += step;
 					steps++;
 					Engine.RunFixedUpdate();
+					TriggerContacts.Step();
 				}
 				if (Time.fixedTime + step <= Time.time) Time.fixedTime = Time.time;
 			}

@@ -1,5 +1,5 @@
 // Stand-in for Unity's small static services and attributes: Debug (to stderr when SLOTS_DEBUG_LOG is set), Screen,
-// Input (no input unless the host sets it), SystemInfo, Gizmos and Physics (nothing to hit), inspector attributes.
+// Input (no input unless the host sets it), SystemInfo, Gizmos and Physics (rays against box colliders), inspector attributes.
 using System;
 using System.Collections.Generic;
 
@@ -167,11 +167,31 @@ namespace UnityEngine
 		public float distance { get; set; }
 	}
 
-	/// <summary>Nothing is simulated, so rays hit nothing.</summary>
+	/// <summary>Rays hit the enabled box colliders of active objects (boxes as axis-aligned in world space).</summary>
 	public static class Physics
 	{
-		public static bool Raycast(Ray ray, out RaycastHit hit) { hit = default(RaycastHit); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { hit = default(RaycastHit); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask) { hit = default(RaycastHit); return false; }
+		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, float.PositiveInfinity); }
+		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask) { return Raycast(ray, out hit, maxDistance); }
+		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance)
+		{
+			hit = default(RaycastHit);
+			foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider>())
+			{
+				if (!box.enabled) continue;
+				Vector3 c = box.transform.TransformPoint(box.center), e = Vector3.Scale(box.size, box.transform.lossyScale) * 0.5f;
+				float near = 0f, far = maxDistance;
+				for (int i = 0; i < 3 && near <= far; i++)
+				{
+					float o = ray.origin[i] - c[i], d = ray.direction[i], h = Math.Abs(e[i]);
+					if (Math.Abs(d) < 1e-6f) { if (Math.Abs(o) > h) far = -1f; continue; }
+					float t1 = (-h - o) / d, t2 = (h - o) / d;
+					near = Math.Max(near, Math.Min(t1, t2));
+					far = Math.Min(far, Math.Max(t1, t2));
+				}
+				if (near <= far && (hit.collider == null || near < hit.distance))
+					hit = new RaycastHit { collider = box, distance = near, point = ray.GetPoint(near) };
+			}
+			return hit.collider != null;
+		}
 	}
 }
