@@ -24,9 +24,11 @@ public abstract class GameTest : IDisposable
 		Server = new SlotServer(Path.Combine(Folder, "server"));
 		Server.Start();
 		// The game's statics as a new process has them: a new player logs in as a guest, no events are subscribed, no
-		// machine is open or downloading, and the data folder is this test's.
+		// machine is open or downloading, the settings are the defaults and the data folder is this test's.
 		EngineHost.Reset();
 		PlayerLocalData.LoginTypeProp = LoginType.GUEST;
+		foreach (var setting in new[] { ("music", true), ("sfx", true), ("fastSpin", false) })
+			typeof(PlayerLocalData).GetField(setting.Item1, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, setting.Item2);
 		foreach (FieldInfo field in typeof(EventManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
 			if (typeof(Delegate).IsAssignableFrom(field.FieldType))
 				field.SetValue(null, null);
