@@ -13,7 +13,7 @@ namespace SlotHost
 		{
 			new[] { "1_Roman", "2_Pirate", "3_Arabian", "4_Racing", "5_Egyptian", "6_Burlesque", "7_Underwater", "8_Sports", "9_Cities" },
 			new[] { "10_Casino" },
-			new string[0],
+			new[] { "16_Gems" },
 		};
 
 		/// <summary>The tournament panels in the order TournamentCollection asks for them.</summary>
@@ -65,6 +65,7 @@ namespace SlotHost
 
 			Carousel(lobby);
 			Tournaments(lobby);
+			TournamentObjects(root, "Lobby");
 			Store(root);
 			CollectGifts(root, giftCount, Label("ChooseAMachine", lobby, "Choose a machine to play your free spins"));
 			SendGifts(root);
