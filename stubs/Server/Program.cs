@@ -1,5 +1,7 @@
 // Stand-in for the game's server: the console start (ports from arguments or settings), runs until stopped.
+// Typed on its input, `jackpot Min|Major USER` makes USER (an id, Facebook id or name) win that jackpot now.
 using System;
+using System.Linq;
 using System.Threading;
 
 namespace SlotGameServer
@@ -22,9 +24,34 @@ namespace SlotGameServer
 			var stop = new ManualResetEvent(false);
 			Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stop.Set(); };
 			AppDomain.CurrentDomain.ProcessExit += delegate { stop.Set(); };
+			new Thread(() => ReadCommands(server)) { IsBackground = true }.Start();
 			stop.WaitOne();
 			server.Stop();
 			return 0;
+		}
+
+		static void ReadCommands(SlotServer server)
+		{
+			string line;
+			while ((line = Console.ReadLine()) != null)
+			{
+				string[] words = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+				if (words.Length < 3 || words[0] != "jackpot" || !SlotServer.JackpotTypes.Contains(words[1]))
+				{
+					Console.WriteLine("usage: jackpot Min|Major USER");
+					continue;
+				}
+				UserRecord user;
+				lock (server.Sync)
+					user = server.Data.Users.FirstOrDefault(u => u.Id == words[2] || u.FbId == words[2] || u.FullName == words[2]);
+				if (user == null)
+				{
+					Console.WriteLine("no user " + words[2]);
+					continue;
+				}
+				JackpotWin win = server.WinJackpot(words[1], user.Id);
+				Console.WriteLine(win.WinnerName + " won the " + win.Type + " jackpot: " + win.Amount);
+			}
 		}
 
 		static int Port(string[] args, int index, string setting, int fallback)
