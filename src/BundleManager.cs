@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Network.Data;
 using SimpleJson;
 using UnityEngine;
@@ -55,18 +56,8 @@ namespace Network
 			yield return CoroutineStarter.Instance.StartCoroutine(GameController.SetMiniGame(bonusGameData));
 
 			InGameUIServerData inGameUI = new InGameUIServerData();
-			Object[] common = Resources.LoadAll("Machines/Common/NGUI");
 			inGameUI.EffectObjectsArray = Resources.LoadAll("Machines/Common/UI");
-			inGameUI.UIObjectsArray = new Object[dialogueBoxes.Count + common.Length];
-			int idx = 0;
-			for (int i = 0; i < dialogueBoxes.Count; i++)
-			{
-				inGameUI.UIObjectsArray[idx++] = dialogueBoxes[i];
-			}
-			for (int i = 0; i < common.Length; i++)
-			{
-				inGameUI.UIObjectsArray[idx++] = common[i];
-			}
+			inGameUI.UIObjectsArray = dialogueBoxes.Cast<Object>().Concat(Resources.LoadAll("Machines/Common/NGUI")).ToArray();
 			yield return CoroutineStarter.Instance.StartCoroutine(GameController.SetInGameUI(inGameUI));
 		}
 

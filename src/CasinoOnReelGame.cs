@@ -153,8 +153,8 @@ public class CasinoOnReelGame : MonoBehaviour
         // A multiplier of 5 on a total bet of 200 credits 1000 coins.
         float coinsWon = cashAwarded * BetHandler.totalBet;
         OnReelExitDialogBox.Activate(coinsWon, callBak);
-        GameController.ControllerInstance.UpdateData(false, coinsWon);
         EconomyManager.totalCoins += coinsWon;
+        GameController.ControllerInstance.UpdateData(false, coinsWon);
         EventManager.ChangeWinningCoins(coinsWon);
         EventManager.ChangeTotalCoins(EconomyManager.totalCoins, 0f, 50L);
 

@@ -412,7 +412,8 @@ public class FeatureTests : GameTest
 		}
 		while (SlotMachineBase.xpSymbolWinned == 0 && ++spins < 50);
 		Assert.Equal(xp + (1 + SlotMachineBase.xpSymbolWinned) * 0.2 * BetHandler.totalBet, EconomyManager.totalXp, 3);
-		Assert.Equal(SlotMachineBase.xpSymbolWinned, Shown.Count(name => name == "XpSymbol"));
+		Assert.Equal(SlotMachineBase.xpSymbolWinned, Enumerable.Range(0, SlotMachineBase.rowCount * SlotMachineBase.columnCount)
+			.Count(cell => Machine.pool.GetSymbolTransform(cell).name == "XpSymbol"));
 	}
 
 	[Fact]
@@ -460,6 +461,9 @@ public class FeatureTests : GameTest
 		WaitFor(() => !Active("CasinoOnReelGame(Clone)") && Machine.spinStates == SpinStatesTypes.Idle, "back to play");
 		EngineHost.Run(1f);
 		Assert.Equal(coins + won, EconomyManager.totalCoins);
+		var saved = new SaveData();
+		saved.GetDataFromFile();
+		Assert.Equal(coins + won, saved.totalCoins);
 	}
 
 	/// <summary>Waits until done, collecting the level-up (and machine unlock) dialogs that XP brings meanwhile.</summary>

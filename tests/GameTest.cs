@@ -23,6 +23,8 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable("SLOTS_DATA_PATH", Path.Combine(Folder, "game"));
 		Server = new SlotServer(Path.Combine(Folder, "server"));
 		Server.Start();
+		// One minute into a running tournament, so that no test meets a tournament's end by the time of day.
+		ToCycle(Server.TournamentBreak + TimeSpan.FromMinutes(1));
 		// The game's statics as a new process has them: a new player logs in as a guest, no events are subscribed, no
 		// machine is open or downloading, the settings are the defaults and the data folder is this test's.
 		EngineHost.Reset();
@@ -35,6 +37,14 @@ public abstract class GameTest : IDisposable
 		GameController.ControllerInstance = null;
 		GameController.downloaders.Clear();
 		SlotNetwork.FilePath.versioncontrolpath = SlotNetwork.FilePath.persistentpath = Application.persistentDataPath + "/";
+	}
+
+	/// <summary>Moves the server's clock to that point of its tournament cycle (a break, then the tournament).</summary>
+	protected void ToCycle(TimeSpan into)
+	{
+		long period = (Server.TournamentBreak + Server.TournamentLength).Ticks;
+		long now = (Server.Now - new DateTime(2000, 1, 1, 0, 0, 0, DateTimeKind.Utc)).Ticks % period;
+		Server.ClockOffset += TimeSpan.FromTicks(into.Ticks - now);
 	}
 
 	/// <summary>Loads scene 0, as `dotnet run --project host` does.</summary>

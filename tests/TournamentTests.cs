@@ -42,14 +42,6 @@ public class TournamentTests : GameTest
 		WaitFor(() => GameController.ControllerInstance.spinStates == SpinStatesTypes.Idle, "reels stopped", 8f);
 	}
 
-	/// <summary>Moves the server's clock to that point of its tournament cycle (a break, then the tournament).</summary>
-	void ToCycle(TimeSpan into)
-	{
-		long period = (Server.TournamentBreak + Server.TournamentLength).Ticks;
-		long now = (Server.Now - new DateTime(2000, 1, 1, 0, 0, 0, DateTimeKind.Utc)).Ticks % period;
-		Server.ClockOffset += TimeSpan.FromTicks(into.Ticks - now);
-	}
-
 	void Later(TimeSpan time)
 	{
 		Server.ClockOffset += time;
