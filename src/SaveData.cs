@@ -24,7 +24,7 @@ public class SaveData
 	/// Bit n set means machine n is unlocked.
 	/// </summary>
 	public int lockMask;
-	public int loyality;
+	public int loyality = 1;
 	/// <summary>
 	/// One entry per WinCelebration value.
 	/// </summary>

@@ -87,6 +87,7 @@ public class LobbyTests : GameTest
 		Assert.Equal(0.5f, GameObject.Find("XpBar").GetComponent<UISprite>().fillAmount, 3);
 		WaitFor(() => Text("MiniJackpot") == "$" + Server.Data.Jackpots["Min"], "minor jackpot");
 		Assert.Equal("$" + Server.Data.Jackpots["Major"], Text("MajorJackpot"));
+		Assert.Equal("10000", UnityEngine.Object.FindObjectOfType<FortuneOfWheel>().wheelWinValues[0].text);
 	}
 
 	[Fact]
