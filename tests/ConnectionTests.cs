@@ -56,6 +56,19 @@ public class ConnectionTests : GameTest
 	}
 
 	[Fact]
+	public void FacebookLoginThatCannotReachTheServerLeavesNoSpinner()
+	{
+		Server.Stop();
+		Start();
+		Click("LoginButton");
+		WaitFor(() => API.state == OnlineState.LOGGED_OUT && GameObject.Find("LoginButton") != null, "login failed");
+		Click("LaterButton");
+		WaitForScene("Lobby");
+		Assert.Equal(0, API.RequestsCount);
+		Assert.Null(GameObject.Find("LoadingIcon1"));
+	}
+
+	[Fact]
 	public void RepliesReachTheirRequestersByRouteAndReleaseTheRequestCounter()
 	{
 		Start();

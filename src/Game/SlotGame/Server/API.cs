@@ -151,13 +151,14 @@ namespace Game.SlotGame.Server
 		}
 
 		/// <summary>
-		/// A login that ended without a connector: back to logged out, and every login requester
-		/// gets null.
+		/// A login that ended without a connector: back to logged out, none of its requests still
+		/// counted, and every login requester gets null.
 		/// </summary>
 		public static void LoginFailed()
 		{
 			CloseClient();
 			state = OnlineState.LOGGED_OUT;
+			RequestsCount = 0;
 			Queue<Action<JsonObject>> callbacks;
 			if (pendingCallbacks.TryGetValue(APIRoutes.RE_CONNECT, out callbacks))
 			{
