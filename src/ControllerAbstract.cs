@@ -133,8 +133,8 @@ public abstract class ControllerAbstract
         {
             this.callBack();
         }
-        // Free spins, won or gifted, are not counted as bets.
-        UpdateData(GameStates != GameStatesTypes.FreeSpin && freeSpinsRewardedCount <= 0);
+        // Free spins, won or gifted, and cascade re-spins are not counted as bets.
+        UpdateData(GameStates != GameStatesTypes.FreeSpin && freeSpinsRewardedCount <= 0 && SlotMachineBase.freshSpin);
     }
 
     public void SpinTheReel(bool freshSpin = true)

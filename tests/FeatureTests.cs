@@ -431,6 +431,9 @@ public class FeatureTests : GameTest
 		WaitFor(() => Landing.Boards.Count == 0 && Machine.spinStates == SpinStatesTypes.Idle, "cascade over:\n" + GameHost.Show(), 15f);
 		Assert.Equal(coins - 20 + 25, EconomyManager.totalCoins);
 		Assert.Equal("25", Text("Win"));
+		// The server counts one bet for the paid spin and none for the re-spin that refilled the reels.
+		EngineHost.Run(1f);
+		Assert.Equal(20, Server.FindUser(ProfileManager.MyProfile.Id).TotalBets);
 		// The won cells were refilled from above: each reel now shows one symbol top to bottom.
 		Assert.Equal(new[] { 5003, 5004, 5005 }, Enumerable.Range(0, 3).Select(column => SlotMachineBase.spinOutcomeSymbols[0, column]));
 		Assert.Equal(new[] { "Sapphire", "Sapphire", "Sapphire", "Diamond", "Diamond", "Diamond", "Topaz", "Topaz", "Topaz" },
