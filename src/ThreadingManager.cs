@@ -1,15 +1,21 @@
 using System;
-using System.Threading;
+using System.Collections;
 
 /// <summary>
-/// Runs work off the main loop. The work hands its result back through state that a coroutine on
-/// the main loop polls (see SlotMachine.CheckMathProcessCompleted), so no engine call is made from
-/// the worker thread by this class.
+/// Runs work apart from its caller: the work starts on the next frame of the main loop, so a caller
+/// that polls for its result (see SlotMachine.CheckMathProcessCompleted) meets it on a later frame,
+/// as it would from a worker thread, and no engine call is made off the main loop.
 /// </summary>
 public static class ThreadingManager
 {
 	public static void RunAsync(Action action)
 	{
-		ThreadPool.QueueUserWorkItem(state => action());
+		CoroutineStarter.Instance.StartCoroutine(NextFrame(action));
+	}
+
+	static IEnumerator NextFrame(Action action)
+	{
+		yield return null;
+		action();
 	}
 }

@@ -412,8 +412,7 @@ public class FeatureTests : GameTest
 		}
 		while (SlotMachineBase.xpSymbolWinned == 0 && ++spins < 50);
 		Assert.Equal(xp + (1 + SlotMachineBase.xpSymbolWinned) * 0.2 * BetHandler.totalBet, EconomyManager.totalXp, 3);
-		Assert.Equal(SlotMachineBase.xpSymbolWinned, Enumerable.Range(0, SlotMachineBase.rowCount * SlotMachineBase.columnCount)
-			.Count(cell => Machine.pool.GetSymbolTransform(cell).name == "XpSymbol"));
+		Assert.Equal(SlotMachineBase.xpSymbolWinned, Shown.Count(name => name == "XpSymbol"));
 	}
 
 	[Fact]

@@ -36,7 +36,7 @@ public class SpinMathTests : GameTest
 		SlotMachine machine = Roman();
 		for (int spin = 0; spin < 200; spin++)
 		{
-			machine.Spin();
+			machine.Spin(false);
 			int[,] outcome = SlotMachineBase.spinOutcomeSymbols;
 			for (int column = 0; column < roman.columnCount; column++)
 			{

@@ -74,7 +74,7 @@ namespace Model.Machine
         /// Clears the completion flag first so CheckMathProcessCompleted waits for this spin rather
         /// than a previous one.
         /// </summary>
-        public void Spin(bool threaded = false)
+        public void Spin(bool threaded = true)
         {
             mathProcessCompleted = false;
             if (threaded)
