@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Globalization;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -102,7 +101,7 @@ namespace SlotGameServer
 			string method = request.HttpMethod.ToUpperInvariant();
 
 			if (parts[0] == "images")
-				return new Answer { ContentType = "image/png", Body = BlankPng(1, 1) };
+				return new Answer { ContentType = "image/png", Body = BlankPng };
 			if (path == "api/v1/games/slot.json")
 				return Answer.Json(new JsonObject { ["state"] = state });
 			if (parts.Length < 3 || parts[0] != "api" || parts[1] != "v1")
@@ -133,29 +132,14 @@ namespace SlotGameServer
 			return Answer.Error(404, "Not found");
 		}
 
-		/// <summary>Form fields of the body: urlencoded or multipart (as WWWForm sends them).</summary>
+		/// <summary>Form fields of the urlencoded body (as WWWForm sends them).</summary>
 		static NameValueCollection ReadForm(HttpListenerRequest request)
 		{
 			var form = new NameValueCollection();
 			if (!request.HasEntityBody)
 				return form;
-			string text;
 			using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
-				text = reader.ReadToEnd();
-			string type = request.ContentType ?? "";
-			Match boundary = Regex.Match(type, "boundary=\"?([^\";]+)\"?");
-			if (type.StartsWith("multipart/form-data") && boundary.Success)
-			{
-				foreach (string part in text.Split("--" + boundary.Groups[1].Value))
-				{
-					int split = part.IndexOf("\r\n\r\n", StringComparison.Ordinal);
-					Match name = Regex.Match(part, "name=\"([^\"]*)\"");
-					if (split >= 0 && name.Success)
-						form[name.Groups[1].Value] = part.Substring(split + 4).TrimEnd('\r', '\n');
-				}
-			}
-			else
-				form.Add(HttpUtility.ParseQueryString(text));
+				form.Add(HttpUtility.ParseQueryString(reader.ReadToEnd()));
 			return form;
 		}
 
@@ -230,10 +214,8 @@ namespace SlotGameServer
 		}
 
 		/// <summary>
-		/// The bundle files in Machines/&lt;n&gt;/. Each file's bundle_type and version come from manifest.json
-		/// there ({"file name": {"bundle_type": "...", "version": "n"}}); a file it does not name is typed
-		/// by its name as the game names its bundles (Graphics1_v1, m1_v1, Mini1_v1: graphic, math, mini
-		/// game) with the number after "_v" as version.
+		/// The bundle files in Machines/&lt;n&gt;/, each typed by its name as the game names its bundles
+		/// (Graphics1_v1, m1_v1, Mini1_v1: graphic, math, mini game) with the number after "_v" as version.
 		/// </summary>
 		Answer Assets(string machine, HttpListenerRequest request)
 		{
@@ -241,18 +223,11 @@ namespace SlotGameServer
 			var list = new JsonArray();
 			if (folder == null || !Directory.Exists(folder))
 				return Answer.Json(list);
-			JsonObject manifest = null;
-			string manifestFile = Path.Combine(folder, "manifest.json");
-			if (File.Exists(manifestFile))
-				manifest = JsonNode.Parse(File.ReadAllText(manifestFile)) as JsonObject;
 			string host = request.Headers["Host"] ?? (Loopback + ":" + HttpPort);
 			foreach (string file in Directory.GetFiles(folder).OrderBy(f => f, StringComparer.Ordinal))
 			{
 				string name = Path.GetFileName(file);
-				if (name == "manifest.json" || name.StartsWith("."))
-					continue;
-				JsonObject entry = manifest != null ? manifest[name] as JsonObject : null;
-				string bundleType = Str(entry, "bundle_type") ?? BundleTypeOf(name);
+				string bundleType = BundleTypeOf(name);
 				if (!BundleTypes.Contains(bundleType))
 					continue;
 				Match v = Regex.Match(Path.GetFileNameWithoutExtension(name), "_v(\\d+)$");
@@ -260,7 +235,7 @@ namespace SlotGameServer
 				list.Add(new JsonObject
 				{
 					["bundle_type"] = bundleType,
-					["version"] = Str(entry, "version") ?? (v.Success ? v.Groups[1].Value : "1"),
+					["version"] = v.Success ? v.Groups[1].Value : "1",
 					["file_file_size"] = info.Length,
 					["file_updated_at"] = info.LastWriteTimeUtc.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'"),
 					["url"] = "http://" + host + "/api/v1/machines/" + machine + "/files/" + Uri.EscapeDataString(name),
@@ -289,62 +264,7 @@ namespace SlotGameServer
 			return new Answer { ContentType = "application/octet-stream", Body = File.ReadAllBytes(Path.Combine(folder, name)) };
 		}
 
-		// ---- a blank picture for every image_url ----
-
-		/// <summary>A fully transparent RGBA PNG of the given size.</summary>
-		static byte[] BlankPng(int width, int height)
-		{
-			var raw = new byte[height * (1 + width * 4)];     // filter byte 0 and transparent pixels per row
-			byte[] pixels;
-			using (var packed = new MemoryStream())
-			{
-				using (var z = new ZLibStream(packed, CompressionLevel.Optimal))
-					z.Write(raw, 0, raw.Length);
-				pixels = packed.ToArray();
-			}
-			var png = new MemoryStream();
-			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
-			var header = new byte[13];
-			WriteBigEndian(header, 0, (uint)width);
-			WriteBigEndian(header, 4, (uint)height);
-			header[8] = 8;                                      // bit depth
-			header[9] = 6;                                      // colour type RGBA
-			PngChunk(png, "IHDR", header);
-			PngChunk(png, "IDAT", pixels);
-			PngChunk(png, "IEND", new byte[0]);
-			return png.ToArray();
-		}
-
-		static void PngChunk(Stream png, string type, byte[] data)
-		{
-			var lengthBytes = new byte[4];
-			WriteBigEndian(lengthBytes, 0, (uint)data.Length);
-			png.Write(lengthBytes);
-			byte[] typeAndData = Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
-			png.Write(typeAndData);
-			var crcBytes = new byte[4];
-			WriteBigEndian(crcBytes, 0, Crc32(typeAndData));
-			png.Write(crcBytes);
-		}
-
-		static void WriteBigEndian(byte[] buffer, int offset, uint value)
-		{
-			buffer[offset] = (byte)(value >> 24);
-			buffer[offset + 1] = (byte)(value >> 16);
-			buffer[offset + 2] = (byte)(value >> 8);
-			buffer[offset + 3] = (byte)value;
-		}
-
-		static uint Crc32(byte[] data)
-		{
-			uint crc = 0xFFFFFFFF;
-			foreach (byte b in data)
-			{
-				crc ^= b;
-				for (int k = 0; k < 8; k++)
-					crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
-			}
-			return ~crc;
-		}
+		/// <summary>A blank picture for every image_url: a transparent 1x1 PNG.</summary>
+		static readonly byte[] BlankPng = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR42mNgAAIAAAUAAen63NgAAAAASUVORK5CYII=");
 	}
 }

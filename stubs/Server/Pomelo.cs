@@ -19,7 +19,6 @@ namespace SlotGameServer
 		public const string RE_JOIN_MACHINE = "connector.entryHandler.joinMachine";
 		public const string RE_LEVEL_UPDATED = "connector.entryHandler.levelUpdated";
 		public const string RE_STAND_UP = "connector.entryHandler.standUp";
-		public const string RE_BROADCAST = "poker.pokerHandler.general";
 		public const string RE_SPIN_STATUS = "slot.slotHandler.spinStatus";
 		public const string RE_UPDATE_PROFILE = "slot.slotHandler.updateProfile";
 		public const string RE_MYFRIEND = "slot.slotHandler.myFriends";
@@ -195,15 +194,13 @@ namespace SlotGameServer
 						return new JsonObject { ["code"] = 200, ["success"] = true };
 					case Routes.RE_JOIN_MACHINE:
 					case Routes.RE_LEVEL_UPDATED:
-						return JoinMachine(c, u, MachineOf(body));
+						return JoinMachine(c, u, MachineNumber(Str(body, "machineNumber")));
 					case Routes.RE_SPIN_STATUS:
 						return SpinStatus(c, u, body);
 					case Routes.RE_UPDATE_PROFILE:
 						return UpdateProfile(u, body);
 					case Routes.RE_MYFRIEND:
 						return new JsonObject { ["code"] = 200, ["success"] = true, ["friends"] = FriendList(u) };
-					case Routes.RE_BROADCAST:
-						return new JsonObject { ["code"] = 200 };
 				}
 				return new JsonObject { ["code"] = 500, ["message"] = "Unknown route " + route, ["success"] = false };
 			}
@@ -282,40 +279,6 @@ namespace SlotGameServer
 			}
 			Save();
 			return new JsonObject { ["code"] = 200, ["success"] = true, ["user"] = Profile(u) };
-		}
-
-		/// <summary>The machine a joinMachine/levelUpdated names: a machine number or MachineType name,
-		/// under a machine key, in "args", or as the body's only value.</summary>
-		static int MachineOf(JsonObject body)
-		{
-			foreach (string key in new[] { "machineType", "machine_type", "machineNumber", "machine_number", "machineId", "machine_id", "machine", "type", "0" })
-			{
-				int n = MachineNumber(Str(body, key));
-				if (n > 0)
-					return n;
-			}
-			if (body["args"] is JsonArray args && args.Count > 0)
-				return MachineNumber(args[0] is JsonValue v && v.TryGetValue(out string s) ? s : args[0]?.ToJsonString());
-			foreach (var field in body)
-			{
-				int n = MachineNumber(Str(body, field.Key));
-				if (n > 0)
-					return n;
-			}
-			return 0;
-		}
-
-		/// <summary>The body's bet and coins: named, in "args", or the first two values.</summary>
-		static double[] BetAndCoins(JsonObject body)
-		{
-			if (Str(body, "bet") != null || Str(body, "coins") != null)
-				return new[] { Num(Str(body, "bet")), Num(Str(body, "coins")) };
-			var values = new List<double>();
-			if (body["args"] is JsonArray args)
-				values.AddRange(args.Select(a => Num(a is JsonValue v && v.TryGetValue(out string s) ? s : a?.ToJsonString())));
-			else
-				values.AddRange(body.Where(f => f.Key != "route").Select(f => Num(Str(body, f.Key))));
-			return new[] { values.Count > 0 ? values[0] : 0, values.Count > 1 ? values[1] : 0 };
 		}
 
 		void PushAll(string route, JsonObject body)

@@ -36,7 +36,7 @@ namespace SlotGameServer
 		bool jackpotChanged = true;
 
 		/// <summary>The machine numbers of the game's MachineType.</summary>
-		static readonly Dictionary<string, int> MachineTypes = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase)
+		static readonly Dictionary<string, int> MachineTypes = new Dictionary<string, int>
 		{
 			{ "Roman", 1 }, { "Pirate", 2 }, { "Arabian", 3 }, { "Racing", 4 }, { "Egyptian", 5 },
 			{ "BurlesqueController", 6 }, { "Underwater", 7 }, { "Sports", 8 }, { "Cities", 9 }, { "Casino", 10 },
@@ -46,13 +46,8 @@ namespace SlotGameServer
 
 		static int MachineNumber(string text)
 		{
-			if (string.IsNullOrEmpty(text))
-				return 0;
-			text = text.Trim('"');
 			int n;
-			if (int.TryParse(text, out n))
-				return MachineTypes.ContainsValue(n) ? n : 0;
-			return MachineTypes.TryGetValue(text, out n) ? n : 0;
+			return int.TryParse(text, out n) && MachineTypes.ContainsValue(n) ? n : 0;
 		}
 
 		public static string MachineName(int machine)
@@ -207,8 +202,7 @@ namespace SlotGameServer
 		/// tournament points for the machine the connection plays.</summary>
 		JsonObject SpinStatus(PomeloConnection c, UserRecord u, JsonObject body)
 		{
-			double[] betAndCoins = BetAndCoins(body);
-			double bet = betAndCoins[0], coins = betAndCoins[1];
+			double bet = Num(Str(body, "bet")), coins = Num(Str(body, "coins"));
 			u.TotalBets += bet;
 			u.TotalWon += coins;
 			if (bet > 0)
