@@ -159,6 +159,18 @@ public class TournamentTests : GameTest
 	}
 
 	[Fact]
+	public void J38_JackpotLabelsOnTheMachineShowTheAmountsBeforeAnyBet()
+	{
+		PlayerPrefs.SetInt("Tutorial", 1);
+		Lobby();
+		Server.Tick();      // the login's push is out before the amount changes
+		lock (Server.Sync)
+			Server.Data.Jackpots["Min"] = 123456;
+		Click("Roman");
+		WaitFor(() => Shown("MiniJackpotAmount") && Text("MiniJackpotAmount") == "123456", "amount on joining the machine", 20f);
+	}
+
+	[Fact]
 	public void J38_AnotherPlayersJackpotWinIsAnnouncedInTheLobby()
 	{
 		Lobby();

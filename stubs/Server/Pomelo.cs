@@ -191,9 +191,11 @@ namespace SlotGameServer
 				{
 					case Routes.RE_STAND_UP:
 						c.Machine = 0;
+						jackpotChanged = true;
 						return new JsonObject { ["code"] = 200, ["success"] = true };
 					case Routes.RE_JOIN_MACHINE:
 					case Routes.RE_LEVEL_UPDATED:
+						jackpotChanged = true;
 						return JoinMachine(c, u, MachineNumber(Str(body, "machineNumber")));
 					case Routes.RE_SPIN_STATUS:
 						return SpinStatus(c, u, body);
