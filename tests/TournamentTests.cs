@@ -131,11 +131,12 @@ public class TournamentTests : GameTest
 	}
 
 	[Fact]
-	public void J37_ARefusedCollectPaysNothingAndSaysSo()
+	public void J37_ARefusedCollectPaysNothingSaysSoAndIsOfferedAgainAtTheNextLogin()
 	{
 		RankedInRoman();
 		Later(Server.TournamentLength);
 		WaitFor(() => Shown("TournamentWin"), "rank popup");
+		RewardRecord reward = Server.Data.Rewards.Single();
 		lock (Server.Sync)
 			Server.Data.Rewards.Clear();
 		double coins = EconomyManager.totalCoins;
@@ -143,6 +144,18 @@ public class TournamentTests : GameTest
 		WaitFor(() => Shown("GeneralPopUpSingle"), "no-net popup");
 		Assert.Equal(PopUpConstants.NO_NET_COINS_SAVED.title, GeneralPopUpSingle.instance.title.text);
 		Assert.Equal(coins, EconomyManager.totalCoins);
+
+		// The server still holds the prize, untaken.
+		lock (Server.Sync)
+			Server.Data.Rewards.Add(reward);
+		Restart();
+		Click("LaterButton");
+		WaitForScene("Lobby");
+		WaitFor(() => Shown("TournamentWin"), "rank popup again");
+		coins = EconomyManager.totalCoins;
+		Click("WinCollectButton");
+		WaitFor(() => EconomyManager.totalCoins == coins + 5000, "prize paid");
+		Assert.True(Server.Data.Rewards.Single().Taken);
 	}
 
 	[Fact]

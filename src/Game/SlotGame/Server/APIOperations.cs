@@ -120,6 +120,13 @@ namespace Game.SlotGame.Server
 				{
 					ProfileManager.MyProfile.UpdateLocalWithServerData(json);
 				}
+
+				// Tournament results not yet taken (a collect that failed) are shown again.
+				HttpAPI.TournamentStatus(results =>
+				{
+					if (results != null)
+						results.ForEach(ServerEvents.TriggerTournamentOver);
+				});
 			}
 			else if (data == null)
 			{
