@@ -42,7 +42,8 @@ public class TournamentCollection : MonoBehaviour
     public CacheData[] Cache;
 
     /// <summary>
-    /// Slot in Cache that Callback writes to. LoopThroughMachines sets it just before each request.
+    /// Slot in Cache of the request being sent. LoopThroughMachines sets it just before each
+    /// request, and the request's callback keeps it for its reply.
     /// </summary>
     private int currentIndex = 0;
     public float refreshTimer = 0;
@@ -304,13 +305,14 @@ public class TournamentCollection : MonoBehaviour
     /// </summary>
     private void JoinMachine()
     {
-        API.Request("connector.entryHandler.joinMachine", Callback, new object[] { MachineType.Arabian });
+        JoinMachine(MachineType.Arabian);
     }
 
     private void JoinMachine(MachineType machineType)
     {
         Debug.Log("------- JoinMachine - " + machineType);
-        API.Request("connector.entryHandler.joinMachine", Callback, new object[] { machineType });
+        int index = currentIndex;
+        API.Request("connector.entryHandler.joinMachine", (data) => { Callback(data, index); }, new object[] { machineType });
     }
 
     private void JoinMachine(System.Action<SimpleJson.JsonObject> callback, MachineType machineType)
@@ -321,10 +323,10 @@ public class TournamentCollection : MonoBehaviour
     /// <summary>
     /// A null response still yields an entry holding the default placeholder values.
     /// </summary>
-    private void Callback(SimpleJson.JsonObject data)
+    private void Callback(SimpleJson.JsonObject data, int index)
     {
         CacheData cachedData = new CacheData(data);
-        Cache[currentIndex] = cachedData;
+        Cache[index] = cachedData;
     }
 
     /// <summary>

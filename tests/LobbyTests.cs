@@ -349,15 +349,11 @@ public class LobbyTests : GameTest
 	{
 		GuestLobby();
 		var panels = UnityEngine.Object.FindObjectsOfType<TournamentInformation>();
-		Time.timeScale = 10f;
-		try
-		{
-			WaitFor(() => panels.All(p => p.LevelLabel.text == "1 - 10"), "panels filled");
-		}
-		finally
-		{
-			Time.timeScale = 1f;
-		}
+		// A pass starts now and the server holds its replies for 1.5 s, so they arrive after the requests that follow.
+		UnityEngine.Object.FindObjectOfType<TournamentCollection>().refreshTimer = 30f;
+		lock (Server.Sync)
+			EngineHost.Run(1.5f);
+		WaitFor(() => panels.All(p => p.LevelLabel.text == "1 - 10"), "panels filled");
 		string[] names = { "Roman", "Arabian", "Pirate", "Racing", "Egyptian", "Burlesque", "Underwater", "Sports", "Cities" };
 		Assert.Equal(names, panels.Select(p => p.MachineNameLabel.text));
 		Assert.All(panels, p => Assert.Equal("True", p.TournamentStartLabel.text));
