@@ -155,8 +155,12 @@ namespace SlotHost
 			Tap("BetUpButton", bottom, panel, "BetIncrease");
 			Tap("PayTableButton", bottom, panel, "ActivePayTable");
 			GameObject spin = Obj("SpinButton", bottom);
+			// Closed as in the scene: scaled to nothing until a long press on SPIN plays their tween forward.
 			GameObject counts = Obj("AutoSpinCounts", bottom);
-			ButtonLongPressScript press = Add<ButtonLongPressScript>(spin, "SpinCountTween", Add<TweenScale>(counts),
+			counts.transform.localScale = Vector3.zero;
+			TweenScale countsTween = Add<TweenScale>(counts, "from", Vector3.zero);
+			countsTween.enabled = false;
+			ButtonLongPressScript press = Add<ButtonLongPressScript>(spin, "SpinCountTween", countsTween,
 				"ButtonLabelText", Label("Label", spin, "SPIN"), "TaglineLabelText", Label("Tagline", spin, "Hold For\nAuto Spin"));
 			foreach (int count in new[] { 10, 25, 50, 100, 200 })
 				Button(count.ToString(), counts, press, "SelectSpinNo");

@@ -139,6 +139,7 @@ public class MachineTests : GameTest
 		PlayerLocalData.FastSpin = true;
 		PlayerLocalData.IsBankrupt = true;
 		EconomyManager.totalCoins = 65;
+		Assert.DoesNotContain("AutoSpinCounts", GameHost.Show());
 		Assert.True(GameHost.Press("SpinButton", 0.6f));
 		Click("10");
 		Assert.Equal(GameStatesTypes.AutoSpin, Machine.GameStates);
