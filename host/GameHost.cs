@@ -115,12 +115,10 @@ namespace SlotHost
 			UICamera.hoveredObject = target;
 			Input.mousePosition = Camera.main != null ? Camera.main.WorldToScreenPoint(target.transform.position) : Vector3.zero;
 			Input.mouseButtonsDown.Add(0);
-			Input.mouseButtonsHeld.Add(0);
 			target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			EngineHost.Frame();
 			Input.mouseButtonsDown.Clear();
 			EngineHost.Run(seconds);
-			Input.mouseButtonsHeld.Clear();
 			target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 			target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			UICamera.currentTouch = null;

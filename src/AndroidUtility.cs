@@ -2,59 +2,21 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// Device helpers: the back key, closing every open dialog, the free storage, the native alert
-/// and the flag that the server asked for an app update. It is created on first use when no
-/// scene object carries it, and survives scene loads.
+/// Device helpers: closing every open dialog, the free storage, the native alert and the flag
+/// that the server asked for an app update.
 /// </summary>
 public class AndroidUtility : MonoBehaviour
 {
-	private static AndroidUtility utility;
-
 	/// <summary>
 	/// Set when the login reply says this version is too old; online play then stays off.
 	/// </summary>
 	public static bool updateRequired;
 
-	public static AndroidUtility instance
-	{
-		get
-		{
-			if (utility == null)
-			{
-				GameObject go = new GameObject("AndroidUtility");
-				DontDestroyOnLoad(go);
-				utility = go.AddComponent<AndroidUtility>();
-			}
-			return utility;
-		}
-	}
+	public static AndroidUtility instance;
 
 	void Awake()
 	{
-		utility = this;
-	}
-
-	/// <summary>
-	/// The back key closes the open dialog; with none open it asks whether to quit.
-	/// </summary>
-	void Update()
-	{
-		if (!Input.GetKeyDown(KeyCode.Escape))
-			return;
-
-		foreach (CrossHandler dialog in FindObjectsOfType<CrossHandler>())
-		{
-			if (dialog.gameObject.activeInHierarchy)
-			{
-				dialog.ReverseAnimation();
-				return;
-			}
-		}
-
-		if (GeneralPopUp.instance != null && !GeneralPopUp.instance.gameObject.activeSelf)
-		{
-			GeneralPopUp.ShowPopUp(PopUpConstants.EXIT, () => Application.Quit(), () => GeneralPopUp.instance.SetActive(false));
-		}
+		instance = this;
 	}
 
 	/// <summary>

@@ -3,32 +3,17 @@ using UnityEngine;
 
 /// <summary>
 /// Runs coroutines for plain classes and for objects that may be inactive, and lets the screen
-/// sleep again a while after downloads end. It is created on first use when no scene object
-/// carries it, and survives scene loads.
+/// sleep again a while after downloads end.
 /// </summary>
 public class CoroutineStarter : MonoBehaviour
 {
-	private static CoroutineStarter starter;
-
 	private static Coroutine sleepRoutine;
 
-	public static CoroutineStarter Instance
-	{
-		get
-		{
-			if (starter == null)
-			{
-				GameObject go = new GameObject("CoroutineStarter");
-				DontDestroyOnLoad(go);
-				starter = go.AddComponent<CoroutineStarter>();
-			}
-			return starter;
-		}
-	}
+	public static CoroutineStarter Instance;
 
 	void Awake()
 	{
-		starter = this;
+		Instance = this;
 	}
 
 	public static Coroutine RunStaticCoroutine(IEnumerator routine)

@@ -14,7 +14,7 @@ public class GameController : MonoBehaviour {
     public static ControllerAbstract ControllerInstance;
 	private static AsyncOperation levelLoad;
 
-	public static System.Collections.Generic.List<MachineDownLoader> downloaders = new System.Collections.Generic.List<MachineDownLoader> ();
+	public static BetterList<MachineDownLoader> downloaders = new BetterList<MachineDownLoader> ();
 
 	public static bool miniGameLoaded = false,
 						uiInGameLoaded = false,

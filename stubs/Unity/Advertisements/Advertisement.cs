@@ -1,17 +1,10 @@
-// Stand-in for Unity Ads' Advertisement: keeps the game id and test mode it is initialised with.
+// Stand-in for Unity Ads' Advertisement: initialising it does nothing.
 namespace UnityEngine.Advertisements
 {
 	public static class Advertisement
 	{
-		public static bool isInitialized { get; private set; }
-		public static string gameId { get; private set; }
-		public static bool testMode { get; private set; }
-
 		public static void Initialize(string appId, bool testMode)
 		{
-			gameId = appId;
-			Advertisement.testMode = testMode;
-			isInitialized = true;
 		}
 	}
 }

@@ -1,6 +1,4 @@
-// Stand-in for the Google Analytics plug-in: keeps the events in memory until stopped; nothing leaves the process.
-using System.Collections.Generic;
-
+// Stand-in for the Google Analytics plug-in: events go nowhere.
 public class GoogleAnalytics
 {
 	static GoogleAnalytics instance;
@@ -10,17 +8,11 @@ public class GoogleAnalytics
 		get { if (instance == null) instance = new GoogleAnalytics(); return instance; }
 	}
 
-	/// <summary>Tracked events as "category/action".</summary>
-	public readonly List<string> Events = new List<string>();
-	public bool Stopped { get; private set; }
-
 	public void TrackEvent(string category, string action)
 	{
-		if (!Stopped) Events.Add(category + "/" + action);
 	}
 
 	public void StopGATracker()
 	{
-		Stopped = true;
 	}
 }

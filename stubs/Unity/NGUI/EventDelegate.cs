@@ -57,8 +57,6 @@ public class EventDelegate
 	public MonoBehaviour target { get { return mTarget; } set { mTarget = value; mCallback = null; mParameters = null; } }
 	public string methodName { get { return mMethodName; } set { mMethodName = value; mCallback = null; mParameters = null; } }
 
-	public bool isValid { get { return mCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); } }
-
 	/// <summary>One entry per argument of the named method, made on first use so that callers can fill them in.</summary>
 	public Parameter[] parameters
 	{

@@ -6,7 +6,6 @@ public class UICamera : MonoBehaviour
 	/// <summary>One finger or the mouse: where it is, what it is over and what it holds pressed.</summary>
 	public class MouseOrTouch
 	{
-		public Vector2 pos;
 		public GameObject current;
 		public GameObject pressed;
 	}

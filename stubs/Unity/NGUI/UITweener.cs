@@ -13,8 +13,8 @@
 //       (null = straight line), ignoreTimeScale (true: runs on unscaled time, as while Time.timeScale is 0),
 //       delay (seconds before the first step after Begin/ResetToBeginning), duration (seconds, one way),
 //       onFinished (List<EventDelegate>, run when a Once play reaches its end, forward or reverse).
-//   Members: tweenFactor (raw 0..1 position), amountPerDelta (factor change per second, signed by direction),
-//       direction (+1 forward, -1 reverse), enabled (Behaviour), Play(bool forward), PlayForward(), PlayReverse(),
+//   Members: amountPerDelta (factor change per second, signed by direction),
+//       enabled (Behaviour), Play(bool forward), PlayForward(), PlayReverse(),
 //       ResetToBeginning() (back to the start of the current direction, delay again, samples), Sample(factor, isFinished).
 //   The stepping is in `protected virtual void Update()`: a subclass that needs its own Update overrides it and calls
 //   base.Update(); a subclass must not declare a separate non-override Update, which would hide the stepping.
@@ -39,8 +39,6 @@ public abstract class UITweener : MonoBehaviour
 	bool mStarted;
 	float mDelayLeft;
 
-	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
-	public float direction { get { return mDirection; } }
 	public float amountPerDelta { get { return duration > 0f ? mDirection / duration : mDirection * 1000f; } }
 
 	protected abstract void OnUpdate(float factor, bool isFinished);

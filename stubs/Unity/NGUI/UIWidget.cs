@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIWidget: keeps its colour, alpha, depth, size and pivot (nothing is drawn).
+// Stand-in for NGUI's UIWidget: keeps its colour, alpha, size and pivot (nothing is drawn).
 using UnityEngine;
 
 public class UIWidget : UIRect
@@ -7,7 +7,6 @@ public class UIWidget : UIRect
 
 	public Color color = Color.white;
 	public Pivot pivot = Pivot.Center;
-	public int depth;
 	public int width = 100;
 	public int height = 100;
 

@@ -1,4 +1,4 @@
-// Stand-in for the pomelo Unity client: JSON lines over TCP (requests answered by id, notifies, pushes by route), callbacks run on the main loop.
+// Stand-in for the pomelo Unity client: JSON lines over TCP (requests answered by id, pushes by route), callbacks run on the main loop.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -55,19 +55,6 @@ namespace pomeloUnityClient
 			lock (replies)
 				replies[id] = cb;
 			Send(id, route, msg);
-		}
-
-		public void request(string route, Action<JsonObject> cb)
-		{
-			request(route, new JsonObject(), cb);
-		}
-
-		/// <summary>
-		/// A request that gets no reply.
-		/// </summary>
-		public void notify(string route, JsonObject msg)
-		{
-			Send(0, route, msg);
 		}
 
 		/// <summary>

@@ -1,5 +1,4 @@
 // Stand-in for the Prime31 Google IAB plug-in: a billing service that answers unpaid unless a test has set it to pay.
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,23 +10,8 @@ public static class GoogleIAB
 	/// <summary>Set only by tests: when true a purchase is paid; otherwise every purchase fails unpaid.</summary>
 	public static bool StandInPays;
 
-	/// <summary>The store's price list, sku to price text; filled from setting SLOTS_IAB_PRICES ("sku=price;sku=price").</summary>
-	public static readonly Dictionary<string, string> Prices = ReadPrices();
-
 	static readonly List<GooglePurchase> owned = new List<GooglePurchase>();
 	static int orders;
-
-	static Dictionary<string, string> ReadPrices()
-	{
-		var prices = new Dictionary<string, string>();
-		string setting = Environment.GetEnvironmentVariable("SLOTS_IAB_PRICES") ?? "";
-		foreach (string pair in setting.Split(';', StringSplitOptions.RemoveEmptyEntries))
-		{
-			int eq = pair.IndexOf('=');
-			if (eq > 0) prices[pair.Substring(0, eq).Trim()] = pair.Substring(eq + 1).Trim();
-		}
-		return prices;
-	}
 
 	public static void init(string publicKey)
 	{
@@ -38,11 +22,7 @@ public static class GoogleIAB
 	{
 		var items = new List<GoogleSkuInfo>();
 		foreach (string sku in skus ?? new string[0])
-		{
-			string price;
-			Prices.TryGetValue(sku, out price);
-			items.Add(new GoogleSkuInfo { productId = sku, price = price ?? "" });
-		}
+			items.Add(new GoogleSkuInfo { productId = sku, price = "" });
 		var purchases = new List<GooglePurchase>(owned);
 		EngineHost.Post(() => GoogleIABManager.RaiseQueryInventorySucceeded(purchases, items));
 	}

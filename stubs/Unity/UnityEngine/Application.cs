@@ -5,7 +5,6 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
 	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
 
 	public static class Application
@@ -13,21 +12,10 @@ namespace UnityEngine
 		static string pendingLevel;
 		static AsyncOperation pendingOperation;
 
-		/// <summary>Every URL the code asked to open, in order.</summary>
-		public static readonly List<string> OpenedURLs = new List<string>();
-
 		public static int loadedLevel { get; private set; } = -1;
 		public static string loadedLevelName { get; private set; } = "";
-		public static bool isLoadingLevel { get { return pendingLevel != null; } }
-		public static int levelCount { get { return EngineHost.SceneNames.Length; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return false; } }
-		public static bool isPlaying { get { return true; } }
-		public static bool runInBackground { get; set; }
 		public static int targetFrameRate { get; set; } = -1;
-		public static string version { get; set; } = "1.0";
 
 		public static string persistentDataPath
 		{
@@ -42,10 +30,9 @@ namespace UnityEngine
 		}
 		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
 		public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
-		public static string temporaryCachePath { get { return Path.GetTempPath().TrimEnd('/', '\\'); } }
 
 		public static void Quit() { EngineHost.QuitRequested = true; }
-		public static void OpenURL(string url) { OpenedURLs.Add(url); }
+		public static void OpenURL(string url) { }
 
 		static string NameOf(int index)
 		{
@@ -82,7 +69,6 @@ namespace UnityEngine
 		{
 			pendingLevel = null; pendingOperation = null;
 			loadedLevel = -1; loadedLevelName = "";
-			OpenedURLs.Clear();
 		}
 	}
 }

@@ -34,19 +34,6 @@ namespace UnityEngine
 			return Objects().Where(g => g.activeInHierarchy).SelectMany(g => g.Live()).Where(c => type.IsInstanceOfType(c)).Cast<Object>();
 		}
 
-		internal static Type FindType(string name)
-		{
-			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				Type t = a.GetType(name);
-				if (t != null) return t;
-				try { t = a.GetTypes().FirstOrDefault(x => x.Name == name && typeof(Component).IsAssignableFrom(x)); }
-				catch (ReflectionTypeLoadException) { t = null; }
-				if (t != null) return t;
-			}
-			return null;
-		}
-
 		// ---- reflection helpers ----
 		static MethodInfo[] Methods(Type type, string name)
 		{
@@ -90,7 +77,7 @@ namespace UnityEngine
 			object result;
 			try { result = m.Invoke(b, null); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return; }
-			if (result is IEnumerator routine && b) StartCoroutine(b, routine, null);
+			if (result is IEnumerator routine && b) StartCoroutine(b, routine);
 		}
 		static bool Has(MonoBehaviour b, string name) { return Methods(b.GetType(), name).Any(x => x.GetParameters().Length == 0); }
 
@@ -108,7 +95,7 @@ namespace UnityEngine
 					object[] args = m.GetParameters().Length == 0 ? null : new[] { value ?? DefaultOf(m.GetParameters()[0].ParameterType) };
 					try
 					{
-						if (m.Invoke(b, args) is IEnumerator routine) StartCoroutine(b, routine, null);
+						if (m.Invoke(b, args) is IEnumerator routine) StartCoroutine(b, routine);
 					}
 					catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
 				}
@@ -197,8 +184,7 @@ namespace UnityEngine
 			if (type == typeof(Transform)) return go.transform;
 			if (runLifecycle)
 				foreach (RequireComponentAttribute req in type.GetCustomAttributes(typeof(RequireComponentAttribute), true))
-				foreach (Type r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-					if (r != null && go.GetComponent(r) == null) AddComponent(go, r, true);
+					if (go.GetComponent(req.m_Type0) == null) AddComponent(go, req.m_Type0, true);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.gameObject = go;
 			go.components.Add(c);
@@ -264,7 +250,6 @@ namespace UnityEngine
 			invokes.Add(new InvokeEntry { owner = b, method = method, due = Time.time + time, rate = rate });
 		}
 		internal static void CancelInvoke(MonoBehaviour b, string method) { invokes.RemoveAll(i => i.owner == b && (method == null || i.method == method)); }
-		internal static bool IsInvoking(MonoBehaviour b, string method) { return invokes.Any(i => i.owner == b && (method == null || i.method == method)); }
 
 		static void RunInvokes()
 		{
@@ -278,7 +263,7 @@ namespace UnityEngine
 		}
 
 		// ---- coroutines ----
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) return null;
 			if (owner.gameObject == null || !owner.gameObject.activeInHierarchy || owner.destroyed)
@@ -286,7 +271,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var co = new Coroutine { owner = owner, root = routine, methodName = methodName };
+			var co = new Coroutine { owner = owner, root = routine };
 			co.stack.Push(routine);
 			coroutines.Add(co);
 			Step(co);
@@ -327,11 +312,10 @@ namespace UnityEngine
 			}
 		}
 
-		static bool Ready(Coroutine co, bool endOfFrame)
+		static bool Ready(Coroutine co)
 		{
 			object w = co.waiting;
-			if (w is WaitForEndOfFrame) return endOfFrame;
-			if (endOfFrame || co.lastStepFrame == Time.frameCount) return false;
+			if (co.lastStepFrame == Time.frameCount) return false;
 			if (w is WaitForSeconds) return Time.time >= co.resumeTime;
 			if (w is CustomYieldInstruction custom) return !custom.keepWaiting;
 			if (w is Coroutine other) return other.done;
@@ -339,13 +323,13 @@ namespace UnityEngine
 			return true;
 		}
 
-		static void RunCoroutines(bool endOfFrame)
+		static void RunCoroutines()
 		{
 			foreach (Coroutine co in coroutines.ToArray())
 			{
 				if (co.done) continue;
 				if (!co.owner) { Finish(co); continue; }
-				if (Ready(co, endOfFrame)) Step(co);
+				if (Ready(co)) Step(co);
 			}
 		}
 
@@ -376,8 +360,7 @@ namespace UnityEngine
 		internal static void RunLateUpdate() { ForEachRunning("LateUpdate", b => b.started); }
 		/// <summary>Each enabled camera renders once a frame: OnPreRender on the scripts beside it.</summary>
 		internal static void RunPreRender() { ForEachRunning("OnPreRender", b => b.started && b.GetComponent<Camera>() != null && b.GetComponent<Camera>().enabled); }
-		internal static void RunTimers() { RunCoroutines(false); RunInvokes(); }
-		internal static void RunEndOfFrame() { RunCoroutines(true); }
+		internal static void RunTimers() { RunCoroutines(); RunInvokes(); }
 
 		internal static void RunDestroyQueue()
 		{

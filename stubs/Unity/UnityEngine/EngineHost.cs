@@ -29,7 +29,7 @@ namespace UnityEngine
 		public static void Post(Action a) { if (a != null) posted.Enqueue(a); }
 
 		/// <summary>One frame: posted actions, pending level load, Start, FixedUpdate (and trigger contacts), Update, coroutines and Invoke
-		/// timers, LateUpdate, end-of-frame coroutines, destroy queue.</summary>
+		/// timers, LateUpdate, destroy queue.</summary>
 		public static void Frame()
 		{
 			double now = Time.realtimeSinceStartup;
@@ -52,7 +52,6 @@ namespace UnityEngine
 			Engine.RunTimers();
 			Engine.RunLateUpdate();
 			Engine.RunPreRender();
-			Engine.RunEndOfFrame();
 			Engine.RunDestroyQueue();
 		}
 

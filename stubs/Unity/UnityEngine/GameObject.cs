@@ -22,47 +22,29 @@ namespace UnityEngine
 			components.Add(transform);
 			Engine.Register(this);
 		}
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 
 		public Transform transform { get; }
 		public GameObject gameObject { get { return this; } }
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
-		public bool isStatic { get; set; }
 		public bool activeSelf { get { return activeSelfValue; } }
 		public bool activeInHierarchy
 		{
 			get { return activeSelfValue && !destroyed && !isAsset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		public void SetActive(bool value) { Engine.SetActive(this, value); }
-		public bool CompareTag(string t) { return tag == t; }
 
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
-		public Rigidbody2D rigidbody2D { get { return GetComponent<Rigidbody2D>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
-		public Component AddComponent(Type type) { return Engine.AddComponent(this, type); }
 		public T AddComponent<T>() where T : Component { return (T)Engine.AddComponent(this, typeof(T)); }
-		public Component AddComponent(string className) { return AddComponent(Engine.FindType(className)); }
 
 		internal IEnumerable<Component> Live() { return components.Where(c => !c.destroyed); }
 		static bool Is(Component c, Type t) { return t.IsInstanceOfType(c); }
 
 		public Component GetComponent(Type type) { return Live().FirstOrDefault(c => Is(c, type)); }
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(string type) { return Live().FirstOrDefault(c => c.GetType().Name == type || c.GetType().FullName == type); }
-		public Component[] GetComponents(Type type) { return Live().Where(c => Is(c, type)).ToArray(); }
 		public T[] GetComponents<T>() { return Live().Where(c => c is T).Cast<T>().ToArray(); }
-		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
 
 		/// <summary>Active in its hierarchy; for a prefab asset, active as the prefab is saved.</summary>
 		bool Searchable
@@ -80,24 +62,17 @@ namespace UnityEngine
 			foreach (Transform child in transform.children.ToArray())
 				foreach (GameObject g in child.gameObject.Subtree(includeInactive)) yield return g;
 		}
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
 		public Component GetComponentInChildren(Type type, bool includeInactive)
 		{
 			return Subtree(includeInactive).SelectMany(g => g.Live()).FirstOrDefault(c => Is(c, type));
 		}
 		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T), false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			return Subtree(includeInactive).SelectMany(g => g.Live()).Where(c => Is(c, type)).ToArray();
-		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			return Subtree(includeInactive).SelectMany(g => g.Live()).Where(c => c is T).Cast<T>().ToArray();
 		}
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-		public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
 
 		internal IEnumerable<GameObject> Ancestry()
 		{
@@ -108,31 +83,16 @@ namespace UnityEngine
 			return Ancestry().Where(g => g.Searchable).SelectMany(g => g.Live()).FirstOrDefault(c => Is(c, type));
 		}
 		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			return Ancestry().Where(g => includeInactive || g.Searchable).SelectMany(g => g.Live()).Where(c => c is T).Cast<T>().ToArray();
-		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			Engine.Message(new[] { this }, methodName, value, options);
 		}
 		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
 		{
 			Engine.Message(Subtree(false).ToList(), methodName, parameter, options);
-		}
-		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			Engine.Message(Ancestry().ToList(), methodName, value, options);
 		}
 
 		/// <summary>Active object by name, or by a path of names ("a/b/c"; a leading '/' means a root object).</summary>
@@ -155,7 +115,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.PlayerPrefs: int/float/string values kept in a JSON file under
+// Stand-in for UnityEngine.PlayerPrefs: int/string values kept in a JSON file under
 // Application.persistentDataPath, written on every change and on Save(), re-read when that folder changes.
 using System;
 using System.Collections.Generic;
@@ -35,7 +35,6 @@ namespace UnityEngine
 					{
 						JsonObject v = pair.Value.AsObject();
 						if (v.ContainsKey("i")) values[pair.Key] = (int)v["i"];
-						else if (v.ContainsKey("f")) values[pair.Key] = (float)v["f"];
 						else values[pair.Key] = (string)v["s"];
 					}
 			}
@@ -52,7 +51,6 @@ namespace UnityEngine
 			{
 				var v = new JsonObject();
 				if (pair.Value is int i) v["i"] = i;
-				else if (pair.Value is float f) v["f"] = f;
 				else v["s"] = (string)pair.Value;
 				prefs[pair.Key] = v;
 			}
@@ -85,16 +83,10 @@ namespace UnityEngine
 
 		public static int GetInt(string key) { return Get(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
-		public static float GetFloat(string key) { return Get(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
 		public static string GetString(string key) { return Get(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
-		public static bool HasKey(string key) { EnsureLoaded(); return values.ContainsKey(key); }
-		public static void DeleteKey(string key) { EnsureLoaded(); if (values.Remove(key)) Write(); }
-		public static void DeleteAll() { EnsureLoaded(); values.Clear(); Write(); }
 		public static void Save() { EnsureLoaded(); Write(); }
 	}
 }

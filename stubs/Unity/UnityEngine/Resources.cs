@@ -15,8 +15,7 @@ namespace UnityEngine
 		static bool IsArt(Type t)
 		{
 			return typeof(Texture).IsAssignableFrom(t) || typeof(Sprite).IsAssignableFrom(t) || typeof(AudioClip).IsAssignableFrom(t)
-				|| typeof(Font).IsAssignableFrom(t) || typeof(Material).IsAssignableFrom(t) || typeof(Shader).IsAssignableFrom(t)
-				|| typeof(AnimationClip).IsAssignableFrom(t) || typeof(RuntimeAnimatorController).IsAssignableFrom(t) || typeof(Mesh).IsAssignableFrom(t);
+				|| typeof(Material).IsAssignableFrom(t) || typeof(Shader).IsAssignableFrom(t);
 		}
 		static bool IsPrefabType(Type t) { return typeof(GameObject).IsAssignableFrom(t) || typeof(Component).IsAssignableFrom(t); }
 		/// <summary>Asset classes of the game itself (not engine types): read from JSON data files.</summary>
@@ -62,7 +61,7 @@ namespace UnityEngine
 			string key = "art:" + type.FullName + ":" + path;
 			if (cache.TryGetValue(key, out Object cached)) return cached;
 			Object o;
-			if (type == typeof(Sprite) || type == typeof(Object)) o = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
+			if (type == typeof(Sprite) || type == typeof(Object)) o = new Sprite();
 			else if (type == typeof(Texture) || type == typeof(Texture2D)) o = new Texture2D(2, 2);
 			else if (type == typeof(Material)) o = new Material((Shader)null);
 			else o = (Object)Activator.CreateInstance(type, true);
@@ -122,7 +121,6 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
 		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
 		public static ResourceRequest LoadAsync(string path, Type type)
 		{
@@ -130,7 +128,6 @@ namespace UnityEngine
 		}
 
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { progress = 1f, isDone = true }; }
-		public static void UnloadAsset(Object asset) { }
 
 		internal static void ClearCache() { cache.Clear(); }
 	}

@@ -13,13 +13,10 @@ namespace UnityEngine
 		public static float deltaTime { get { return inFixedUpdate ? fixedDeltaTime : frameDelta; } }
 		public static float unscaledTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
-		public static float smoothDeltaTime { get { return frameDelta; } }
 		public static float fixedTime { get; internal set; }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; internal set; }
-		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
 		internal static float levelLoadTime;
 		public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
 	}

@@ -10,7 +10,6 @@ namespace HTTP
 {
 	public class Response
 	{
-		public int status;
 		public byte[] bytes;
 
 		/// <summary>
@@ -31,11 +30,9 @@ namespace HTTP
 		readonly WWWForm form;
 
 		/// <summary>
-		/// The answer; stays null when the request failed (then exception says why).
+		/// The answer; stays null when the request failed.
 		/// </summary>
 		public Response response;
-		public Exception exception;
-		public bool isDone;
 
 		public Request(string method, string uri) : this(method, uri, null)
 		{
@@ -59,7 +56,6 @@ namespace HTTP
 			Task.Run(async () =>
 			{
 				Response answer = null;
-				Exception failure = null;
 				try
 				{
 					using (HttpRequestMessage message = new HttpRequestMessage(new HttpMethod(method.ToUpperInvariant()), uri))
@@ -72,19 +68,16 @@ namespace HTTP
 						}
 						using (HttpResponseMessage reply = await client.SendAsync(message))
 						{
-							answer = new Response { status = (int)reply.StatusCode, bytes = await reply.Content.ReadAsByteArrayAsync() };
+							answer = new Response { bytes = await reply.Content.ReadAsByteArrayAsync() };
 						}
 					}
 				}
-				catch (Exception e)
+				catch (Exception)
 				{
-					failure = e;
 				}
 				EngineHost.Post(() =>
 				{
 					response = answer;
-					exception = failure;
-					isDone = true;
 					if (callback != null)
 						callback(this);
 				});

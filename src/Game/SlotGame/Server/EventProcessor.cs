@@ -5,32 +5,17 @@ using UnityEngine;
 namespace Game.SlotGame.Server
 {
 	/// <summary>
-	/// Runs queued server events on the main loop, in the order they came, once per frame. It is
-	/// created on first use when no scene object carries it.
+	/// Runs queued server events on the main loop, in the order they came, once per frame.
 	/// </summary>
 	public class EventProcessor : MonoBehaviour
 	{
-		private static EventProcessor processor;
-
 		private readonly Queue<KeyValuePair<Action<APIOperationData>, APIOperationData>> events = new Queue<KeyValuePair<Action<APIOperationData>, APIOperationData>>();
 
-		public static EventProcessor instance
-		{
-			get
-			{
-				if (processor == null)
-				{
-					GameObject go = new GameObject("EventProcessor");
-					DontDestroyOnLoad(go);
-					processor = go.AddComponent<EventProcessor>();
-				}
-				return processor;
-			}
-		}
+		public static EventProcessor instance;
 
 		void Awake()
 		{
-			processor = this;
+			instance = this;
 		}
 
 		/// <summary>
