@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using UnityEngine;
 
@@ -49,10 +50,10 @@ public class AndroidUtility : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The device's own alert box; without a device it goes to the log.
+	/// The device's own alert box; without a device it is printed on the standard output, which the host shows.
 	/// </summary>
 	public static void ShowAlertDialogBox(string message, string title, string button)
 	{
-		Debug.Log(title + " : " + message + " [" + button + "]");
+		Console.WriteLine("alert " + title + ": " + message + " [" + button + "]");
 	}
 }

@@ -258,8 +258,19 @@ public class LobbyTests : GameTest
 	{
 		GuestLobby();
 		Click("StoreButton");
-		Click("Item6");
-		EngineHost.Run(0.5f);
+		TextWriter console = Console.Out;
+		var output = new StringWriter();
+		Console.SetOut(output);
+		try
+		{
+			Click("Item6");
+			EngineHost.Run(0.5f);
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		Assert.Contains("alert Purchase Failed: Please Try Again [OK]", output.ToString());
 		Assert.Equal(20000, EconomyManager.totalCoins);
 		Assert.Equal(0, EconomyManager.saveData.TotalIAPmade);
 	}
