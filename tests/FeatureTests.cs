@@ -25,12 +25,17 @@ public class FeatureTests : GameTest
 
 		Landing(ISpinOutcome drawn) { this.drawn = drawn; }
 
-		/// <summary>Puts itself before the current machine's outcome code (each spin starts with this; a cascade does not).</summary>
+		/// <summary>The draw the XP symbol step takes: by default one that lands none, so that a board lands as queued.</summary>
+		public static System.Random Xp;
+
+		/// <summary>Puts itself before the current machine's outcome code and fixes its XP symbol draw (each spin starts with
+		/// this; a cascade does not).</summary>
 		public static void Install()
 		{
 			SlotMachine machine = GameController.ControllerInstance.currentMachine;
 			if (!(Outcome.GetValue(machine) is Landing))
 				Outcome.SetValue(machine, new Landing((ISpinOutcome)Outcome.GetValue(machine)));
+			DrawXp(Xp);
 		}
 
 		public int[,] GetPaylinesCurrentSpin()
@@ -44,20 +49,16 @@ public class FeatureTests : GameTest
 			var stops = (List<System.Random>)Stops.GetValue(drawn);
 			System.Random[] own = stops.ToArray();
 			for (int i = 0; i < stops.Count; i++)
-				stops[i] = new Top();
+				stops[i] = new Lowest();
 			try { return drawn.GetPaylinesCurrentSpin(); }
 			finally { stops.Clear(); stops.AddRange(own); }
-		}
-
-		class Top : System.Random
-		{
-			public override int Next(int min, int max) { return min; }
 		}
 	}
 
 	public FeatureTests()
 	{
 		Landing.Boards.Clear();
+		Landing.Xp = new Highest();
 		EventManager.StartSpinEvent -= Landing.Install;
 		EventManager.StartSpinEvent += Landing.Install;
 		PlayerLocalData.FastSpin = true;
@@ -401,18 +402,15 @@ public class FeatureTests : GameTest
 		Click("FreeSpinsCollect");
 		WaitForPlay();
 
-		// An XP symbol (on about a fifth of the spins) adds a fifth of the bet in XP, as the spin itself does.
-		double xp;
-		int spins = 0;
-		do
-		{
-			xp = EconomyManager.totalXp;
-			Land(NoWin());
-			Spin();
-		}
-		while (SlotMachineBase.xpSymbolWinned == 0 && ++spins < 50);
-		Assert.Equal(xp + (1 + SlotMachineBase.xpSymbolWinned) * 0.2 * BetHandler.totalBet, EconomyManager.totalXp, 3);
-		Assert.Equal(SlotMachineBase.xpSymbolWinned, Shown.Count(name => name == "XpSymbol"));
+		// An XP symbol (on about a fifth of the spins; here the lowest draw lands one) adds a fifth of the bet in XP, as the
+		// spin itself does.
+		Landing.Xp = new Lowest();
+		double xp = EconomyManager.totalXp;
+		Land(NoWin());
+		Spin();
+		Assert.Equal(1, SlotMachineBase.xpSymbolWinned);
+		Assert.Equal(xp + 2 * 0.2 * BetHandler.totalBet, EconomyManager.totalXp, 3);
+		Assert.Equal(1, Shown.Count(name => name == "XpSymbol"));
 	}
 
 	[Fact]

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using Game.SlotGame.Server;
+using Model.Machine;
 using SlotGameServer;
 using SlotHost;
 using UnityEngine;
@@ -65,6 +67,36 @@ public abstract class GameTest : IDisposable
 		GameHost.Stop();
 		Game.SlotGame.Server.API.Disconnect(true);
 		FB.Logout();
+	}
+
+	/// <summary>Hands the XP symbol step of the open machine's payout the draw given, in place of the one the game seeds
+	/// from the clock, until the machine's math is set up again: the lowest values land one XP symbol, the highest none.</summary>
+	protected static void DrawXp(System.Random draw)
+	{
+		object payout = typeof(SlotMachine).GetField("payoutCalculator", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameController.ControllerInstance.currentMachine);
+		var steps = (List<IExtraSymbolCalculator>)typeof(PayoutCalculation).GetField("ExtraSymbolList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(payout);
+		int xp = steps.FindIndex(step => step is XpSymbolCalculator || step is Drawn);
+		steps[xp] = new Drawn { Step = steps[xp] is Drawn drawn ? drawn.Step : steps[xp], Draw = draw };
+	}
+
+	class Drawn : IExtraSymbolCalculator
+	{
+		public IExtraSymbolCalculator Step;
+		public System.Random Draw;
+
+		public void Calculate(ref int[] matchedSymbols, System.Random generator) { Step.Calculate(ref matchedSymbols, Draw); }
+	}
+
+	/// <summary>A draw that always gives its lowest value.</summary>
+	protected class Lowest : System.Random
+	{
+		public override int Next(int min, int max) { return min; }
+	}
+
+	/// <summary>A draw that always gives its highest value.</summary>
+	protected class Highest : System.Random
+	{
+		public override int Next(int min, int max) { return max - 1; }
 	}
 
 	/// <summary>Waits for the active object of that name, then taps it as the host's `click` does.</summary>

@@ -96,11 +96,12 @@ public class MachineTests : GameTest
 	{
 		Open("Roman");
 		Reels(8, 8, 8, 5, 6);
+		DrawXp(new Highest());
 		Click("SpinButton");
 		WaitForStop();
-		// Twenty lines of three Jacks at one coin a line: 20 x 5; a fifth of the bet as XP, and as much per XP symbol.
+		// Twenty lines of three Jacks at one coin a line: 20 x 5; a fifth of the bet as XP, with no XP symbol drawn.
 		Assert.Equal(20000 - 20 + 100, EconomyManager.totalCoins);
-		Assert.Equal(4 + 4 * SlotMachineBase.xpSymbolWinned, EconomyManager.totalXp);
+		Assert.Equal(4, EconomyManager.totalXp);
 		Assert.Equal(9, Shown.Count(name => name == "Jack"));
 		Assert.Equal("100", Text("Win"));
 		WaitFor(() => Text("TotalCoins") == "20080", "balance label");
