@@ -185,8 +185,8 @@ public class LiveTournamentMediator : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Issues one join every MaxTime seconds, spread over frames. Indices 0 to 8 give nine joins,
-	/// about 4.5 seconds per pass at 0.5 seconds each.
+	/// Issues one join every MaxTime seconds, spread over frames. Indices 0 to 9 give ten joins,
+	/// about 5 seconds per pass at 0.5 seconds each.
 	/// </summary>
 	IEnumerator LoopThroughMachines()
 	{
@@ -214,8 +214,8 @@ public class LiveTournamentMediator : MonoBehaviour
 				// Increment
 				index++;
 				
-				// Stop the loop once index passes 8
-				if (index > 8)
+				// Stop the loop once index passes 9
+				if (index > 9)
 				{
 					enabled = false;
 				}

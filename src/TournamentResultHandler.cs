@@ -65,23 +65,32 @@ public class TournamentResultHandler : MonoBehaviour {
 		if (data != null)
         {
 		
-            // A result whose Id is already queued is ignored, so a repeated server event never
-            // shows the same pop-up twice.
+            // A result whose Id is already queued or on screen is ignored, so a repeated server
+            // event never shows the same pop-up twice.
             foreach (TournamentResultData1 t in tournamentResults)
             {
                 if (t.Id == data.Id)
                     return;
             }
+            if (isRunning && this.data.Id == data.Id)
+                return;
 
 			// In the game scene the pop-up waits its turn in CommandQueue; elsewhere it is queued
 			// and shown directly.
 			if(Application.loadedLevel == 2) //Game Level
 			{
+				tournamentResults.Enqueue(data);
 				CommandQueue.AddAction(delegate(Action callBack) {
 
+					// An earlier pop-up may have shown this result already, or a connection break
+					// dropped it.
+					if (tournamentResults.Count <= 0)
+					{
+						callBack ();
+						return;
+					}
 					this.callBack = callBack;
 
-									tournamentResults.Enqueue(data);
 									StartCoroutine(ShowTournamentOver());
 								
 				}, 0, 15);

@@ -71,6 +71,18 @@ public class TournamentTests : GameTest
 	}
 
 	[Fact]
+	public void J14_TheLiveTournamentPassJoinsEachMachineUpToCasino()
+	{
+		Lobby();
+		var joined = new System.Collections.Generic.List<int>();
+		Action<JoinData, LeaderBoardData> record = (join, board) => joined.Add(board.MachineNumber);
+		ServerEvents.MACHINE_JOINED += record;
+		UnityEngine.Object.FindObjectOfType<LiveTournamentMediator>().refreshTimer = 30f;
+		WaitFor(() => joined.Contains((int)MachineType.Casino), "Casino joined");
+		ServerEvents.MACHINE_JOINED -= record;
+	}
+
+	[Fact]
 	public void J36_MachineJoinsItsTournamentCountsDownRanksTheSpinsAndRejoinsAtTheEnd()
 	{
 		Server.PointsRequired = 40;
@@ -156,6 +168,32 @@ public class TournamentTests : GameTest
 		Click("WinCollectButton");
 		WaitFor(() => EconomyManager.totalCoins == coins + 5000, "prize paid");
 		Assert.True(Server.Data.Rewards.Single().Taken);
+	}
+
+	[Fact]
+	public void J37_AResultTheServerRepeatsWhilePlayingIsShownAndPaidOnce()
+	{
+		Roman();
+		lock (Server.Sync)
+			foreach (string id in new[] { "1", "2" })
+				Server.Data.Rewards.Add(new RewardRecord { Id = id });
+		Action<string> result = id => ServerEvents.TriggerTournamentOver(new TournamentResultData1("{\"id\":\"" + id + "\",\"prize\":100,\"machine_id\":2,\"rank\":1,\"point\":40,\"machine_name\":\"Pirate\"}"));
+		double coins = EconomyManager.totalCoins;
+		// The first result holds the machine's queue, so the second comes again before its turn.
+		result("1");
+		result("2");
+		result("2");
+		for (int paid = 1; paid <= 2; paid++)
+		{
+			WaitFor(() => Shown("TournamentWin"), "rank popup");
+			result(paid.ToString());
+			Click("WinCollectButton");
+			WaitFor(() => EconomyManager.totalCoins == coins + 100 * paid, "prize paid");
+			WaitFor(() => !Shown("TournamentResultPopUp"), "popup closed", 5f);
+		}
+		EngineHost.Run(1f);
+		Assert.False(Shown("TournamentResultPopUp"));
+		Assert.Equal(coins + 200, EconomyManager.totalCoins);
 	}
 
 	[Fact]
