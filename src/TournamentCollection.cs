@@ -321,12 +321,17 @@ public class TournamentCollection : MonoBehaviour
     }
 
     /// <summary>
-    /// A null response still yields an entry holding the default placeholder values.
+    /// A null response still yields an entry holding the default placeholder values. A reply that
+    /// comes after the pass's Refresh goes to its panel at once.
     /// </summary>
     private void Callback(SimpleJson.JsonObject data, int index)
     {
         CacheData cachedData = new CacheData(data);
         Cache[index] = cachedData;
+        if (!isRefreshing)
+        {
+            Tournamenten[index].OnReceivedData(cachedData);
+        }
     }
 
     /// <summary>
@@ -416,7 +421,7 @@ public struct CacheData
 
     /// <summary>
     /// With null data, every field keeps its placeholder. With data, each key is converted with
-    /// ToString, so any key whose value is null throws.
+    /// ToString; a key the reply lacks or holds null keeps its placeholder.
     /// </summary>
     public CacheData(SimpleJson.JsonObject data = null)
     {
@@ -432,15 +437,15 @@ public struct CacheData
 
         if (data != null)
         {
-            tempSucces = data[SUCCES].ToString();
-            tempMachinID = data[MACHINE_ID].ToString();
-            tempTournmentID = data[TOURNAMENT_ID].ToString();
-            tempMachineName = data[MACHINE_NAME].ToString();
-            tempStartsIn = data[STARTS_IN].ToString();
-            tempEndsIn = data[ENDS_IN].ToString();
-            tempLevel = data[LEVEL].ToString();
-            tempPlayerPoints = data[PLAYER_POINTS].ToString();
-            tempStart = data[TOURNAMENT_START].ToString();
+            tempSucces = Read(data, SUCCES, tempSucces);
+            tempMachinID = Read(data, MACHINE_ID, tempMachinID);
+            tempTournmentID = Read(data, TOURNAMENT_ID, tempTournmentID);
+            tempMachineName = Read(data, MACHINE_NAME, tempMachineName);
+            tempStartsIn = Read(data, STARTS_IN, tempStartsIn);
+            tempEndsIn = Read(data, ENDS_IN, tempEndsIn);
+            tempLevel = Read(data, LEVEL, tempLevel);
+            tempPlayerPoints = Read(data, PLAYER_POINTS, tempPlayerPoints);
+            tempStart = Read(data, TOURNAMENT_START, tempStart);
         }
 
         Succes = tempSucces;
@@ -452,5 +457,11 @@ public struct CacheData
         Level = tempLevel;
         PlayerPoints = tempPlayerPoints;
         TournamentStart = tempStart;
+    }
+
+    private static string Read(SimpleJson.JsonObject data, string key, string placeholder)
+    {
+        object value;
+        return data.TryGetValue(key, out value) && value != null ? value.ToString() : placeholder;
     }
 }
