@@ -295,9 +295,8 @@ public class TournamentHandler : MonoBehaviour {
                 IntoTournamentScreen.SetActive(false);
                 TournamentStartScreen.SetActive(false);
                 SiginingIn.SetActive(false);
-                // Unlike JoinMachine, this reads tournamentStart without checking that the key
-                // exists.
-                if (data["tournamentStart"].ToString().ToLower() == "true")
+                // As in JoinMachine, a reply without tournamentStart counts as not started.
+                if (data.ContainsKey("tournamentStart") && data["tournamentStart"].ToString().ToLower() == "true")
                 {
                     ConnectButton.SetActive(true);
                 }
@@ -365,9 +364,8 @@ public class TournamentHandler : MonoBehaviour {
             TopThreeRankers[i].SetActive(false);
             UserNeighbourRanker[i].SetActive(false);
         }
-        // Only the case where both are null is caught; if just one is null, the else branch
-        // dereferences it.
-        if (obj == null && lbData == null)
+        // The else branch reads both, so either one missing leaves the tournament unknown.
+        if (obj == null || lbData == null)
         {
             Connectivity.text = "We will soon\nbe back\nwith\ntournament";
             ConnectButton.SetActive(true);
