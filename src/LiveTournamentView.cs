@@ -64,7 +64,7 @@ public class LiveTournamentView : MonoBehaviour, ILiveTournamentView
 		foreach (Transform component in componentsInChildren)
 		{
 			// Exclude the parent itself
-			if (component != transform)
+			if (component != _listParent)
 			{
 				// Destroy is deferred to the end of the frame, so old and new icons briefly
 				// coexist under the parent.
