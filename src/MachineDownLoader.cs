@@ -559,9 +559,6 @@ public class MachineDownLoader:IComparable<MachineDownLoader>
 		                serverJson.miniversion.filename, 
 		                serverJson.miniversion.downloadurl, 
 		               minigamemathmodelpath + serverJson.miniversion.filename + ".txt"));
-			
-		// The mini-game version is recorded as soon as its download starts, not after it finishes.
-		slotVersion.AddMiniGameAssetVersions(machineNumber, serverJson.miniversion.filename);
 	}
 
 

@@ -202,6 +202,40 @@ public class LobbyTests : GameTest
 		Assert.Empty(GameController.downloaders);
 	}
 
+	/// <summary>Taps Arabian to download it from a copy of the server's files, and takes that file away once the
+	/// asset list is read.</summary>
+	string DownloadArabianWithout(string file)
+	{
+		string machines = Path.Combine(Folder, "machines");
+		Directory.CreateDirectory(Path.Combine(machines, "3"));
+		foreach (string bundle in Directory.GetFiles(Path.Combine(Server.MachinesFolder, "3")))
+			File.Copy(bundle, Path.Combine(machines, "3", Path.GetFileName(bundle)));
+		Server.MachinesFolder = machines;
+		ArabianLobby();
+		Click("Arabian");
+		WaitFor(() => GameController.downloaders.Count > 0 && GameController.downloaders[0].serverJson != null && GameController.downloaders[0].serverJson.mathversion != null, "asset list read");
+		File.Delete(Path.Combine(machines, "3", file));
+		return Path.Combine(Folder, "game", "3.json");
+	}
+
+	[Fact]
+	public void GraphicsThatFailToDownloadShowTheFailurePopUp()
+	{
+		DownloadArabianWithout("Graphics3_v1.unity3d");
+		WaitFor(() => GeneralPopUpSingle.instance.gameObject.activeSelf, "failure popup");
+		Assert.Equal(PopUpConstants.DOWNLOAD_FAIL_NET.title, GeneralPopUpSingle.instance.title.text);
+		Assert.True(Shown("Arabian/Download"));
+	}
+
+	[Fact]
+	public void BonusGameFileThatFailsToDownloadIsNotRecordedAsInstalled()
+	{
+		string versions = DownloadArabianWithout("Mini3_v1.txt");
+		WaitFor(() => GeneralPopUpSingle.instance.gameObject.activeSelf, "failure popup");
+		WaitFor(() => File.ReadAllText(versions).Contains("\"MathVersions\":[\"m3_v1\"],\"AssetVersions\":[\"Graphics3_v1\"]"), "graphics and math recorded");
+		Assert.Contains("\"MiniGameVersions\":[]", File.ReadAllText(versions));
+	}
+
 	[Fact]
 	public void J10_SettingsAreKeptAcrossRunsAndLogInAndOutOfFacebookAndReplayTheTutorial()
 	{
@@ -274,6 +308,16 @@ public class LobbyTests : GameTest
 		Assert.Contains("alert Purchase Failed: Please Try Again [OK]", output.ToString());
 		Assert.Equal(20000, EconomyManager.totalCoins);
 		Assert.Equal(0, EconomyManager.saveData.TotalIAPmade);
+	}
+
+	[Fact]
+	public void PurchasePendingFromAnEarlierRunIsCreditedOnce()
+	{
+		PlayerLocalData.LastPurchase = 5;
+		GuestLobby();
+		EconomyManager.SaveDataToFile();
+		EconomyManager.SaveDataToFile();
+		Assert.Equal(20005, EconomyManager.totalCoins);
 	}
 
 	[Fact]

@@ -57,6 +57,7 @@ namespace SlotNetwork
 			WWW www = new WWW (url,null,headers);
 			bool iserror = false;
 			isFailed = false;
+			LastProgress = 0;
 			while (!www.isDone) {
 				if(!string.IsNullOrEmpty(www.error))
 				{
@@ -87,6 +88,12 @@ namespace SlotNetwork
 				progress = 1;
 				FileOperation.WriteByteToFile (www.bytes, writepath);
 				AddServerJson (_serverparser, vermode, machinenumber, propertyname);
+			}
+			else
+			{
+				Logger.UnityLog("Error 2 : " + www.error);
+				GeneralPopUpSingle.ShowPopUp(PopUpConstants.DOWNLOAD_FAIL_NET);
+				EventManager.Downloading(machinenumber, false);
 			}
 			www.Dispose ();
 		}

@@ -44,6 +44,7 @@ namespace Game.SlotGame.Server
             if (PlayerLocalData.LastPurchase > 0 && PlayerLocalData.LoginTypeProp == LoginType.GUEST)
             {
                 EconomyManager.totalCoins += PlayerLocalData.LastPurchase;
+                PlayerLocalData.LastPurchase = 0;
             }
             updateKeys[1] = PutUpdateKeys.TOTAL_COINS;
             updatevalues[1] = EconomyManager.totalCoins.ToString();
