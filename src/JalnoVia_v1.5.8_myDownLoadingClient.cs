@@ -95,38 +95,52 @@ public class FinalDownloadingClient
         HttpWebRequest request = (HttpWebRequest)WebRequest.Create(remoteFile);
 		request.Timeout = 30000;
 							
-		request.Headers.Add("Range", "bytes=" + (0).ToString() + "-"); 
+		request.AddRange(localFileSize);
         request.Method = "GET";
         
         request.BeginGetResponse( new AsyncCallback(AsynchCallback), request);
         
-        while(asyncResponse==null) {
+        while(asyncResponse==null && !hasError) {
         	yield return null;
         }
         
+        if(hasError) {
+			isDownloadRunning = false;
+			yield break;
+		}
+        
         Stream inStream = asyncResponse.GetResponseStream();
         
-		FileStream outStream = new FileStream(localFile, localFileSize>0 ? FileMode.Append : FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
+		FileStream outStream = null;
+		try
+		{
+			outStream = new FileStream(localFile, localFileSize>0 && asyncResponse.StatusCode==HttpStatusCode.PartialContent ? FileMode.Append : FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
 
-		int count = 0;
-		byte[] buff = new byte[bufferSize];
-		while ((count = inStream.Read(buff, 0, bufferSize)) > 0) 
-		{          
-            outStream.Write(buff, 0, count);
-          	outStream.Flush();
-            yield return null;
+			int count = 0;
+			byte[] buff = new byte[bufferSize];
+			while ((count = inStream.Read(buff, 0, bufferSize)) > 0) 
+			{          
+	            outStream.Write(buff, 0, count);
+	          	outStream.Flush();
+	            yield return null;
+			}
+			
+			outStream.Flush();
 		}
-		
-		outStream.Flush();
-		outStream.Close();
-		inStream.Close();
-		request.Abort();
-		asyncResponse.Close();
-		asyncResponse = null;
+		finally
+		{
+			if(outStream != null)
+				outStream.Close();
+			inStream.Close();
+			request.Abort();
+			asyncResponse.Close();
+			asyncResponse = null;
+			isDownloadRunning = false;
+		}
 
 		localFileSize = File.Exists(localFile) ? new FileInfo(localFile).Length : 0;
 
-		while(localFileSize!=remoteFileSize) 
+		if(localFileSize!=remoteFileSize) 
 		{
 			localFileSize = File.Exists(localFile) ? new FileInfo(localFile).Length : 0;
 			yield return null;
@@ -149,7 +163,15 @@ public class FinalDownloadingClient
 			Debug.LogError("Could not cast to web request");
 		}
 		
-		asyncResponse = request.EndGetResponse(result) as HttpWebResponse;
+		try
+		{
+			asyncResponse = request.EndGetResponse(result) as HttpWebResponse;
+		}
+		catch(WebException e)
+		{
+			Debug.LogError(e);
+			hasError = true;
+		}
 
 		if (asyncResponse == null) 
 		{
