@@ -37,6 +37,7 @@ namespace SlotHost
 				return;
 			string http = SlotServer.Loopback + ":" + server.HttpPort;
 			Environment.SetEnvironmentVariable("SLOTS_API_HOST", http);
+			Environment.SetEnvironmentVariable("SLOTS_API_SCHEME", "http");
 			Environment.SetEnvironmentVariable("SLOTS_MAINTENANCE_HOST", http);
 			Environment.SetEnvironmentVariable("SLOTS_GATE_HOST", SlotServer.Loopback);
 			Environment.SetEnvironmentVariable("SLOTS_GATE_PORT", server.GatePort.ToString(CultureInfo.InvariantCulture));

@@ -70,7 +70,7 @@ public static class Constants
     {
         httpAPIUrl = Setting("SLOTS_API_HOST", "api.slots.example");
         gateServerPort = Setting("SLOTS_GATE_PORT", "3014");
-        apiEndPoint = "http://" + httpAPIUrl + "/api/v1/";
+        apiEndPoint = Setting("SLOTS_API_SCHEME", "https") + "://" + httpAPIUrl + "/api/v1/";
         apiAccessToken = "YOUR_API_ACCESS_TOKEN";
         maintainenceServerURL = "http://" + Setting("SLOTS_MAINTENANCE_HOST", "maintenance.slots.example") + "/api/v1/games/slot.json";
         gateServerURL = Setting("SLOTS_GATE_HOST", "gate.slots.example");

@@ -46,6 +46,12 @@ public class OnlineMachineLoader : IMachineLoader
                 yield break;
             }
         }
+        // A machine that did not start downloading, or whose versions cannot be read, cannot load.
+        if (!downloaded || !GameController.downloaders[downloaderIndex].ExtractMachine())
+        {
+            EventManager.Downloading((int)iMachineType, false);
+            yield break;
+        }
         EventManager.ShowLoadingScreen (iMachineType);
         Audiomanager.Audio.StopMusic(Music.LobbyMusic);
         GameController.isShowingLoadingScreen = true;

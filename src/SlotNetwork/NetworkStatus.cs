@@ -13,16 +13,12 @@ namespace SlotNetwork
 		//Chesk whether there is internet connection
 		bool IsNetworkStatus = true;
 		
-		/// <summary>
-		/// The setter assigns to value, not to jsontext, so writes through this property have no
-		/// effect and it keeps returning the field's current value.
-		/// </summary>
 		public string SERVERJSONTEXT{
 			get{
 				return jsontext;
 			}
 			set{
-				value = jsontext;
+				jsontext = value;
 			}
 		}
 		/// <summary>

@@ -84,9 +84,9 @@ namespace Game.SlotGame.Server
                     API.RequestsCount--;
                 }
 
+                API.state = OnlineState.LOGGED_OUT;
                 if (callback != null)
                 {
-                    API.state = OnlineState.LOGGED_OUT;
                     callback(null);
                     callback = null;
                 }

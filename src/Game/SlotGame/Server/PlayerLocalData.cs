@@ -456,6 +456,7 @@ namespace Game.SlotGame.Server
             fastSpin = PlayerPrefs.GetString(FAST_SPIN, "false").ToLower() == "true" ? true : false;
             isRegistered = PlayerPrefs.GetString(IS_REGISTERED, "false").ToLower() == "true" ? true : false;
             ultimateShown = PlayerPrefs.GetString(ULTIMATE_SHOWN, "false").ToLower() == "true" ? true : false;
+            bonusShown = PlayerPrefs.GetString(BONUS_SHOWN, "false").ToLower() == "true" ? true : false;
             isWeekendDealPurchased = PlayerPrefs.GetString(IS_WEEKEND_DEAL_PURCHASED, "false").ToLower() == "true" ? true : false;
             isFirstDealPurchased = PlayerPrefs.GetString(IS_FIRST_DEAL_PURCHASED, "false").ToLower() == "true" ? true : false;
             isAppRated = PlayerPrefs.GetString(APP_RATED, "false").ToLower() == "true" ? true : false;

@@ -139,22 +139,26 @@ using UnityEngine;
 						string number = APIDataParser.ParseString( celebrationData["celebrations"] );
 						string[] numberArray = null;
 						if(number!=null)
+						{
 							numberArray = number.Split(new char[] { ',' });	
-						savedData.celebrationCount = new int[numberArray.Length-1];
-						for(int i=0;i<numberArray.Length-1;i++){
-							// Empty pieces stay zero.
-							if(numberArray[i] != null && numberArray[i].Length > 0)
-								savedData.celebrationCount[i] = int.Parse(numberArray[i]);
+							savedData.celebrationCount = new int[numberArray.Length-1];
+							for(int i=0;i<numberArray.Length-1;i++){
+								// Empty pieces stay zero.
+								if(numberArray[i] != null && numberArray[i].Length > 0)
+									savedData.celebrationCount[i] = int.Parse(numberArray[i]);
+							}
 						}
 						
 						number = APIDataParser.ParseString( celebrationData["reward"] );
 						numberArray = null;
 						if(number!=null)
+						{
 							numberArray = number.Split(new char[] { ',' });
-						savedData.celebrationReward = new float[numberArray.Length-1];
-						for(int i=0;i<numberArray.Length-1;i++){
-							if(numberArray[i] != null && numberArray[i].Length > 0)
-								savedData.celebrationReward[i] = float.Parse(numberArray[i]);
+							savedData.celebrationReward = new float[numberArray.Length-1];
+							for(int i=0;i<numberArray.Length-1;i++){
+								if(numberArray[i] != null && numberArray[i].Length > 0)
+									savedData.celebrationReward[i] = float.Parse(numberArray[i]);
+							}
 						}
 					}
 				}
