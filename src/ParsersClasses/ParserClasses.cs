@@ -231,11 +231,11 @@ namespace ParsersClasses
 
 			SlotVersion slotvesion = getSlotbyMachineNumber(_machinenumber);
 
-			UnityEngine.Debug.Log("Slot Machine Number "+slotvesion.machine_number);
 			if (slotvesion == null)
 			{
 				throw new Exception("No machine number found ");
 			}
+			UnityEngine.Debug.Log("Slot Machine Number "+slotvesion.machine_number);
 			if (slotvesion.mathversions == null)
 			{			
 				slotvesion.mathversions = new List<string>();

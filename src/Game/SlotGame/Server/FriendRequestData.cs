@@ -87,6 +87,7 @@ using UnityEngine;
 				
 				// On a failed download the textures keep whatever they showed before.
 				if(www.error != null){
+					www.Dispose();
 					yield break;
 				}
 				
@@ -95,6 +96,7 @@ using UnityEngine;
 						tex.mainTexture = www.texture;
 					}
 				}
+				www.Dispose();
 			}
 
 			public string Friendname {

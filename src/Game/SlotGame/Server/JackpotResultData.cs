@@ -108,6 +108,7 @@ namespace Game.SlotGame.Server
 					tex.mainTexture = www.texture;
 				}
 			}
+			www.Dispose();
 		}
 	}
 }

@@ -82,12 +82,12 @@ using UnityEngine;
 				Country = APIDataParser.ParseString( jsonObj["country"] );
 				BestPosition = APIDataParser.ParseInt( jsonObj["best_position_in_tournament"] );
 				NumOfTournamentsParticipated = APIDataParser.ParseInt( jsonObj["num_of_tournament_participated"] );
-				BiggestTournWinAmt = APIDataParser.ParseInt( jsonObj["biggest_tournament_win_amount"] );
+				BiggestTournWinAmt = APIDataParser.ParseLong( jsonObj["biggest_tournament_win_amount"] );
 				ImageUrl = APIDataParser.ParseString( jsonObj["image_url"] );
 				PlayerSince = APIDataParser.ParseString( jsonObj["player_since"] );
 				deviceChanged = Boolean.Parse( APIDataParser.ParseString( jsonObj["device_changed"] ) );
 				isFBConnected = Boolean.Parse( APIDataParser.ParseString( jsonObj["is_fb_connected"] ) );	
-				giftCount = APIDataParser.ParseInt( jsonObj["gift_count"] );
+				GiftCount = APIDataParser.ParseInt( jsonObj["gift_count"] );
 				updateRequired = Boolean.Parse( APIDataParser.ParseString( jsonObj["update_required"] ) );
 				
 				// A fresh SaveData replaces the old one on every update, so a SaveData already
