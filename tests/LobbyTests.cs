@@ -318,6 +318,7 @@ public class LobbyTests : GameTest
 		EconomyManager.SaveDataToFile();
 		EconomyManager.SaveDataToFile();
 		Assert.Equal(20005, EconomyManager.totalCoins);
+		Assert.Equal(20005, Saved().totalCoins);
 	}
 
 	[Fact]

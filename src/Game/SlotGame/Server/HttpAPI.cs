@@ -45,6 +45,7 @@ namespace Game.SlotGame.Server
             {
                 EconomyManager.totalCoins += PlayerLocalData.LastPurchase;
                 PlayerLocalData.LastPurchase = 0;
+                EconomyManager.SaveDataToFile(false);
             }
             updateKeys[1] = PutUpdateKeys.TOTAL_COINS;
             updatevalues[1] = EconomyManager.totalCoins.ToString();
