@@ -44,6 +44,8 @@ namespace Game.SlotGame.Server
             if (PlayerLocalData.LastPurchase > 0 && PlayerLocalData.LoginTypeProp == LoginType.GUEST)
             {
                 EconomyManager.totalCoins += PlayerLocalData.LastPurchase;
+                PlayerLocalData.LastPurchase = 0;
+                EconomyManager.SaveDataToFile(false);
             }
             updateKeys[1] = PutUpdateKeys.TOTAL_COINS;
             updatevalues[1] = EconomyManager.totalCoins.ToString();

@@ -82,12 +82,12 @@ using UnityEngine;
 				Country = APIDataParser.ParseString( jsonObj["country"] );
 				BestPosition = APIDataParser.ParseInt( jsonObj["best_position_in_tournament"] );
 				NumOfTournamentsParticipated = APIDataParser.ParseInt( jsonObj["num_of_tournament_participated"] );
-				BiggestTournWinAmt = APIDataParser.ParseInt( jsonObj["biggest_tournament_win_amount"] );
+				BiggestTournWinAmt = APIDataParser.ParseLong( jsonObj["biggest_tournament_win_amount"] );
 				ImageUrl = APIDataParser.ParseString( jsonObj["image_url"] );
 				PlayerSince = APIDataParser.ParseString( jsonObj["player_since"] );
 				deviceChanged = Boolean.Parse( APIDataParser.ParseString( jsonObj["device_changed"] ) );
 				isFBConnected = Boolean.Parse( APIDataParser.ParseString( jsonObj["is_fb_connected"] ) );	
-				giftCount = APIDataParser.ParseInt( jsonObj["gift_count"] );
+				GiftCount = APIDataParser.ParseInt( jsonObj["gift_count"] );
 				updateRequired = Boolean.Parse( APIDataParser.ParseString( jsonObj["update_required"] ) );
 				
 				// A fresh SaveData replaces the old one on every update, so a SaveData already
@@ -139,22 +139,26 @@ using UnityEngine;
 						string number = APIDataParser.ParseString( celebrationData["celebrations"] );
 						string[] numberArray = null;
 						if(number!=null)
+						{
 							numberArray = number.Split(new char[] { ',' });	
-						savedData.celebrationCount = new int[numberArray.Length-1];
-						for(int i=0;i<numberArray.Length-1;i++){
-							// Empty pieces stay zero.
-							if(numberArray[i] != null && numberArray[i].Length > 0)
-								savedData.celebrationCount[i] = int.Parse(numberArray[i]);
+							savedData.celebrationCount = new int[numberArray.Length-1];
+							for(int i=0;i<numberArray.Length-1;i++){
+								// Empty pieces stay zero.
+								if(numberArray[i] != null && numberArray[i].Length > 0)
+									savedData.celebrationCount[i] = int.Parse(numberArray[i]);
+							}
 						}
 						
 						number = APIDataParser.ParseString( celebrationData["reward"] );
 						numberArray = null;
 						if(number!=null)
+						{
 							numberArray = number.Split(new char[] { ',' });
-						savedData.celebrationReward = new float[numberArray.Length-1];
-						for(int i=0;i<numberArray.Length-1;i++){
-							if(numberArray[i] != null && numberArray[i].Length > 0)
-								savedData.celebrationReward[i] = float.Parse(numberArray[i]);
+							savedData.celebrationReward = new float[numberArray.Length-1];
+							for(int i=0;i<numberArray.Length-1;i++){
+								if(numberArray[i] != null && numberArray[i].Length > 0)
+									savedData.celebrationReward[i] = float.Parse(numberArray[i]);
+							}
 						}
 					}
 				}
