@@ -593,12 +593,12 @@ public abstract class ControllerAbstract
         EventManager.ChangeWinningCoins(a);
 
         UpdateData(false, a);
-        // A double-up result above the win adds the full result, and a result of 0 takes the win
-        // back. Any other result leaves the total unchanged. With a win of 200, a result of 400
-        // adds 400 and a result of 0 subtracts 200.
+        // The win is already in the total: a double-up result above it adds the difference, and a
+        // result of 0 takes the win back. Any other result leaves the total unchanged. With a win
+        // of 200, a result of 400 adds 200 and a result of 0 subtracts 200.
         if (a > SlotMachineBase.winnedCoins)
         {
-            EconomyManager.totalCoins += a;
+            EconomyManager.totalCoins += a - SlotMachineBase.winnedCoins;
         }
         else if (a == 0)
         {
