@@ -15,8 +15,8 @@ public class LampGame {
 	{
 		int prize = 0;
 
-		// A draw from 1 to 100 is matched against the running chance total; with 0.25 and 0.2, a
-		// draw of 40 lands on the second prize.
+		// A draw from 1 to 100 is matched against the running chance total in whole percents; with
+		// 0.25 and 0.2, a draw of 40 lands on the second prize.
 		int random = UnityEngine.Random.Range(1, 101);
 		float probSum = 0f;
 
@@ -24,7 +24,7 @@ public class LampGame {
 		{
 			probSum += probability[i];
 
-			if(random <= probSum * 100f)
+			if(random <= Mathf.RoundToInt(probSum * 100f))
 			{
 				prize = prizes[i];
 				// The chosen prize is removed so that the remaining ones can be shown on the other
