@@ -2,6 +2,7 @@ using Extensions;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -268,13 +269,14 @@ public class BallCatching : MonoBehaviour
     
     void SetWinAmountOnLabels()
     {
-        // The plank labels assume a fixed 4-1-7-1-4 barrel layout that the prize-to-barrel mapping
-        // in GetBarrelToPot must match.
-        anim.plankLabels[0].text = string.Format("{0:n0}", 4 * bet * MiniGameMultiplier);
-        anim.plankLabels[1].text = string.Format("{0:n0}", 1 * bet * MiniGameMultiplier);
-        anim.plankLabels[2].text = string.Format("{0:n0}", 7 * bet * MiniGameMultiplier);
-        anim.plankLabels[3].text = string.Format("{0:n0}", 1 * bet * MiniGameMultiplier);
-        anim.plankLabels[4].text = string.Format("{0:n0}", 4 * bet * MiniGameMultiplier);
+        // The plank labels follow the prize-to-barrel mapping in GetBarrelToPot: the highest prize
+        // in the middle, the second at the ends and the lowest between, as 4-1-7-1-4.
+        int[] ranked = mathModel.Keys.OrderByDescending(t => t).ToArray();
+        anim.plankLabels[0].text = string.Format("{0:n0}", ranked[1] * bet * MiniGameMultiplier);
+        anim.plankLabels[1].text = string.Format("{0:n0}", ranked[2] * bet * MiniGameMultiplier);
+        anim.plankLabels[2].text = string.Format("{0:n0}", ranked[0] * bet * MiniGameMultiplier);
+        anim.plankLabels[3].text = string.Format("{0:n0}", ranked[2] * bet * MiniGameMultiplier);
+        anim.plankLabels[4].text = string.Format("{0:n0}", ranked[1] * bet * MiniGameMultiplier);
 
     }
 
@@ -311,9 +313,9 @@ public class BallCatching : MonoBehaviour
         mathModel.Clear();
         string GameDataInString = txtData;
         string[] str = GameDataInString.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
-        mathModel.Add(int.Parse(str[1].Split('\t')[0]), float.Parse(str[0].Split('\t')[0]));
-        mathModel.Add(int.Parse(str[1].Split('\t')[1]), float.Parse(str[0].Split('\t')[1]));
-        mathModel.Add(int.Parse(str[1].Split('\t')[2]), float.Parse(str[0].Split('\t')[2]));
+        mathModel.Add(int.Parse(str[1].Split('\t')[0]), float.Parse(str[0].Split('\t')[0], CultureInfo.InvariantCulture));
+        mathModel.Add(int.Parse(str[1].Split('\t')[1]), float.Parse(str[0].Split('\t')[1], CultureInfo.InvariantCulture));
+        mathModel.Add(int.Parse(str[1].Split('\t')[2]), float.Parse(str[0].Split('\t')[2], CultureInfo.InvariantCulture));
     }
 
     /// <summary>
@@ -369,7 +371,7 @@ public class BallCatching : MonoBehaviour
     [ContextMenu("Set Default")]
     public void SetDefault()
     {
-        NumberOfBalls = 3;
+        numberOfBalls = 3;
         ballRadius = 70f;
         numberOfRows = 4;
         finalBallCurvature = 0.52f;
