@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
@@ -312,8 +313,8 @@ public class HiLo : MonoBehaviour {
 		for(int i = 0 ; i < 10; i++)
 		{
 			mathModel.Add(int.Parse(lines[2].Split('\t')[i]), 
-							new float[] { float.Parse(lines[1].Split('\t')[i]),
-											float.Parse(lines[0].Split('\t')[i])});
+							new float[] { float.Parse(lines[1].Split('\t')[i], CultureInfo.InvariantCulture),
+											float.Parse(lines[0].Split('\t')[i], CultureInfo.InvariantCulture)});
 		}
 	}
 

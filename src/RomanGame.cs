@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using System.Collections;
+using System.Globalization;
 using System.Linq.Expressions;
 using UnityEngine;
 
@@ -462,9 +463,9 @@ public class RomanBonus : MonoBehaviour
     }
 
     /// <summary>
-    /// Each non-empty line is probability&lt;TAB&gt;multiplier, and float.Parse uses the current
-    /// culture. A repeated multiplier makes Dictionary.Add throw, and an unparsable field makes
-    /// Parse throw.
+    /// Each non-empty line is probability&lt;TAB&gt;multiplier, with a dot decimal whatever the
+    /// device's culture. A repeated multiplier makes Dictionary.Add throw, and an unparsable field
+    /// makes Parse throw.
     /// </summary>
     public void Load_GameData(string txtData)
     {
@@ -473,7 +474,7 @@ public class RomanBonus : MonoBehaviour
         string[] Firststrings = rawData.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
         for (int i = 0; i < Firststrings.Length; i++)
         {
-            mathModel.Add(int.Parse(Firststrings[i].Split(new char[] { '\t' })[1]), float.Parse(Firststrings[i].Split(new char[] { '\t' })[0]));
+            mathModel.Add(int.Parse(Firststrings[i].Split(new char[] { '\t' })[1]), float.Parse(Firststrings[i].Split(new char[] { '\t' })[0], CultureInfo.InvariantCulture));
         }
         LoadMathData();
     }
