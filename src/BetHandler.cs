@@ -170,6 +170,7 @@ public static class BetHandler
         if (defaultBet)
         {
             totalBet = GetDefaultBet(machine);
+            EconomyManager.betIndex = System.Array.IndexOf(margins[machineIndex], totalBet);
         }
         else
         {
