@@ -29,7 +29,7 @@ public class CasinoOnReelGame : MonoBehaviour
     {
         gameObject.SetActive(false);
     }
-    private void FixedUpdate()
+    private void Update()
     {
         if (!canPlay)
         {
