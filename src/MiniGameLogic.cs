@@ -6,7 +6,7 @@ public class MiniGameLogic
 {
     KeyValueObject KeyValueObj;
     double[] cumulativeProbabilities;
-    float randomNo;
+    double randomNo;
 
     BonusProbabilityPair BonusProbPairObj;
     List<KeyValueObject> BonusProb_PairObjlist;
@@ -26,7 +26,7 @@ public class MiniGameLogic
         //Sort based on the probability not on the bonus amount
         list.Sort(new KeyComparer());
         double cumulative = 0;
-        double randomNo = rnd.Next(1, 101) * 0.01f;
+        double randomNo = rnd.Next(1, 101) / 100.0;
         //It will select a bonus with Highest probablity it it exists
         for (int i = 0; i < list.Count; i++)
         {
@@ -52,7 +52,7 @@ public class MiniGameLogic
         ProbabilityRange();
 
         double cumulative = 0;
-        double randomNo = rnd.Next(1, RandomRange) * 0.01f;
+        double randomNo = rnd.Next(1, RandomRange) / 100.0;
         // Once no probability mass remains, Next(1, 1) would throw, so the draw is forced to zero.
         if (RandomRange <= 1)
         {
@@ -143,7 +143,7 @@ public class MiniGameLogic
         // Remaining mass is turned into the exclusive upper bound for Next. For example, 0.6 left
         // gives 61, so draws run from 0.01 to 0.60.
         cumulative = (cumulative*100);
-        RandomRange = (int)(cumulative + 1);
+        RandomRange = (int)Math.Round(cumulative + 1);
        
     }
     public void ClearList()
@@ -186,7 +186,7 @@ public class MiniGameLogic
     {
         double cumulative = 0;
         // Kept in a field because CalculateBonus compares against it after this call.
-        randomNo = rnd.Next(1, 101) * 0.01f;
+        randomNo = rnd.Next(1, 101) / 100.0;
         Debug.Log("randomNoother" + randomNo);
         cumulativeProbabilities = new double[probabilities.Length];
         for (int i = 0; i < probabilities.Length; i++)
