@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -93,6 +94,17 @@ public class BonusGameTests : GameTest
 
 	static string Text(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
 
+	/// <summary>Serves the online machine's files as the server stand-in has them, but with the bonus game's table given.</summary>
+	void Serve(int machine, string table)
+	{
+		string folder = Path.Combine(Folder, "machines", machine + "");
+		Directory.CreateDirectory(folder);
+		foreach (string file in Directory.GetFiles(Path.Combine(Server.MachinesFolder, machine + "")))
+			File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+		File.WriteAllText(Path.Combine(folder, "Mini" + machine + "_v1.txt"), table);
+		Server.MachinesFolder = Path.GetDirectoryName(folder);
+	}
+
 	static T Game<T>() where T : MonoBehaviour { return Object.FindObjectOfType<T>(); }
 
 	[Fact]
@@ -134,13 +146,8 @@ public class BonusGameTests : GameTest
 	[Fact]
 	public void MatchTwoTopPrizeOpensTheHigherRoundAndTheNextBonusStartsCovered()
 	{
-		// The machine's files as served, but its table wins the lower round's top prize (5) every time.
-		string folder = Path.Combine(Folder, "machines", "7");
-		Directory.CreateDirectory(folder);
-		foreach (string file in Directory.GetFiles(Path.Combine(Server.MachinesFolder, "7")))
-			File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
-		File.WriteAllText(Path.Combine(folder, "Mini7_v1.txt"), "1\t0\n2\t0\n3\t0\n4\t0\n5\t1.00\n6\t0.2\n7\t0.2\n8\t0.2\n9\t0.2\n10\t0.2\n");
-		Server.MachinesFolder = Path.GetDirectoryName(folder);
+		// The machine's table wins the lower round's top prize (5) every time.
+		Serve(7, "1\t0\n2\t0\n3\t0\n4\t0\n5\t1.00\n6\t0.2\n7\t0.2\n8\t0.2\n9\t0.2\n10\t0.2\n");
 		Open(MachineType.Underwater);
 		SpinBonus();
 		MatchTwo game = Game<MatchTwo>();
@@ -175,6 +182,26 @@ public class BonusGameTests : GameTest
 		string[] prizes = File.ReadAllLines(Path.Combine(Server.MachinesFolder, "3", "Mini3_v1.txt"))[1].Split('\t');
 		Assert.Equal(prizes.Select(p => float.Parse(p) * unit), shown.OrderBy(s => s));
 		CollectAndCheckPaid(shown[2]);
+	}
+
+	/// <summary>Gives the engine's draws of one to a hundred their top value, a hundred; other draws stay random.</summary>
+	class TopPercent : System.Random
+	{
+		public override int Next(int min, int max) { return max == 101 ? 100 : base.Next(min, max); }
+	}
+
+	[Fact]
+	public void LampChancesWhoseFloatTotalEndsJustUnderOneGiveTheTopDrawTheLastPrize()
+	{
+		Serve(3, "0.01\t0.01\t0.01\t0.52\t0.45\n6\t9\t12\t15\t30\n");
+		Open(MachineType.Arabian);
+		SpinBonus();
+		FieldInfo draws = typeof(Random).GetField("rng", BindingFlags.NonPublic | BindingFlags.Static);
+		object own = draws.GetValue(null);
+		draws.SetValue(null, new TopPercent());
+		try { Click("Lamp3"); }
+		finally { draws.SetValue(null, own); }
+		CollectAndCheckPaid(30 * unit);
 	}
 
 	[Fact]
@@ -212,9 +239,21 @@ public class BonusGameTests : GameTest
 	}
 
 	[Fact]
-	public void BallCatchingDropsABallPerTapAndPaysTheBarrelsUntilTheBallsRunOut()
+	public void BallCatchingDropsABallPerTapAndPaysTheBarrelsAsTheirPlanksShowUntilTheBallsRunOut()
 	{
-		Open(MachineType.Pirate);
+		// The offline machine's files, with a table of other multipliers than the planks' usual 4, 1, 7.
+		string resources = EngineHost.ResourcesRoot;
+		EngineHost.ResourcesRoot = Path.Combine(Folder, "Resources");
+		try
+		{
+			string machine = Path.Combine(EngineHost.ResourcesRoot, "Machines", "2");
+			Directory.CreateDirectory(machine);
+			foreach (string file in Directory.GetFiles(Path.Combine(resources, "Machines", "2")))
+				File.Copy(file, Path.Combine(machine, Path.GetFileName(file)));
+			File.WriteAllText(Path.Combine(machine, "BonusGame.txt"), "0.20\t0.49\t0.31\n10\t5\t2\n");
+			Open(MachineType.Pirate);
+		}
+		finally { EngineHost.ResourcesRoot = resources; }
 		SpinBonus();
 		BallCatching game = Game<BallCatching>();
 		var wins = new List<float>();
@@ -224,10 +263,12 @@ public class BonusGameTests : GameTest
 			Click("Pegs");
 			WaitFor(() => game.FinalAmount != before, "ball in a barrel");
 			wins.Add(game.FinalAmount - before);
+			int lit = System.Array.FindIndex(game.anim.rays, ray => ray.gameObject.activeSelf);
+			Assert.Equal(string.Format("{0:n0}", wins.Last()), game.anim.plankLabels[lit].text);
 			WaitFor(() => game.anim.rays.All(ray => !ray.gameObject.activeSelf), "barrel lit");
 		}
 		Assert.Equal(3, wins.Count);
-		Assert.All(wins, win => Assert.Contains(win / unit, new[] { 7f, 4f, 1f }));
+		Assert.All(wins, win => Assert.Contains(win / unit, new[] { 10f, 5f, 2f }));
 		CollectAndCheckPaid(wins.Sum());
 	}
 
@@ -268,6 +309,33 @@ public class BonusGameTests : GameTest
 		var shares = table.Split('\n', System.StringSplitOptions.RemoveEmptyEntries).Select(row => row.Split('\t'))
 			.ToDictionary(row => float.Parse(row[1]), row => (int)System.Math.Round(float.Parse(row[0]) * 1000));
 		Assert.Equal(shares.OrderBy(s => s.Key), totals.OrderBy(t => t.Key));
+	}
+
+	static Dictionary<int, T> Table<T>(object game)
+	{
+		return (Dictionary<int, T>)game.GetType().GetField("mathModel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game);
+	}
+
+	[Fact]
+	public void TheTablesReadTheirDotDecimalsOnADeviceWhoseCultureWritesACommaDecimal()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			HiLo hiLo = Inactive<HiLo>();
+			hiLo.Load_GameData(File.ReadAllText(Path.Combine(Server.MachinesFolder, "4", "Mini4_v1.txt")));
+			Assert.Equal(new[] { 0f, 0f, 0.05f, 0.07f, 0.23f, 0.25f, 0.2f, 0.1f, 0.05f, 0.05f }, Table<float[]>(hiLo).Values.Select(v => v[1]));
+			BallCatching balls = Inactive<BallCatching>();
+			balls.Load_GameData(Resources.Load<TextAsset>("Machines/2/BonusGame").text);
+			Assert.Equal(new[] { 0.20f, 0.49f, 0.31f }, Table<float>(balls).Values);
+			// The top draw of the thousand takes the Roman table's last row, 27.
+			RomanBonus roman = Inactive<RomanBonus>();
+			DrawWith(roman, new EveryDraw(999));
+			roman.Load_GameData(Resources.Load<TextAsset>("Machines/1/BonusGame").text);
+			Assert.Equal(27f, roman.sequence.Sum());
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
 	}
 
 	[Fact]

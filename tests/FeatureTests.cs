@@ -290,6 +290,11 @@ public class FeatureTests : GameTest
 		Land(NoWin());
 		Spin();
 		Assert.Equal(coins + win - BetHandler.totalBet, EconomyManager.totalCoins);
+		// The bet steps down from the default bet the gifted spins took (40 at level 1) to the margin below it.
+		Assert.Equal(40f, BetHandler.totalBet);
+		WaitFor(() => Machine.spinStates == SpinStatesTypes.Idle && CommandQueue.queue.Count == 0 && !CommandQueue.isRunning, "ready to bet");
+		Click("BetDownButton");
+		Assert.Equal(20f, BetHandler.totalBet);
 	}
 
 	static int[,] Columns(params int[] symbols)
@@ -450,7 +455,10 @@ public class FeatureTests : GameTest
 		Click("StartCashBonus");
 		WaitForShown("CasinoOnReelGame(Clone)");
 		Assert.Equal(Machine.pool.GetSymbolTransform(0).position, GameObject.Find("CasinoOnReelGame(Clone)/0").transform.position);
-		WaitFor(() => Active("CasinoOnReelGame(Clone)/0/Amount") || !GameHost.Click("CasinoOnReelGame(Clone)/0"), "cash picked");
+		// One tap is seen, on a frame that runs no fixed step too (one that follows another at once).
+		EngineHost.Frame();
+		Assert.True(GameHost.Click("CasinoOnReelGame(Clone)/0"));
+		WaitForShown("CasinoOnReelGame(Clone)/0/Amount");
 		string pick = GameObject.Find("CasinoOnReelGame(Clone)/0/Amount").GetComponent<EasyFontTextMesh>().Text;
 		Assert.Contains(float.Parse(pick.TrimEnd('x')), Machine.mathData[0].specialMathData.cashRewarded);
 		float won = float.Parse(pick.TrimEnd('x')) * BetHandler.totalBet;
