@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
@@ -322,11 +323,11 @@ public class LampGameAnimator: MonoBehaviour {
 
 		// Row 0 holds chances and row 1 prizes, five tab-separated columns each; a repeated prize
 		// throws on Add.
-		mathModel.Add(int.Parse(lines[1].Split('\t')[0]), float.Parse(lines[0].Split('\t')[0]));
-		mathModel.Add(int.Parse(lines[1].Split('\t')[1]), float.Parse(lines[0].Split('\t')[1]));
-		mathModel.Add(int.Parse(lines[1].Split('\t')[2]), float.Parse(lines[0].Split('\t')[2]));
-		mathModel.Add(int.Parse(lines[1].Split('\t')[3]), float.Parse(lines[0].Split('\t')[3]));
-		mathModel.Add(int.Parse(lines[1].Split('\t')[4]), float.Parse(lines[0].Split('\t')[4]));
+		mathModel.Add(int.Parse(lines[1].Split('\t')[0]), float.Parse(lines[0].Split('\t')[0], CultureInfo.InvariantCulture));
+		mathModel.Add(int.Parse(lines[1].Split('\t')[1]), float.Parse(lines[0].Split('\t')[1], CultureInfo.InvariantCulture));
+		mathModel.Add(int.Parse(lines[1].Split('\t')[2]), float.Parse(lines[0].Split('\t')[2], CultureInfo.InvariantCulture));
+		mathModel.Add(int.Parse(lines[1].Split('\t')[3]), float.Parse(lines[0].Split('\t')[3], CultureInfo.InvariantCulture));
+		mathModel.Add(int.Parse(lines[1].Split('\t')[4]), float.Parse(lines[0].Split('\t')[4], CultureInfo.InvariantCulture));
 	}
 
 	private void OnDestroy()

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Extensions;
 using UnityEngine;
@@ -277,12 +278,12 @@ public class MatchCard : MonoBehaviour
         string[] data = txt.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
         for (int i = 0,j=4;i < 4; i++,j++)
         {
-            RoundOneList.Add(new KeyValueObject(float.Parse(data[i].Split('\t')[0]),int.Parse(data[j].Split('\t')[0])));
+            RoundOneList.Add(new KeyValueObject(float.Parse(data[i].Split('\t')[0], CultureInfo.InvariantCulture),int.Parse(data[j].Split('\t')[0])));
         }
         
         for (int i = 0,j = 9; i < 9; i++,j++)
         {
-            RoundTwoList.Add(new KeyValueObject(float.Parse(data[i].Split('\t')[1]), int.Parse(data[j].Split('\t')[1])));
+            RoundTwoList.Add(new KeyValueObject(float.Parse(data[i].Split('\t')[1], CultureInfo.InvariantCulture), int.Parse(data[j].Split('\t')[1])));
         }
     }
 

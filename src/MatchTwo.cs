@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
@@ -247,12 +248,12 @@ public class MatchTwo : MonoBehaviour
         string[] data = txt.Split(new string[] {"\n"}, System.StringSplitOptions.RemoveEmptyEntries);
         for (int i = 0; i < 5; i++)
         {
-            mathModelLower.Add(int.Parse(data[i].Split('\t')[0]), float.Parse(data[i].Split('\t')[1]));
+            mathModelLower.Add(int.Parse(data[i].Split('\t')[0]), float.Parse(data[i].Split('\t')[1], CultureInfo.InvariantCulture));
         }
         
         for (int i = 5; i < 10; i++)
         {
-            mathModelHigher.Add(int.Parse(data[i].Split('\t')[0]),float.Parse(data[i].Split('\t')[1]));
+            mathModelHigher.Add(int.Parse(data[i].Split('\t')[0]),float.Parse(data[i].Split('\t')[1], CultureInfo.InvariantCulture));
         }
     }
     

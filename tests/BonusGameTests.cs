@@ -334,6 +334,15 @@ public class BonusGameTests : GameTest
 			DrawWith(roman, new EveryDraw(999));
 			roman.Load_GameData(Resources.Load<TextAsset>("Machines/1/BonusGame").text);
 			Assert.Equal(27f, roman.sequence.Sum());
+			LampGameAnimator lamp = Inactive<LampGameAnimator>();
+			lamp.Load_GameData(File.ReadAllText(Path.Combine(Server.MachinesFolder, "3", "Mini3_v1.txt")));
+			Assert.Equal(new[] { 0.25f, 0.2f, 0.3f, 0.1f, 0.15f }, Table<float>(lamp).Values);
+			MatchTwo two = Inactive<MatchTwo>();
+			two.Load_GameData(File.ReadAllText(Path.Combine(Server.MachinesFolder, "7", "Mini7_v1.txt")));
+			Assert.Equal(0.2f, ((Dictionary<int, float>)typeof(MatchTwo).GetField("mathModelLower", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(two))[1]);
+			MatchCard card = Inactive<MatchCard>();
+			card.Load_GameData(File.ReadAllText(Path.Combine(Server.MachinesFolder, "5", "Mini5_v1.txt")));
+			Assert.Equal(0.25f, ((List<KeyValueObject>)typeof(MatchCard).GetField("RoundOneList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(card))[0].Probability);
 		}
 		finally { CultureInfo.CurrentCulture = culture; }
 	}
