@@ -205,13 +205,12 @@ public class PayoutCalculation : SlotMachineBase
 
 		for (int column = 0; column < columnCount; column++) 
 		{
-			int firstElement=spinOutcomeSymbols[0,column];
+			int firstElement=spinOutcomeSymbols[tempRowIndex[column],column];
 
 			bool fullConsecutiveColumnMatch=true;
 
-			// Rows run from 0 through the column's start offset plus its row count, so an offset
-			// column also scans the cells above its first visible row.
-			for (int row = 0; row < tempRowIndex[column]+rowCountirregular[column]; row++) 
+			// Only the visible rows count: from the column's start offset through its row count.
+			for (int row = tempRowIndex[column]; row < tempRowIndex[column]+rowCountirregular[column]; row++) 
 			{
 				int currentElement=spinOutcomeSymbols[row,column];
 
@@ -249,14 +248,14 @@ public class PayoutCalculation : SlotMachineBase
 				if(partialHorizontalColumnMatch==0 || (partialHorizontalColumnMatch>0 && startIdxandNColsMatched.y < tempVector.y))
 				{
 					startIdxandNColsMatched=tempVector;
-					
-					tempVector=new Vector2(0,0);
 				}
 				
 			}
 			else
 			{
 				partialHorizontalColumnMatch=column+1;
+				
+				tempVector=new Vector2(0,0);
 			}
 
 		}

@@ -193,7 +193,7 @@ public class PoolManager : MonoBehaviour
 		int columnCount = Model.Machine.SlotMachineBase.columnCount;
 		if (positionsOffset == null)
 			positionsOffset = new float[rowCount * columnCount];
-		int[] lastIndex = new int[outcomeSymbols.Length];
+		int[] lastIndex = new int[spinningManager.symbolPrefabs.Length + 1];
 		
 		for (int k = 0; k < columnCount; k++) {
 			for (int i = 0; i < rowCount; i++) {

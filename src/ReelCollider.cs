@@ -25,7 +25,7 @@ public class ReelCollider : MonoBehaviour {
 	/// The per-reel flag array is created lazily because the column count may not be known in
 	/// Start. While any reel is still spinning, only tap-to-stop is checked.
 	/// </summary>
-	void FixedUpdate () {
+	void Update () {
 		if (underSpin == null)
 			underSpin = new bool[Model.Machine.SlotMachineBase.columnCount];
 		for (int i = 0; i < underSpin.Length; i++) {
@@ -69,9 +69,7 @@ public class ReelCollider : MonoBehaviour {
 					}
 				}
 			}
-			// && binds tighter than ||, so an Ended touch passes even when no reel touch was
-			// started.
-			if(Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled && touched) {
+			if((Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled) && touched) {
 				touched = false;
 				endPos = Input.GetTouch(0).position;
 				deltaChange = Vector3.Distance(startPos, endPos);

@@ -339,9 +339,10 @@ public class ReelSpinningIndividual : MonoBehaviour {
                 Pos.y = (-direction * gap) + initialPos[i].y;
                 SymbolsReel[i].transform.localPosition = Pos;
             }
-            // The last symbol is moved to the far end before the array rotates, so when direction
-            // is 1 it wraps from the bottom to the top slot and the strip appears endless.
-            SymbolsReel[SymbolsReel.Length - 1].transform.localPosition = new Vector3(0f, direction * maxDistance, 0f);
+            // The symbol that left the strip is moved to the far end before the array rotates: when
+            // direction is 1 the last wraps from the bottom to the top slot, when -1 the first wraps
+            // from the top to the bottom slot, and the strip appears endless.
+            SymbolsReel[direction == 1 ? SymbolsReel.Length - 1 : 0].transform.localPosition = new Vector3(0f, direction == 1 ? maxDistance : maxDistance - gap * (SymbolsReel.Length - 1), 0f);
             // The array is rotated to match the visual wrap, so index i always refers to the i-th
             // position from the top and initialPos stays in step with it.
             if(direction == 1) {

@@ -49,7 +49,7 @@ public class SpecialSymbolCalculator : IExtraSymbolCalculator
                 for (int j = lastUsedColIndex + 1; j < Model.Machine.SlotMachineBase.columnCount; j++)
                 {
                     found = false;
-                    if (colIndexes[j] == lastUsedColIndex) continue;
+                    if (j == lastUsedColIndex) continue;
                     for (int k = 0; k < Model.Machine.SlotMachineBase.rowCount; k++)
                     {
                         // -1 marks cells already taken by another extra symbol.

@@ -55,10 +55,9 @@ public class SpinningManagerDefinition1 : SpinningManagerAbstract {
             for (int i = 0; i < individualReels.Length; i++) {
                 canStop[i] = false;
                 individualReels[i].StopSpinning();
-
-                CoroutineStarter.Instance.StartCoroutine(PlayAllReelStopMusic());
-                Audiomanager.Audio.isDoubleClickOnSpin = true;
             }
+            CoroutineStarter.Instance.StartCoroutine(PlayAllReelStopMusic());
+            Audiomanager.Audio.isDoubleClickOnSpin = true;
         }
         else {
             // canStop is cleared either way, so a second stop request on the same reel does
@@ -189,8 +188,7 @@ public class SpinningManagerDefinition1 : SpinningManagerAbstract {
     }
 
     IEnumerator PlayAllReelStopMusic() {
-        // The stop sound is delayed so it sounds after the reels settle; it is queued once for
-        // each reel in the loop.
+        // The stop sound is delayed so it sounds after the reels settle.
         yield return new WaitForSeconds(0.7f);
         Audiomanager.Audio.PlaySfx(SFX.SingleReelStop2);
     }

@@ -56,7 +56,7 @@ public class XpSymbolCalculator : IExtraSymbolCalculator
                     continue;
                 }
                 
-                if (colIndexes[j] == lastUsedColIndex) continue;
+                if (j == lastUsedColIndex) continue;
                 bool found = false;
                 for (int k = 0; k < Model.Machine.SlotMachineBase.rowCount; k++)
                 {

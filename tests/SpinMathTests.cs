@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading;
 using Model.Machine;
 using Network.Data;
 using UnityEngine;
@@ -89,6 +90,64 @@ public class SpinMathTests : GameTest
 		// One 3 on reel 1, two on reel 2 and one on reel 3: two ways of three, whatever reels 4 and 5 show.
 		Assert.Equal(2 * Pays(3, 3), SlotMachineBase.winnedCoins, 3);
 		Assert.Equal(2, SlotMachineBase.matchData.Count);
+	}
+
+	[Fact]
+	public void RandomWildsBeyondTheFreeCellsFillTheBoardAndTheSpinEnds()
+	{
+		roman[0].hasRandomWild = true;
+		roman[0].randomWildCountProbabilities = new[] { 1f };
+		roman[0].randomWildCountAwarded = new[] { 16 };
+		roman[0].randomWildColumnProbabilities = new[] { 0.2f, 0.2f, 0.2f, 0.2f, 0.2f };
+		SlotMachine machine = Roman();
+
+		var spin = new Thread(() => machine.Spin(false)) { IsBackground = true };
+		spin.Start();
+		Assert.True(spin.Join(10000), "spin ended");
+		// Every cell that is not a scatter or bonus turned wild (an XP symbol may land on one afterwards).
+		Assert.All(SlotMachineBase.spinOutcomeSymbols.Cast<int>(), s => Assert.True(s == 0 || s == 99 || s == 100 || s >= 999, s + ""));
+	}
+
+	[Fact]
+	public void ReelsWithBothGroupAndNudgeWildsHoldEachWildOnce()
+	{
+		roman[0].isGroupWild = true;
+		roman[0].isNudgeWild = true;
+		Roman();
+
+		for (int column = 0; column < roman.columnCount; column++)
+			Assert.Equal(roman[0].normalSymbol.value[0, column], SlotMachineBase.reelConfiguration[column].Count(s => s == 0));
+	}
+
+	[Fact]
+	public void CashSymbolsLandOnEveryReelWhenAsManyAreDrawn()
+	{
+		roman[0].hasSpecialSymbol = true;
+		roman[0].specialMathData.specialSymbolProbabilities = new[] { 1f };
+		roman[0].specialMathData.specialSymbolCount = new[] { 5 };
+		Roman();
+		var payout = new PayoutCalculation(roman, 0, MachineType.Roman);
+
+		// The reels are tried in a shuffled order; whatever the order, each one gets a cash symbol.
+		for (int spin = 0; spin < 30; spin++)
+		{
+			payout.CalculatePayout(1f, Board.Paylines(new[,] { { 5, 6, 7, 5, 6 }, { 5, 6, 7, 5, 6 }, { 5, 6, 7, 5, 6 } }));
+			for (int column = 0; column < roman.columnCount; column++)
+				Assert.Equal(1, Enumerable.Range(0, roman.rowCount).Count(row => SlotMachineBase.spinOutcomeSymbols[row, column] == 102));
+		}
+	}
+
+	[Fact]
+	public void ColumnsShowingOneSymbolEachFromTheFirstReelMakeOneRun()
+	{
+		Roman();
+		var payout = new PayoutCalculation(roman, 0, MachineType.Roman);
+		payout.CalculatePayout(1f, Board.Paylines(new[,] {
+			{ 3, 4, 5, 6, 7 },
+			{ 3, 4, 5, 8, 7 },
+			{ 3, 4, 5, 6, 7 } }));
+
+		Assert.Equal(new Vector2(0, 3), SlotMachineBase.startIdxandNColsMatched);
 	}
 
 	/// <summary>Sets the symbols on the board, as a spin's draw does, and reads them along the paylines.</summary>

@@ -114,7 +114,7 @@ namespace Model.Machine
         /// <summary>
         /// Takes every 99, 100 and 101 out of the strip, then puts them back rowCount positions
         /// apart from startIndex, so two of them can never show in one window. When the position
-        /// reaches the last index it goes back to startIndex.
+        /// reaches the last index or passes the end of the list it goes back to startIndex.
         /// </summary>
         protected void RemoveAdjacentScatter(ref int[] tempReel, int startIndex, int reelNumber)
         {
@@ -137,7 +137,7 @@ namespace Model.Machine
             {
                 for (int j = 0; j < specialSymbolCount[symbolNumber, reelNumber]; j++)
                 {
-                    if (startIndex == tempReel.Length - 1)
+                    if (startIndex == tempReel.Length - 1 || startIndex > modifierList.Count)
                     {
                         startIndex = orignalStartIndex;
                     }
@@ -441,7 +441,7 @@ namespace Model.Machine
                     }
                 }
             }
-            if ( isGroupWild )
+            else if ( isGroupWild )
             {
                 int groupCount = symbolCountForReel[ 0, reelNumber ] / groupMemberCountPerReel[ 0, reelNumber ];
 

@@ -426,6 +426,10 @@ namespace Model.Machine
                                     numZeroProbabilities++;
                             }
 
+                            // No column has a free cell left, so the remaining wilds cannot be placed.
+                            if (numZeroProbabilities == 0)
+                                return;
+
                             distributionAmount /= numZeroProbabilities;
 
                             float totalProbabilities = 0f;
@@ -458,7 +462,7 @@ namespace Model.Machine
         /// </summary>
         private void ShuffleArray(int[] iArray)
         {
-            System.Random rand = new System.Random();
+            System.Random rand = random1;
 
             for (var t = iArray.Length; t > 0; t--)
             {
