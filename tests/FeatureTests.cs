@@ -208,6 +208,32 @@ public class FeatureTests : GameTest
 	}
 
 	[Fact]
+	public void InFreeSpinsTheReelsSpinningUpwardKeepTheirStripOnItsSlots()
+	{
+		Open("Roman");
+		Land(Scatters(3));
+		Spin();
+		WaitForShown("ChooseAnimalDialogBox(Clone)");
+		Land(NoWin());
+		Click("ChooseAnimalDialogBox(Clone)/1");
+		WaitFor(() => Machine.spinStates == SpinStatesTypes.Spinning, "free spin started");
+		WaitForStop();
+
+		// The first reel spins upward in free spins; after its last step the strip still fills the slots one gap apart
+		// from the top one down, none above it and none left empty.
+		ReelSpinningIndividual reel = Machine.spinningManager.gameObject.GetComponents<ReelSpinningIndividual>()[0];
+		Assert.Equal(-1, Private<int>(reel, "direction"));
+		float top = Private<float>(reel, "maxDistance"), gap = Private<float>(reel, "gap");
+		Vector3[] slots = Private<Vector3[]>(reel, "initialPos");
+		Assert.Equal(Enumerable.Range(0, slots.Length).Select(i => top - gap * i), slots.Select(slot => slot.y).OrderByDescending(y => y));
+	}
+
+	static T Private<T>(object owner, string field)
+	{
+		return (T)owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+	}
+
+	[Fact]
 	public void FreeSpinsAndABonusGameLeftUnfinishedResumeFromTheSavedStateOnTheNextRun()
 	{
 		Open("Roman");
