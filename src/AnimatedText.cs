@@ -44,10 +44,13 @@ public class AnimatedText : MonoBehaviour
 			animatedText.transform.name = "AnimatedText";
 		    AnimatedText animatedTextScript = animatedText.GetComponent<AnimatedText> ();
             animatedTextScript.index = index;
-            // Without a payline number the current count is used as the key; Dictionary.Add throws
-            // if that key is already taken.
+            // Without a payline number the first free key from the current count on is used.
             if (paylineNo == -1)
+            {
                 paylineNo = GameController.ControllerInstance.animatedTexts.Count;
+                while (GameController.ControllerInstance.animatedTexts.ContainsKey(paylineNo))
+                    paylineNo++;
+            }
 			animatedTextScript.PaylineIndex = paylineNo;
 			GameController.ControllerInstance.animatedTexts.Add (paylineNo, animatedTextScript);
 			// Reel positions are in the reel camera's world space, so they are sent through screen

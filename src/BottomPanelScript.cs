@@ -28,8 +28,7 @@ public class BottomPanelScript : MonoBehaviour
     private void Awake()
     {
         BottomButtonPanel_go = gameObject;
-        // This runs in Awake, before Start sets PayLineNo, so the first total uses a payline count
-        // of zero.
+        PayLineNo = Model.Machine.SlotMachineBase.paylineCount;
         TotalBet(EconomyManager.betPerLine); //bet caching is used here .. especially for free games
         TransparentBg = GameObject.Find("TransparentBgView");
 

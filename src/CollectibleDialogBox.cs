@@ -88,6 +88,7 @@ public class CollectibleDialogBox : CrossHandler
     // The info panel is reset too, so the next open starts on the rewards view.
     this.gameObject.SetActive(false);
     InfoScreen.SetActive(false);
+    RewardScreen.SetActive(true);
   }
 
   /// <summary>

@@ -58,8 +58,9 @@ public class FadeEffectInSpriteRender : MonoBehaviour
 				sprites [sprite].color = new Color (1.0f, 1.0f, 1.0f, fadeValue);
 			}
 		} else {
-			// The last frame past the duration is not applied, so alpha can stop just short of 0
-			// or 1.
+			for (int sprite = 0; sprite < sprites.Length; sprite++) {
+				sprites [sprite].color = new Color (1.0f, 1.0f, 1.0f, 0.0f);
+			}
 			isFading = false;
 		}
 	}
@@ -73,6 +74,9 @@ public class FadeEffectInSpriteRender : MonoBehaviour
 				sprites [sprite].color = new Color (1.0f, 1.0f, 1.0f, fadeValue);
 			}
 		} else {
+			for (int sprite = 0; sprite < sprites.Length; sprite++) {
+				sprites [sprite].color = new Color (1.0f, 1.0f, 1.0f, 1.0f);
+			}
 			isFading = false;
 		}
 	}

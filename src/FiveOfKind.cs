@@ -31,7 +31,8 @@ public class FiveOfKind : MonoBehaviour {
         Audiomanager.Audio.PlaySfx(SFX.FiveOfKind);
         Audiomanager.Audio.PlaySfx(SFX.FreeSpinBonusWin);
         FiveOfKind_go.SetActive(true);
-        // The callback is stored, not run. A later call before dismissal replaces it.
+        // The callback is stored, not run; it runs once after dismissal. A later call before
+        // dismissal replaces it.
         callBack = a;
     }
 
@@ -50,13 +51,16 @@ public class FiveOfKind : MonoBehaviour {
         yield return new WaitForSeconds(1f);
         if (callBack != null)
         {
-            callBack();
+            System.Action a = callBack;
+            callBack = null;
+            a();
         }
         yield return new WaitForSeconds(0.7f);
         FiveOfKind_go.SetActive(false);
     }
     void OnDestroy()
     {
-        FiveOfKind_go = null;
+        if (FiveOfKind_go == AnimRoot)
+            FiveOfKind_go = null;
     }
 }

@@ -32,12 +32,12 @@ public class GeneralPopUpSingle : MonoBehaviour
     }
 
     /// <summary>
-    /// The object is activated before the panel is chosen, so OnDisable from a previous show has
-    /// already cleared the old panel and callbacks.
+    /// The panel shown before is hidden first, as the pop-up may still be open.
     /// </summary>
     public static void ShowPopUp(PopUpStrings texts, Action okCallBack = null)
     {
         instance.gameObject.SetActive(true);
+        instance.popUps[instance.currentPopUp].SetActive(false);
         instance.SetCurrentPopUp(texts);
         instance.popUps[instance.currentPopUp].SetActive(true);
         instance.title.text = texts.title;

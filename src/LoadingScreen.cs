@@ -59,6 +59,7 @@ public class LoadingScreen : MonoBehaviour
     void Start()
     {
         loadingScreen = transform.parent.gameObject;
+        CameraPosition = transform.parent;
     }
 
     void ShowLoadingScreen(object args)

@@ -134,7 +134,8 @@ public class Send_AskGiftDialogBox : MonoBehaviour {
 									string nameOfEvent = Constants.CustomEvents.GiftSent.ToString();
                                     Dictionary<string, object> properties = new Dictionary<string, object>();
 									properties.Add("GiftType", "freespins");
-									UnityEngine.Cloud.Analytics.UnityAnalytics.CustomEvent(nameOfEvent, properties);
+									if (success)
+										UnityEngine.Cloud.Analytics.UnityAnalytics.CustomEvent(nameOfEvent, properties);
 									//------------------------------------------------
                                 }
                             });
@@ -167,7 +168,8 @@ public class Send_AskGiftDialogBox : MonoBehaviour {
 									string nameOfEvent = Constants.CustomEvents.GiftSent.ToString();
 									Dictionary<string, object> properties = new Dictionary<string, object>();
 									properties.Add("GiftType", "coins");
-									UnityEngine.Cloud.Analytics.UnityAnalytics.CustomEvent(nameOfEvent, properties);
+									if (success)
+										UnityEngine.Cloud.Analytics.UnityAnalytics.CustomEvent(nameOfEvent, properties);
 									//------------------------------------------------
 								}
 							});

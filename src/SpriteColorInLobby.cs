@@ -94,8 +94,7 @@ public class SpriteColorInLobby : MonoBehaviour {
     void LoadFirstTimeUiColorInLobby()
     {
         SetUiFlag();
-        // The fields are never reset here, so a machine not listed keeps the values from the
-        // previous machine.
+        FreeSpinState = MultiplierState = null;
         if (GameController.ControllerInstance.MachineType == MachineType.Roman)
         {
             FreeSpinState = "TweenFreeSpin";

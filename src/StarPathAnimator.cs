@@ -65,7 +65,7 @@ public class StarPathAnimator : MonoBehaviour {
             y0[idx] = (slope * (x0[idx] - pointA.x) + pointA.y);
 
             x1[idx] = x0[idx] * Mathf.Cos(theta) + y0[idx] * Mathf.Sin(theta);
-            y1[idx] = -x0[idx] * Mathf.Sin(theta) + y0[idx] * Mathf.Sin(theta);
+            y1[idx] = -x0[idx] * Mathf.Sin(theta) + y0[idx] * Mathf.Cos(theta);
             y1[idx] += Random.Range(-epsilonY,epsilonY);
 
 
@@ -109,7 +109,8 @@ public class StarPathAnimator : MonoBehaviour {
     // play animation
     public void PlayAnimation(Transform _pointA)
     {
-        
+        gameObject.SetActive(true);
+
         // get new position for point A
         pointA = _pointA.position;
         CalculatingControlPoints();

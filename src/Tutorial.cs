@@ -33,6 +33,7 @@ public class Tutorial : MonoBehaviour {
 	void Awake() {
 
 		// The bet labels are filled before any TotalBetEvent arrives.
+		PayLineNo = SlotMachineBase.paylineCount;
 		TotalBet(EconomyManager.betPerLine);
 
 		EventManager.WinningCoinsEvent += new EventHandle (WinningCoins);

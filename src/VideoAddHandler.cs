@@ -66,12 +66,12 @@ public class VideoAddHandler : MonoBehaviour {
     }
     void OnEnable()
     {
-        // On first run the offer is available at once and a target time is also written, so later
-        // checks have a value to parse.
+        // On first run the offer is available at once and the current time is written as the
+        // target, so later checks have a value to parse.
         if (PlayerPrefs.GetString("AddTargetTime", string.Empty) == string.Empty)
         {
             AddButtonSprite.spriteName = "Lobby_BTN_Sale";
-            PlayerPrefs.SetString("AddTargetTime", AddTimerValue());
+            PlayerPrefs.SetString("AddTargetTime", System.DateTime.Now.ToString());
         }
         else
             CalculateBonus();
