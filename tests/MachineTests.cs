@@ -73,6 +73,19 @@ public class MachineTests : GameTest
 	}
 
 	[Fact]
+	public void TheBetLabelsOfTheBottomPanelAndTheTutorialShowTheTotalBetAsTheyAppear()
+	{
+		Start();
+		Click("LaterButton");
+		WaitForScene("Lobby");
+		Click("Roman");
+		WaitFor(() => GameObject.Find("Tutorial(Clone)") != null, "machine UI", 20f);
+		Assert.Equal("20", Text("TotalBet"));
+		Assert.Equal("20", GameObject.Find("Tutorial(Clone)").GetComponent<Tutorial>().TotalBetLabel.text);
+		WaitForMachine();
+	}
+
+	[Fact]
 	public void ADownloadedMachineOpensFromItsBundleFiles()
 	{
 		Start();
