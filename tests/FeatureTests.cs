@@ -506,6 +506,27 @@ public class FeatureTests : GameTest
 	}
 
 	[Fact]
+	public void AFiveOfAKindOverlayTappedTwiceOpensItsCelebrationOnceSoItsXpIsGivenOnce()
+	{
+		Open("Roman");
+		int[,] board = NoWin();
+		for (int column = 0; column < 5; column++)
+			board[1, column] = 8;
+		Land(board);
+		Spin();
+		PastLevelUps(() => Active("FiveOfKind(Clone)"), "FiveOfKind");
+		Click("FiveOfKindContinue");
+		Click("FiveOfKindContinue");
+		WaitForShown("WinCelebrationDialogBox(Clone)");
+		double xp = EconomyManager.totalXp;
+		Click("CelebrationCollect");
+		EngineHost.Run(0.5f);
+		Click("CelebrationCollect");
+		Assert.Equal(xp + SlotMachineBase.winnedCoins, EconomyManager.totalXp);
+		PastLevelUps(() => CommandQueue.queue.Count == 0 && !CommandQueue.isRunning && !Active("WinCelebrationDialogBox(Clone)"), "back to play");
+	}
+
+	[Fact]
 	public void ABonusGameWonInFreeSpinsPaysIntoTheFreeSpinTotalAndReturnsToTheFreeSpins()
 	{
 		Open("Arabian");
