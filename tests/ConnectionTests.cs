@@ -39,6 +39,20 @@ public class ConnectionTests : GameTest
 	}
 
 	[Fact]
+	public void ServerThatGoesDownAfterItsMaintenanceWarningShowsOnlyTheMaintenanceNotice()
+	{
+		Start();
+		Click("LaterButton");
+		WaitForScene("Lobby");
+		WaitFor(() => API.state == OnlineState.LOGGED_IN, "guest logged in");
+		Server.State = "maintenance";
+		WaitFor(() => GeneralPopUpSingle.instance.gameObject.activeSelf, "maintenance warning");
+		Server.State = "down";
+		WaitFor(() => GeneralPopUpSingle.instance.title.text == PopUpConstants.MAINTAINENANCE.title, "maintenance notice");
+		Assert.Single(GeneralPopUpSingle.instance.popUps, panel => panel.activeSelf);
+	}
+
+	[Fact]
 	public void GateThatNeverAnswersTimesOutAndTheGuestPlaysOffline()
 	{
 		var silent = new TcpListener(IPAddress.Loopback, 0);
