@@ -63,7 +63,9 @@ public class BigWin : MonoBehaviour {
         yield return new WaitForSeconds(1f);
         if (callBack != null)
         {
-            callBack();
+            System.Action a = callBack;
+            callBack = null;
+            a();
         }
         yield return new WaitForSeconds(0.7f);
         ResetCameraValues();
@@ -82,6 +84,7 @@ public class BigWin : MonoBehaviour {
     void OnDestroy()
     {
         // Clears the static so later calls don't reach a destroyed object.
-        BigWin_go = null;
+        if (BigWin_go == AnimRoot)
+            BigWin_go = null;
     }
 }

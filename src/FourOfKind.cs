@@ -52,13 +52,16 @@ public class FourOfKind : MonoBehaviour {
         yield return new WaitForSeconds(1f);
         if (callBack != null)
         {
-            callBack();
+            System.Action a = callBack;
+            callBack = null;
+            a();
         }
         yield return new WaitForSeconds(0.7f);
         FourOfKind_go.SetActive(false);
     }
     void OnDestroy()
     {
-        FourOfKind_go = null;
+        if (FourOfKind_go == AnimRoot)
+            FourOfKind_go = null;
     }
 }

@@ -61,7 +61,9 @@ public class MegaWin : MonoBehaviour {
         yield return new WaitForSeconds(1f);
         if (callBack != null)
         {
-            callBack();
+            System.Action a = callBack;
+            callBack = null;
+            a();
         }
         yield return new WaitForSeconds(0.7f);
         ResetCameraValues();
@@ -80,6 +82,7 @@ public class MegaWin : MonoBehaviour {
     void OnDestroy()
     {
         // Clears the static so later calls don't reach a destroyed object.
-        MegaWin_go = null;
+        if (MegaWin_go == AnimRoot)
+            MegaWin_go = null;
     }
 }

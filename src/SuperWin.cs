@@ -58,7 +58,9 @@ public class SuperWin : MonoBehaviour {
         yield return new WaitForSeconds(1f);
         if (callBack != null)
         {
-            callBack();
+            System.Action a = callBack;
+            callBack = null;
+            a();
         }
         yield return new WaitForSeconds(0.7f);
         ResetCameraValues();
@@ -76,6 +78,7 @@ public class SuperWin : MonoBehaviour {
     }
     void OnDestroy()
     {
-        SuperWin_go = null;
+        if (SuperWin_go == AnimRoot)
+            SuperWin_go = null;
     }
 }
