@@ -32,13 +32,13 @@ namespace Game.SlotGame.Server
         /// </summary>
         private static void ResponseHandler(JsonObject dataReceived)
         {
-            var apiResponse = string.Empty;
+            var route = string.Empty;
             try
             {
-                // A reply without a route key throws here, leaving apiResponse empty, so the
+                // A reply without a route key throws here, leaving route empty, so the
                 // counter switch below skips it.
-                apiResponse = dataReceived["route"].ToString();
-                switch (apiResponse)
+                route = dataReceived["route"].ToString();
+                switch (route)
                 {
                     case APIRoutes.RE_CONNECT:
                         OnSignInAndConnectResponse(dataReceived);
@@ -47,7 +47,7 @@ namespace Game.SlotGame.Server
                     // downstream.
                     case APIRoutes.RE_LEVEL_UPDATED:
                     case APIRoutes.RE_JOIN_MACHINE:
-                        var op = new APIOperationData(apiResponse, dataReceived, Operations.OP_JOIN_REQUEST);
+                        var op = new APIOperationData(route, dataReceived, Operations.OP_JOIN_REQUEST);
                         // Work is queued through EventProcessor, not run here, so the operation
                         // runs in the event processor's later pass and not on the socket callback.
                         EventProcessor.instance.QueueEvent(APIOperations.InvokeOperation, op);
@@ -58,15 +58,15 @@ namespace Game.SlotGame.Server
                         OnNewConnectionResponse(dataReceived);
                         break;
                     case APIRoutes.RE_SPIN_STATUS:
-                        op = new APIOperationData(apiResponse, dataReceived, Operations.OP_SPIN_STATUS);
+                        op = new APIOperationData(route, dataReceived, Operations.OP_SPIN_STATUS);
                         EventProcessor.instance.QueueEvent(APIOperations.InvokeOperation, op);
                         break;
                     case APIRoutes.RE_MYFRIEND:
-                        op = new APIOperationData(apiResponse, dataReceived, Operations.OP_MY_FRIEND);
+                        op = new APIOperationData(route, dataReceived, Operations.OP_MY_FRIEND);
                         EventProcessor.instance.QueueEvent(APIOperations.InvokeOperation, op);
                         break;
                     case APIRoutes.RE_UPDATE_PROFILE:
-                        op = new APIOperationData(apiResponse, dataReceived, Operations.OP_UPDATE_PROFILE);
+                        op = new APIOperationData(route, dataReceived, Operations.OP_UPDATE_PROFILE);
                         EventProcessor.instance.QueueEvent(APIOperations.InvokeOperation, op);
                         break;
                     case APIRoutes.RE_STAND_UP:
@@ -75,12 +75,12 @@ namespace Game.SlotGame.Server
             }
             catch (Exception e)
             {
-                SlotExceptionHandler.Handle(e, "Response : " + apiResponse, dataReceived.ToString(), false);
+                SlotExceptionHandler.Handle(e, "Response : " + route, dataReceived.ToString(), false);
             }
 
             // Connect, enter and join each pair with one outgoing request, so each reply frees one
             // slot; the counter is clamped so it never goes below zero.
-            switch (apiResponse)
+            switch (route)
             {
                 case APIRoutes.RE_CONNECT:
                 case APIRoutes.RE_ENTER:
@@ -130,7 +130,7 @@ namespace Game.SlotGame.Server
                         if (API.RequestsCount > 0)
                             API.RequestsCount--;
 
-                        var op = new APIOperationData("gate.gateHandler.getConnector", null, Operations.OP_LOGIN_SUCCESSFUL);
+                        var op = new APIOperationData(APIRoutes.RE_CONNECT, null, Operations.OP_LOGIN_SUCCESSFUL);
                         EventProcessor.instance.QueueEvent(APIOperations.InvokeOperation, op);
 
                         SlotExceptionHandler.Handle("Update", false);
@@ -160,7 +160,7 @@ namespace Game.SlotGame.Server
                             if (API.RequestsCount > 0)
                                 API.RequestsCount--;
 
-                            var op = new APIOperationData("gate.gateHandler.getConnector", null, Operations.OP_LOGIN_SUCCESSFUL);
+                            var op = new APIOperationData(APIRoutes.RE_CONNECT, null, Operations.OP_LOGIN_SUCCESSFUL);
                             EventProcessor.instance.QueueEvent(APIOperations.InvokeOperation, op);
                             SlotExceptionHandler.Handle(null, " RE_ENTER Request", "Pomelo handshake failed", false);
                         }
@@ -171,7 +171,7 @@ namespace Game.SlotGame.Server
             {
                 if (API.RequestsCount > 0)
                     API.RequestsCount--;
-                var op = new APIOperationData("gate.gateHandler.getConnector", null, Operations.OP_LOGIN_SUCCESSFUL);
+                var op = new APIOperationData(APIRoutes.RE_CONNECT, null, Operations.OP_LOGIN_SUCCESSFUL);
                 EventProcessor.instance.QueueEvent(APIOperations.InvokeOperation, op);
 
                 SlotExceptionHandler.Handle(null, "OnSignInAndConnectResponse", response.ToString(), false);
@@ -198,7 +198,7 @@ namespace Game.SlotGame.Server
 
                 // A second operation under the gate route passes the raw enter reply, separate
                 // from the profile one above.
-                op = new APIOperationData("gate.gateHandler.getConnector", response, Operations.OP_LOGIN_SUCCESSFUL);
+                op = new APIOperationData(APIRoutes.RE_CONNECT, response, Operations.OP_LOGIN_SUCCESSFUL);
                 EventProcessor.instance.QueueEvent(APIOperations.InvokeOperation, op);
             }
             else

@@ -19,8 +19,8 @@ namespace Game.SlotGame.Server
         public const string CELEBRATION_COUNT = "celebrations";
         public const string CELEBRATION_REWARD = "reward";
         public const string TOTAL_PURCHASE = "total_iap_made";
-        public const string MAJOR_JACKPOT_STUTUS = "major_jackpot_status";
-        public const string MIN_JACKPOT_STUTUS = "mini_jackpot_status";
+        public const string MAJOR_JACKPOT_STATUS = "major_jackpot_status";
+        public const string MIN_JACKPOT_STATUS = "mini_jackpot_status";
         public const string Min = "Min";
         public const string Major = "Major";
         public const string COUNTRY = "country";
@@ -65,8 +65,7 @@ namespace Game.SlotGame.Server
             }
             foreach (float reward in EconomyManager.celebrationReward)
             {
-                int r = (int)reward;
-                updatevalues[4] += r.ToString() + ",";
+                updatevalues[4] += ((int)reward).ToString() + ",";
             }
 
             updateKeys[5] = PutUpdateKeys.LOCK_MASK;
@@ -121,7 +120,7 @@ namespace Game.SlotGame.Server
                     {
                         if (request != null && request.response != null)
                         {
-                            SlotExceptionHandler.Handle(ex, "HttpAPI JackpotStatus", request.response.Text.ToString(), true);
+                            SlotExceptionHandler.Handle(ex, "HttpAPI JackpotStatus", request.response.Text, true);
                         }
                         else
                         {
@@ -178,7 +177,7 @@ namespace Game.SlotGame.Server
                         SERVER_Status = ServerStatus.RUNNING;
                         if (request != null && request.response != null)
                         {
-                            SlotExceptionHandler.Handle(ex, "HttpAPI ServerStatusAPI", request.response.Text.ToString(), true);
+                            SlotExceptionHandler.Handle(ex, "HttpAPI ServerStatusAPI", request.response.Text, true);
                         }
                         else
                         {
@@ -233,7 +232,7 @@ namespace Game.SlotGame.Server
                     {
                         if (request != null && request.response != null)
                         {
-                            SlotExceptionHandler.Handle(ex, "HttpAPI TournamentStatus", request.response.Text.ToString(), true);
+                            SlotExceptionHandler.Handle(ex, "HttpAPI TournamentStatus", request.response.Text, true);
                         }
                         else
                         {
@@ -293,7 +292,7 @@ namespace Game.SlotGame.Server
                     {
                         if (request != null && request.response != null)
                         {
-                            SlotExceptionHandler.Handle(ex, "HttpAPI UpdateTourneyStatus", request.response.Text.ToString());
+                            SlotExceptionHandler.Handle(ex, "HttpAPI UpdateTourneyStatus", request.response.Text);
                         }
                         else
                         {
@@ -337,7 +336,7 @@ namespace Game.SlotGame.Server
                     }
 
                     Logger.UnityLog("RE_UPDATE_PROFILE");
-                    API.Request("slot.slotHandler.updateProfile", jo);
+                    API.Request(APIRoutes.RE_UPDATE_PROFILE, jo);
                 }
                 else
                 {
@@ -379,7 +378,7 @@ namespace Game.SlotGame.Server
                     {
                         if (request != null && request.response != null)
                         {
-                            SlotExceptionHandler.Handle(ex, "HttpAPI GetCountryCode", request.response.Text.ToString(), true);
+                            SlotExceptionHandler.Handle(ex, "HttpAPI GetCountryCode", request.response.Text, true);
                         }
                         else
                         {
