@@ -5,16 +5,16 @@ namespace Game.SlotGame.Server.Exceptions
 {
     public class SlotExceptionHandler
     {
-        public static void Handle(Exception ex, string type, string route, bool isReport = false)
+        public static void Handle(Exception ex, string source, string detail, bool isReport = false)
         {
             string msg = string.Empty;
             if (ex != null)
             {
-                msg = route + " ************ " + type + " ********* " + ex.Message + " ******** " + ex.StackTrace;
+                msg = detail + " ************ " + source + " ********* " + ex.Message + " ******** " + ex.StackTrace;
             }
             else
             {
-                msg = route + " ************ " + type;
+                msg = detail + " ************ " + source;
             }
             if (isReport)
                 ReportServer(msg);
@@ -36,14 +36,14 @@ namespace Game.SlotGame.Server.Exceptions
 
         private static void ReportServer(string msg)
         {
-            APIOperationData aPIOperationData = new APIOperationData("dummy", msg, Operations.OP_REPORT_SERVER);
-            EventProcessor.instance.QueueEvent(APIOperations.InvokeOperation, aPIOperationData);
+            APIOperationData op = new APIOperationData("dummy", msg, Operations.OP_REPORT_SERVER);
+            EventProcessor.instance.QueueEvent(APIOperations.InvokeOperation, op);
         }
 
         private static void ShowServerErrorPopUp(string msg)
         {
-            APIOperationData aPIOperationData = new APIOperationData("dummy", msg, Operations.OP_SERVER_ERROR);
-            EventProcessor.instance.QueueEvent(APIOperations.InvokeOperation, aPIOperationData);
+            APIOperationData op = new APIOperationData("dummy", msg, Operations.OP_SERVER_ERROR);
+            EventProcessor.instance.QueueEvent(APIOperations.InvokeOperation, op);
         }
     }
 }
