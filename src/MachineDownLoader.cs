@@ -78,11 +78,11 @@ public class MachineDownLoader:IComparable<MachineDownLoader>
 	/// <summary>
 	/// Cancels only this machine's process, and only when it is reported as no longer downloading.
 	/// </summary>
-	private void EventManager_DownloadingEvent(int arg1, bool arg2)
+	private void EventManager_DownloadingEvent(int machineType, bool success)
 	{
-		if (!arg2)
+		if (!success)
 		{
-			if (arg1 == machineNumber)
+			if (machineType == machineNumber)
 			{
 				wholeprocess = false;
 				return;
@@ -285,11 +285,9 @@ public class MachineDownLoader:IComparable<MachineDownLoader>
 
 		SlotVersion currentmachine = slotVersion.getSlotbyMachineNumber(machineNumber);
 
-		string _url = (serverJson.getJSONURL());
-
 		Dictionary<string, string> header = new Dictionary<string, string>();
 		header.Add("User-Agent", "slots-android");
-		WWW ww = new WWW(_url, null, header);
+		WWW ww = new WWW(serverJson.getJSONURL(), null, header);
 
 		yield return ww;
 
@@ -377,15 +375,15 @@ public class MachineDownLoader:IComparable<MachineDownLoader>
 
 
 	/// <summary>
-	/// Determines whether this machine instance is first machine version control.
+	/// Determines whether the machine needs a download: no record or server data yet, or a server bundle not installed or not current.
 	/// </summary>
 	public bool IsUpdateAvailable(ServerJsonFile serverjson)
 	{
-		SlotVersion currentserverjson = slotVersion.getSlotbyMachineNumber(machineNumber);
+		SlotVersion currentmachine = slotVersion.getSlotbyMachineNumber(machineNumber);
 			
-		if (currentserverjson != null && serverjson != null)
+		if (currentmachine != null && serverjson != null)
 		{
-			if (!(SlotUtils.isMatch(currentserverjson.assetversions, serverjson.assetversion.filename)))
+			if (!(SlotUtils.isMatch(currentmachine.assetversions, serverjson.assetversion.filename)))
 			{
 				return true;
 			}
@@ -393,17 +391,17 @@ public class MachineDownLoader:IComparable<MachineDownLoader>
 			{
 				if (serverjson.miniversion.version != 0)
 				{
-					if (!(string.Equals(currentserverjson.currentassetversion, serverjson.assetversion.filename)
-						&& string.Equals(currentserverjson.CurrentMiniMathModel, serverjson.miniversion.filename)
-					    && string.Equals(currentserverjson.currentmathmodelversion, serverjson.mathversion.filename)))
+					if (!(string.Equals(currentmachine.currentassetversion, serverjson.assetversion.filename)
+						&& string.Equals(currentmachine.CurrentMiniMathModel, serverjson.miniversion.filename)
+					    && string.Equals(currentmachine.currentmathmodelversion, serverjson.mathversion.filename)))
 					{
 						return true;
 					}
 				}
 				else
 				{
-					if (!(string.Equals(currentserverjson.currentassetversion, serverjson.assetversion.filename)
-					      && string.Equals(currentserverjson.currentmathmodelversion, serverjson.mathversion.filename)
+					if (!(string.Equals(currentmachine.currentassetversion, serverjson.assetversion.filename)
+					      && string.Equals(currentmachine.currentmathmodelversion, serverjson.mathversion.filename)
 					      ))
 					{
 						return true;
@@ -533,11 +531,10 @@ public class MachineDownLoader:IComparable<MachineDownLoader>
 		// Converts bytes to MiB with 2 decimals. For example, 5242880 bytes gives 5.00.
 		fileSize = Math.Round(serverJson.assetversion.filesize / 1.048576E+006, 2);
 
-		bool flg = true;
 		// Passes when the size is at most three times the value from GetFileSize.
-		flg = (fileSize <= ((AndroidUtility.GetFileSize())* (long)3));
+		bool hasSpace = fileSize <= AndroidUtility.GetFileSize() * 3;
 
-		if (flg)
+		if (hasSpace)
 		{
 			CoroutineStarter.Instance.StartCoroutine(
 				fld.AssetLoadURL(slotVersion, SLOTVERSIONMODE.ASSETMODE,
@@ -547,8 +544,8 @@ public class MachineDownLoader:IComparable<MachineDownLoader>
 					assetmodelpath + serverJson.assetversion.filename + ".unity3d"));
 		}
 
-		NGUIDebug.Log("Download flag : " + flg);
-		return flg;
+		NGUIDebug.Log("Download flag : " + hasSpace);
+		return hasSpace;
 	}
 		
 	void MiniDownLoad()

@@ -80,12 +80,12 @@ public class OfflineMachineLoader : IMachineLoader
 
         InGameUIServerData inGameUI = new InGameUIServerData();
 
-        Object[] temp = Resources.LoadAll("Machines/Common/NGUI");
+        Object[] commonNGUIObjects = Resources.LoadAll("Machines/Common/NGUI");
         inGameUI.EffectObjectsArray = Resources.LoadAll("Machines/Common/UI");
 
         // Dialogue boxes fill the first slots of the array and the common NGUI objects follow
         // them; the total size is the sum of both counts.
-        inGameUI.UIObjectsArray = new Object[temp.Length + dialogueBoxes.Count];
+        inGameUI.UIObjectsArray = new Object[commonNGUIObjects.Length + dialogueBoxes.Count];
 
         var idx = 0;
 
@@ -94,9 +94,9 @@ public class OfflineMachineLoader : IMachineLoader
             inGameUI.UIObjectsArray[idx++] = dialogueBoxes[i];
         }
 
-        for (var i = 0; i < temp.Length; i++)
+        for (var i = 0; i < commonNGUIObjects.Length; i++)
         {
-            inGameUI.UIObjectsArray[idx++] = temp[i];
+            inGameUI.UIObjectsArray[idx++] = commonNGUIObjects[i];
         }
 
         yield return CoroutineStarter.Instance.StartCoroutine(GameController.SetInGameUI(inGameUI));

@@ -64,25 +64,25 @@ public class OnlineMachineLoader : IMachineLoader
 	{
 
    		//finding the right downloader and extracting.
-   		var temp = -1;
+   		var downloaderIndex = -1;
 		for (var a = 0; a < GameController.downloaders.Count; a++)
 		{
 			if (GameController.downloaders[a].machineNumber != (int)machine)
 				continue;
-			temp = a;
+			downloaderIndex = a;
 			break;
 		}
 
 		// If extraction fails, the downloader stays in the list and nothing loads.
-		if (!GameController.downloaders[temp].ExtractMachine()) return;
+		if (!GameController.downloaders[downloaderIndex].ExtractMachine()) return;
 		
 		var isEmptyMinigame = false;
 		
 		// The bundle and main math files use the .unity3d extension. An empty mini-game path marks
 		// a machine with no bonus game math.
-		var bundlePath = GameController.downloaders[temp].GetBundlePath() + ".unity3d";
-		var mathPath = GameController.downloaders[temp].GetMainMathPath() + ".unity3d";
-		var miniGamePath = GameController.downloaders[temp].GetMiniGameMathPath();
+		var bundlePath = GameController.downloaders[downloaderIndex].GetBundlePath() + ".unity3d";
+		var mathPath = GameController.downloaders[downloaderIndex].GetMainMathPath() + ".unity3d";
+		var miniGamePath = GameController.downloaders[downloaderIndex].GetMiniGameMathPath();
 		
 		if (string.IsNullOrEmpty(miniGamePath)) isEmptyMinigame = true;
 		else miniGamePath += ".txt";
@@ -99,7 +99,6 @@ public class OnlineMachineLoader : IMachineLoader
 		}
 
 		//loading the machine by finding the correct file paths.
-		var temp2 = new BundleManager();
-		CoroutineStarter.Instance.StartCoroutine(temp2.LoadBundleFromFileAsync(bundlePath, mathPath, miniGamePath, isEmptyMinigame));
+		CoroutineStarter.Instance.StartCoroutine(new BundleManager().LoadBundleFromFileAsync(bundlePath, mathPath, miniGamePath, isEmptyMinigame));
     }
 }

@@ -118,13 +118,11 @@ namespace ParsersClasses
 
 				JSONObject mathversions = js[j].GetField("MathVersions");
 
-				List<string> assetversions = new List<string>();
+				List<string> stringmathversions = new List<string>();
 
-				// These math-model names go into the list named assetversions, which is then
-				// passed as the math list to the constructor.
 				for (int k = 0; k < mathversions.Count; k++)
 				{
-					assetversions.Add(mathversions[k].str);
+					stringmathversions.Add(mathversions[k].str);
 				}
 
 				JSONObject assetsversions = js[j].GetField("AssetVersions");
@@ -148,7 +146,7 @@ namespace ParsersClasses
 
 				// A current version is read only when that category has at least one installed
 				// entry; otherwise it stays empty so no missing field is read.
-				if ((assetversions.Count > 0))
+				if ((stringmathversions.Count > 0))
 				{
 					currentmathmodelversion = js[j].GetField("MathCurrentVersion").str;
 				}
@@ -182,7 +180,7 @@ namespace ParsersClasses
 			
 				// Constructor order is machine, math, asset, mini-game lists, then current math,
 				// current mini and current asset names.
-				SlotVersion _slotversion = new SlotVersion(machinenum, assetversions, stringassetversions, 
+				SlotVersion _slotversion = new SlotVersion(machinenum, stringmathversions, stringassetversions, 
 				                                           stringminigameversion,
 				                                          currentmathmodelversion, CurrentMiniMathModel,
 				                                          currentassetversion);
@@ -518,23 +516,22 @@ namespace ParsersClasses
 		                        ref string fileupdatedat,
 		                        ref string filename)
 		{
-			JSONObject mathjs = js;
-			if (mathjs !=null)
+			if (js !=null)
 			{
-				version = int.Parse(mathjs.GetField("version").str);
+				version = int.Parse(js.GetField("version").str);
 				// The size field is JSON null when the server has no file size. It is checked
 				// through its printed text and mapped to 0 instead of being parsed.
-				if (mathjs.GetField("file_file_size").ToString() == "null")
+				if (js.GetField("file_file_size").ToString() == "null")
 				{
 					filesize = 0;
 				}
 				else
 				{
-					filesize = Convert.ToInt64(mathjs.GetField("file_file_size").ToString());
+					filesize = Convert.ToInt64(js.GetField("file_file_size").ToString());
 				}
 
-				fileupdatedat = mathjs.GetField("file_updated_at").str;
-				string fileurl = mathjs.GetField("url").str;
+				fileupdatedat = js.GetField("file_updated_at").str;
+				string fileurl = js.GetField("url").str;
 				// The stored name is the URL's last segment with its extension removed. It serves
 				// as the version key and as the base of the local file name.
 				filename = SlotUtils.removeExtensionFromFile(SlotUtils.getFileNameFromUrl(fileurl));

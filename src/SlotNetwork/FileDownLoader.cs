@@ -48,13 +48,12 @@ namespace SlotNetwork
 			}
 		}
 		
-		public IEnumerator AssetLoadURL (ParsersClasses.SlotVersionFileParser _serverparser, SLOTVERSIONMODE vermode, int machinenumber, string propertyname, string downloadurl, string writepath)
+		public IEnumerator AssetLoadURL (ParsersClasses.SlotVersionFileParser slotVersion, SLOTVERSIONMODE vermode, int machinenumber, string versionName, string downloadurl, string writepath)
 		{
 			yield return new WaitForSeconds(Time.deltaTime);
-			string url = downloadurl;
 			var headers = new Dictionary<string, string>();
 			headers.Add("User-Agent", "slots-android");
-			WWW www = new WWW (url,null,headers);
+			WWW www = new WWW (downloadurl,null,headers);
 			bool iserror = false;
 			isFailed = false;
 			LastProgress = 0;
@@ -87,7 +86,7 @@ namespace SlotNetwork
 			{
 				progress = 1;
 				FileOperation.WriteByteToFile (www.bytes, writepath);
-				AddServerJson (_serverparser, vermode, machinenumber, propertyname);
+				AddServerJson (slotVersion, vermode, machinenumber, versionName);
 			}
 			else
 			{
@@ -98,13 +97,12 @@ namespace SlotNetwork
 			www.Dispose ();
 		}
 		
-		public IEnumerator MathLoadURL (ParsersClasses.SlotVersionFileParser _serverparser, SLOTVERSIONMODE vermode, int machinenumber, string propertyname, string downloadurl, string writepath)
+		public IEnumerator MathLoadURL (ParsersClasses.SlotVersionFileParser slotVersion, SLOTVERSIONMODE vermode, int machinenumber, string versionName, string downloadurl, string writepath)
 		{
 			yield return new WaitForSeconds(Time.deltaTime);
-			string url = downloadurl;
 			Dictionary<string, string> headers = new Dictionary<string, string>();
 			headers.Add("User-Agent", "slots-android");
-			WWW www = new WWW (url,null,headers);
+			WWW www = new WWW (downloadurl,null,headers);
 			yield return www;
 			
 			if (www.error != null) 
@@ -118,18 +116,17 @@ namespace SlotNetwork
 			if (www.isDone) 
 			{
 				FileOperation.WriteByteToFile (www.bytes, writepath);
-				AddServerJson (_serverparser, vermode, machinenumber, propertyname);
+				AddServerJson (slotVersion, vermode, machinenumber, versionName);
 			}
 			www.Dispose ();
 		}
 	
-		public IEnumerator MiniLoadURL (ParsersClasses.SlotVersionFileParser _serverparser, SLOTVERSIONMODE vermode, int machinenumber, string propertyname, string downloadurl, string writepath)
+		public IEnumerator MiniLoadURL (ParsersClasses.SlotVersionFileParser slotVersion, SLOTVERSIONMODE vermode, int machinenumber, string versionName, string downloadurl, string writepath)
 		{
 			yield return new WaitForSeconds(Time.deltaTime);
-			string url = downloadurl;
 			var headers = new Dictionary<string, string>();
 			headers.Add("User-Agent", "slots-android");
-			WWW www = new WWW (url,null,headers);
+			WWW www = new WWW (downloadurl,null,headers);
 			yield return www;
 					
 			if (www.error != null) 
@@ -143,37 +140,37 @@ namespace SlotNetwork
 			if (www.isDone) 
 			{
 				FileOperation.WriteByteToFile (www.bytes, writepath);
-				AddServerJson (_serverparser, vermode, machinenumber, propertyname);
+				AddServerJson (slotVersion, vermode, machinenumber, versionName);
 			}
 			www.Dispose ();
 		}
 		
-		void AddServerJson (ParsersClasses.SlotVersionFileParser _serverparser, SLOTVERSIONMODE vermode, int machinenumber, string propertyname )
+		void AddServerJson (ParsersClasses.SlotVersionFileParser slotVersion, SLOTVERSIONMODE vermode, int machinenumber, string versionName )
 		{
 			if(vermode == SLOTVERSIONMODE.ASSETMODE) 
 			{
-				_serverparser.AddAssetVersions (machinenumber, propertyname);
-				_serverparser.WriteJsonString (_serverparser.slotversions, machinenumber);
+				slotVersion.AddAssetVersions (machinenumber, versionName);
+				slotVersion.WriteJsonString (slotVersion.slotversions, machinenumber);
 				isAssetProcessed = true;
 			}
 			
 			if(vermode == SLOTVERSIONMODE.MATHMODE) 
 			{
 				Debug.Log("MATH MODEL ******************************************************");
-				_serverparser.AddMathVersion (machinenumber, propertyname);
-				_serverparser.WriteJsonString (_serverparser.slotversions, machinenumber);
+				slotVersion.AddMathVersion (machinenumber, versionName);
+				slotVersion.WriteJsonString (slotVersion.slotversions, machinenumber);
 				isMathProcessed = true;
 			}
 			
 			if(vermode == SLOTVERSIONMODE.MINIGAMEMODE) 
 			{
 				Debug.Log("MINIGAME MODE *********************************************************");
-				_serverparser.AddMiniGameAssetVersions (machinenumber, propertyname);
-				_serverparser.WriteJsonString (_serverparser.slotversions, machinenumber);
+				slotVersion.AddMiniGameAssetVersions (machinenumber, versionName);
+				slotVersion.WriteJsonString (slotVersion.slotversions, machinenumber);
 				isMiniGameProcessed = true;
 			}
 		
-			_serverparser.WriteJsonString (_serverparser.slotversions, machinenumber);
+			slotVersion.WriteJsonString (slotVersion.slotversions, machinenumber);
 			isFileWriteProcessed = true;
 			
 			if(Application.loadedLevel == 2)

@@ -11,7 +11,7 @@ namespace SlotNetwork
 		private string jsontext;
 
 		//Chesk whether there is internet connection
-		bool IsNetworkStatus = true;
+		bool isNetworkAvailable = true;
 		
 		public string SERVERJSONTEXT{
 			get{
@@ -27,7 +27,7 @@ namespace SlotNetwork
 		/// <returns><c>true</c>, if network status was gotten, <c>false</c> otherwise.</returns>
 		public bool getNetworkStatus()
 		{
-			return IsNetworkStatus;
+			return isNetworkAvailable;
 		}
 
 		/// <summary>
