@@ -10,7 +10,7 @@ namespace Game.SlotGame.Server
     public class FacebookAPI : MonoBehaviour
     {
 		public static FacebookAPI instance;
-        int type;
+        int from;
 
         public static bool IsFbInitDone = false;
         Action<JsonObject> callback;
@@ -29,7 +29,7 @@ namespace Game.SlotGame.Server
                 API.state = OnlineState.LOGGING_IN;
                 API.RequestsCount++;
                 PlayerLocalData.LoginTypeProp = LoginType.FB;
-                FacebookAPI.instance.type = from;
+                FacebookAPI.instance.from = from;
                 FB.Init(SetInit, OnHideUnity, null);
             }
             else
@@ -97,7 +97,7 @@ namespace Game.SlotGame.Server
         {
             if (API.state == OnlineState.LOGGING_IN)
             {
-                SocialAPI.DownloadUserFBData(callback, type);
+                SocialAPI.DownloadUserFBData(callback, from);
 
             }
             else
