@@ -125,11 +125,9 @@ public class EventManager
         AnticipationSpinEvent();
     }
 
-    public static void ChangeXp(double args, double args1)
+    public static void ChangeXp(double totalXp, double xpForNextLevel)
     {
-        // The first argument is the new total xp and the second the xp needed for the next level,
-        // as passed by EconomyManager.ChangeXp.
-        ChangeXPEvent(args, args1);
+        ChangeXPEvent(totalXp, xpForNextLevel);
     }
 
     /// <summary>

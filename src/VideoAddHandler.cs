@@ -93,7 +93,7 @@ public class VideoAddHandler : MonoBehaviour {
         // Parsing uses the current culture, the same one AddTimerValue formats with; changing
         // device locale could make the stored value unreadable.
         TargetTime = System.Convert.ToDateTime(PlayerPrefs.GetString("AddTargetTime", AddTimerValue()));
-        InitialTime = System.Convert.ToDateTime(System.DateTime.Now);
+        InitialTime = System.DateTime.Now;
         if (InitialTime >= TargetTime)
         {
             TimerComplete();
@@ -131,7 +131,6 @@ public class VideoAddHandler : MonoBehaviour {
     string AddTimerValue()
     {
         System.TimeSpan time = new System.TimeSpan(0, 10, 0);
-        string dd = System.DateTime.Now.Add(time).ToString();
-      return dd;
+        return System.DateTime.Now.Add(time).ToString();
     }
 }
