@@ -30,8 +30,7 @@ namespace SlotNetwork
 				FileStream fs = new FileStream (combinepath, FileMode.Open, FileAccess.ReadWrite);
 				
 				StreamReader sr = new StreamReader (fs);
-				string str = null;
-				str = sr.ReadLine ();
+				string str = sr.ReadLine ();
 				sr.Close ();
 				fs.Close ();
 				return str;
@@ -115,12 +114,7 @@ namespace SlotNetwork
 		
 		public static string PathForDocumentsFile (string filename)
 		{
-			string path;
-			
-			path = filename;
-			
-			
-			return path;
+			return filename;
 		}
 	}
 }

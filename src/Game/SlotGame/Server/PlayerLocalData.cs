@@ -450,16 +450,16 @@ namespace Game.SlotGame.Server
 
         static PlayerLocalData()
         {
-            firstTime = PlayerPrefs.GetString(FIRST_TIME, "true").ToLower() == "true" ? true : false;
-            sfx = PlayerPrefs.GetString(SFX, "true").ToLower() == "true" ? true : false;
-            music = PlayerPrefs.GetString(MUSIC, "true").ToLower() == "true" ? true : false;
-            fastSpin = PlayerPrefs.GetString(FAST_SPIN, "false").ToLower() == "true" ? true : false;
-            isRegistered = PlayerPrefs.GetString(IS_REGISTERED, "false").ToLower() == "true" ? true : false;
-            ultimateShown = PlayerPrefs.GetString(ULTIMATE_SHOWN, "false").ToLower() == "true" ? true : false;
-            bonusShown = PlayerPrefs.GetString(BONUS_SHOWN, "false").ToLower() == "true" ? true : false;
+            firstTime = PlayerPrefs.GetString(FIRST_TIME, "true").ToLower() == "true";
+            sfx = PlayerPrefs.GetString(SFX, "true").ToLower() == "true";
+            music = PlayerPrefs.GetString(MUSIC, "true").ToLower() == "true";
+            fastSpin = PlayerPrefs.GetString(FAST_SPIN, "false").ToLower() == "true";
+            isRegistered = PlayerPrefs.GetString(IS_REGISTERED, "false").ToLower() == "true";
+            ultimateShown = PlayerPrefs.GetString(ULTIMATE_SHOWN, "false").ToLower() == "true";
+            bonusShown = PlayerPrefs.GetString(BONUS_SHOWN, "false").ToLower() == "true";
             isWeekendDealPurchased = PlayerPrefs.GetString(IS_WEEKEND_DEAL_PURCHASED, "false").ToLower() == "true" ? true : false;
             isFirstDealPurchased = PlayerPrefs.GetString(IS_FIRST_DEAL_PURCHASED, "false").ToLower() == "true" ? true : false;
-            isAppRated = PlayerPrefs.GetString(APP_RATED, "false").ToLower() == "true" ? true : false;
+            isAppRated = PlayerPrefs.GetString(APP_RATED, "false").ToLower() == "true";
             DateTime.TryParse(PlayerPrefs.GetString(FIRST_DEAL_TIME, "01/06/2013 12:32:07 PM"), out firstDealTime);
             DateTime.TryParse(PlayerPrefs.GetString(LAST_DEAL_TIME, "01/06/2013 12:32:07 PM"), out lastDealTime);
             DateTime.TryParse(PlayerPrefs.GetString(MINE_MINI_JACKPOT_TIME, "01/06/2013 12:32:07 PM"), out mineMiniJackpotTime);
