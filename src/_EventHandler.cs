@@ -2,6 +2,6 @@
 	
 	
 	/// <summary>
-	/// Parameterless delegate for native login events.
+	/// Parameterless delegate of the EventManager events that carry no argument.
 	/// </summary>
 	public delegate void _EventHandler ();
