@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Vectro;
+using Vectrosity;
 using UnityEngine;
 
 public class PaylineGeneration : MonoBehaviour {

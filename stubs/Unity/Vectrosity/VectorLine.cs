@@ -1,7 +1,7 @@
 // Stand-in for Vectrosity's VectorLine: a screen-space line that keeps its width and state; nothing is drawn.
 using UnityEngine;
 
-namespace Vectro
+namespace Vectrosity
 {
 	public enum LineType { Continuous, Discrete }
 	public enum Joins { Weld, Fill, None }
