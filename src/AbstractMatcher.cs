@@ -7,7 +7,7 @@ using UnityEngine;
 public abstract class AbstractMatcher
 {
     protected PayoutCalculation payoutCalculator;
-    public abstract void StartMatching(int[,] iOutcomePaylines, float currentBet, System.Random random1);
+    public abstract void StartMatching(int[,] iOutcomePaylines, float currentBet, System.Random random);
     public AbstractMatcher(PayoutCalculation payoutCalculator)
     {
         this.payoutCalculator = payoutCalculator;

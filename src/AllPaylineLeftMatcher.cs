@@ -11,7 +11,7 @@ public class AllPaylineLeftMatcher : AbstractMatcher
     public AllPaylineLeftMatcher(PayoutCalculation payoutCalculator) : base(payoutCalculator)
     {
     }
-    public override void StartMatching(int[,] iOutcomePaylines, float currentBet, System.Random random1)
+    public override void StartMatching(int[,] iOutcomePaylines, float currentBet, System.Random random)
     {
         // find matching with suffix tree search
         SuffixLeftMatch(currentBet);

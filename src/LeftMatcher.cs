@@ -17,7 +17,7 @@ public class LeftMatcher : AbstractMatcher
     public LeftMatcher(PayoutCalculation payoutCalculator) : base(payoutCalculator)
     {
     }
-    public override void StartMatching(int[,] iOutcomePaylines, float currentBet, System.Random random1)
+    public override void StartMatching(int[,] iOutcomePaylines, float currentBet, System.Random random)
     {
         this.splitCalculated = false;
         SlotMachineBase.splitExists = false;
@@ -99,7 +99,7 @@ public class LeftMatcher : AbstractMatcher
                 }
                 SlotMachineBase.matchData.Add(md);
                 // Subclasses may change coinsAwarded here, before it is added to the total.
-                OnCoinsAwarded(md,currentBet,random1);
+                OnCoinsAwarded(md,currentBet,random);
                 SlotMachineBase.winnedCoins += this.coinsAwarded;
             }
         }
@@ -108,7 +108,7 @@ public class LeftMatcher : AbstractMatcher
     /// <summary>
     /// Hook for machine-specific multipliers on a winning line.
     /// </summary>
-    protected virtual void OnCoinsAwarded(MatchingData data,float currentBet, System.Random random1)
+    protected virtual void OnCoinsAwarded(MatchingData data,float currentBet, System.Random random)
     {
     }
 }

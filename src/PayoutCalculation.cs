@@ -27,7 +27,7 @@ public class PayoutCalculation : SlotMachineBase
 
     AbstractMatcher matcher;
 
-    Random random1;
+    Random random;
 	
 	MachineType machine;
 
@@ -67,8 +67,8 @@ public class PayoutCalculation : SlotMachineBase
 
         // Reseeded on every call from the clock, so two calls within one tick can draw the same
         // sequence.
-        Random n1 = new Random((int)DateTime.Now.Ticks & 0x0F00F00F);
-        random1 = new Random(((int)DateTime.Now.Ticks) + n1.Next());
+        Random seed = new Random((int)DateTime.Now.Ticks & 0x0F00F00F);
+        random = new Random(((int)DateTime.Now.Ticks) + seed.Next());
 
         Match(iOutcomePaylines);
 		
@@ -117,7 +117,7 @@ public class PayoutCalculation : SlotMachineBase
 
             for (int i = 0; i < ExtraSymbolList.Count; i++)
             {
-                ExtraSymbolList[i].Calculate(ref matchedSymbols, random1);
+                ExtraSymbolList[i].Calculate(ref matchedSymbols, random);
             }
 			// With all paylines enabled the win is scaled by bet/1000 rather than by the full bet.
 			if(allPaylines==false)
@@ -177,7 +177,7 @@ public class PayoutCalculation : SlotMachineBase
 
     void Match(int[,] iOutcomePaylines)
     {
-        matcher.StartMatching(iOutcomePaylines, currentBet, random1);
+        matcher.StartMatching(iOutcomePaylines, currentBet, random);
        
         SpecialSymbolMatching();
 

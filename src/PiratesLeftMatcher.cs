@@ -10,7 +10,7 @@ public class PiratesLeftMatcher : LeftMatcher
     public PiratesLeftMatcher(PayoutCalculation payoutCalculator) : base(payoutCalculator)
     {
     }
-    protected override void OnCoinsAwarded(MatchingData data, float currentBet, System.Random random1)
+    protected override void OnCoinsAwarded(MatchingData data, float currentBet, System.Random random)
     {
         float revisedCoinsAwarded = 1f;
         if (this.wildCountIndex != -1)

@@ -314,8 +314,8 @@ namespace Model.Machine
         public float[] randomWildCountProbabilities;
         public float[] randomWildColumnProbabilities;
         public int[] randomWildCountAwarded;
-        System.Random seed1;
-        System.Random random1;
+        System.Random seed;
+        System.Random random;
 
         public SpinOutcomeRandomWild(float[] iWildCountProbabilties, int[] iWildCountAwarded, float[] iColumnProbabilities)
         {
@@ -325,8 +325,8 @@ namespace Model.Machine
             localOutcomeSymbols = new int[rowCount, columnCount];
             // The weights are assumed to be 0 to 1 and to sum to 1. The draw of 0.01 to 1.00 picks
             // the first entry whose running total reaches it. If none does, no wilds are added.
-            seed1 = new System.Random((int)System.DateTime.Now.Ticks & 266530831);
-            random1 = new System.Random((int)System.DateTime.Now.Ticks + seed1.Next());
+            seed = new System.Random((int)System.DateTime.Now.Ticks & 266530831);
+            random = new System.Random((int)System.DateTime.Now.Ticks + seed.Next());
         }
 
         public int[,] GetPaylinesCurrentSpin()
@@ -339,7 +339,7 @@ namespace Model.Machine
         public void AddRandomWilds()
         {
             float randomProbabilityIndex = 0;
-            randomProbabilityIndex = random1.Next(1, 101) * 0.01f;
+            randomProbabilityIndex = random.Next(1, 101) * 0.01f;
             int wildsToBeAwarded = 0;
             float probability = 0.0f;
             for (int i = 0; i < randomWildCountProbabilities.Length; i++)
@@ -380,7 +380,7 @@ namespace Model.Machine
                     // Column weights are scaled to percent to compare with a draw of 1 to 100. If
                     // rounding leaves the total under 100, the draw finds no column and is
                     // retried.
-                    randomProbabilityIndex = random1.Next(1, 101);
+                    randomProbabilityIndex = random.Next(1, 101);
                     int chosenColumn = -1;
 
 
@@ -462,13 +462,11 @@ namespace Model.Machine
         /// </summary>
         private void ShuffleArray(int[] iArray)
         {
-            System.Random rand = random1;
-
             for (var t = iArray.Length; t > 0; t--)
             {
-                int rndm1 = rand.Next(0, t);
-                var temp = iArray[rndm1];
-                iArray[rndm1] = iArray[t - 1];
+                int randomIndex = random.Next(0, t);
+                var temp = iArray[randomIndex];
+                iArray[randomIndex] = iArray[t - 1];
                 iArray[t - 1] = temp;
             }
         }
