@@ -223,15 +223,15 @@ public class PayoutCalculation : SlotMachineBase
 				}
 
                 // 99 and 5099 both count as scatter, 100 as bonus and 101 as the second bonus.
-                if (spinOutcomeSymbols [row, column] == 99 || spinOutcomeSymbols [row, column] == 5099)
+                if (spinOutcomeSymbols [row, column] == scatterId || spinOutcomeSymbols [row, column] == 5099)
                 {
 					scatterCount++;
 				}
-                else if (spinOutcomeSymbols [row, column] == 100)
+                else if (spinOutcomeSymbols [row, column] == bonusId)
                 {
 					bonusCount++;
                 }
-                else if(spinOutcomeSymbols [row, column] == 101)
+                else if(spinOutcomeSymbols [row, column] == bonusId2)
                 {
                     bonusSymbol3Count++;
                 }

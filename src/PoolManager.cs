@@ -142,12 +142,12 @@ public class PoolManager : MonoBehaviour
 					}
 				} else if (outcomeSymbols [i, k] >= Model.Machine.SlotMachineBase.individualGroup.Length) {
 					positionsOffset [idx] = 0;
-					if (outcomeSymbols [i, k] == 999) {
+					if (outcomeSymbols [i, k] == Model.Machine.SlotMachineBase.xpSymbolId) {
 						GetXpSymbols (outcomeSymbols [i, k], spinningManager, lastIndex, idx);
-					} else if (outcomeSymbols [i, k] == 103) {
+					} else if (outcomeSymbols [i, k] == Model.Machine.SlotMachineBase.splitSymbolId) {
 						GetSplitSymbol (outcomeSymbols [i, k], spinningManager, lastIndex, idx);
-					} else if (outcomeSymbols [i, k] >= 1000 && outcomeSymbols [i, k] <= (1000 + Model.Machine.SlotMachineBase.nSymbols)) {
-						GetSymbols (outcomeSymbols [i, k] - 1000, spinningManager, lastIndex, idx);
+					} else if (outcomeSymbols [i, k] >= Model.Machine.SlotMachineBase.randomWildId && outcomeSymbols [i, k] <= (Model.Machine.SlotMachineBase.randomWildId + Model.Machine.SlotMachineBase.nSymbols)) {
+						GetSymbols (outcomeSymbols [i, k] - Model.Machine.SlotMachineBase.randomWildId, spinningManager, lastIndex, idx);
 					} else {
 						GetSymbols (outcomeSymbols [i, k], spinningManager, lastIndex, idx);
 					}
@@ -201,7 +201,7 @@ public class PoolManager : MonoBehaviour
 
 				positionsOffset [index] = 0;
 
-				if (outcomeSymbols [i, k] == 999) {
+				if (outcomeSymbols [i, k] == Model.Machine.SlotMachineBase.xpSymbolId) {
 					GetXpSymbols (outcomeSymbols [i, k], spinningManager, lastIndex, index);
 				} else {
 					GetSymbols (outcomeSymbols [i, k], spinningManager, lastIndex, index);
@@ -241,7 +241,7 @@ public class PoolManager : MonoBehaviour
 		// In cascading, marked codes are unmarked before use; otherwise, when the spin is not
 		// fresh, the current objects are kept.
 		if (outcomeSymbol >= ignore && Model.Machine.SlotMachineBase.isCascading) {	// remove ignore used to mark no animation in cascading case
-			outcomeSymbol = outcomeSymbol - 5000;
+			outcomeSymbol = outcomeSymbol - ignore;
 		} else if (!Model.Machine.SlotMachineBase.freshSpin)
 			return;
 
@@ -393,7 +393,7 @@ public class PoolManager : MonoBehaviour
 			pos.y += -positionsOffset [index] * ReelSpinningManager.gap * ReelSpinningManager.s_scale;
 			symbolScripts [symbolPointer [index]].thisTransform.position = pos;
 
-			if (Model.Machine.SlotMachineBase.spinOutcomeSymbols != null && Model.Machine.SlotMachineBase.spinOutcomeSymbols [rowNumber, columnNumber] == 999 && showAwardStar) {
+			if (Model.Machine.SlotMachineBase.spinOutcomeSymbols != null && Model.Machine.SlotMachineBase.spinOutcomeSymbols [rowNumber, columnNumber] == Model.Machine.SlotMachineBase.xpSymbolId && showAwardStar) {
 				showAwardStar = false;
 				StarAwardManager.ShowStar (pos, false);
 				Audiomanager.Audio.PlaySfx (SFX.XpTravel);
@@ -598,7 +598,7 @@ public class PoolManager : MonoBehaviour
             int symbol = Model.Machine.SlotMachineBase.spinOutcomeSymbols[i, columnNumber];
 			if (symbol > ignore)
 				symbol -= ignore;
-			if (symbol == 99 || symbol == 100) {
+			if (symbol == Model.Machine.SlotMachineBase.scatterId || symbol == Model.Machine.SlotMachineBase.bonusId) {
                 symbolScripts[symbolPointer[Model.Machine.SlotMachineBase.rowCount * columnNumber + i]].ShowFlashScatter();
 				// The counter rises on every reel stop, so the scatter sound plays only on
 				// alternate calls.

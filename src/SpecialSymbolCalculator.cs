@@ -55,7 +55,7 @@ public class SpecialSymbolCalculator : IExtraSymbolCalculator
                         // -1 marks cells already taken by another extra symbol.
                         if (matchedSymbols[colIndexes[j] * Model.Machine.SlotMachineBase.rowCount + rowIndexes[k]] != -1)
                         {
-                            Model.Machine.SlotMachineBase.spinOutcomeSymbols[rowIndexes[k], colIndexes[j]] = 102;
+                            Model.Machine.SlotMachineBase.spinOutcomeSymbols[rowIndexes[k], colIndexes[j]] = Model.Machine.SlotMachineBase.specialSymbolId;
                             matchedSymbols[colIndexes[j] * Model.Machine.SlotMachineBase.rowCount + rowIndexes[k]] = -1;
                             matchIndex = colIndexes[j] * Model.Machine.SlotMachineBase.rowCount + rowIndexes[k];
                             lastUsedColIndex = j;

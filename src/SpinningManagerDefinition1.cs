@@ -88,11 +88,11 @@ public class SpinningManagerDefinition1 : SpinningManagerAbstract {
                     outcomeSymbols[j, i] = Model.Machine.SlotMachineBase.nSymbols + 2;
                 } else if (Model.Machine.SlotMachineBase.spinOutcomeSymbols[j, i] == (int)OutcomeSpecialSymbols.TwoReelSymbol) {
                     outcomeSymbols[j, i] = Model.Machine.SlotMachineBase.nSymbols + 2;
-                } else if (Model.Machine.SlotMachineBase.spinOutcomeSymbols[j, i] >= 1100 && Model.Machine.SlotMachineBase.spinOutcomeSymbols[j, i] < 1200) {
-                    outcomeSymbols[j, i] = Model.Machine.SlotMachineBase.spinOutcomeSymbols[j, i] - 1100;
+                } else if (Model.Machine.SlotMachineBase.spinOutcomeSymbols[j, i] >= Model.Machine.SlotMachineBase.splitIdDouble && Model.Machine.SlotMachineBase.spinOutcomeSymbols[j, i] < Model.Machine.SlotMachineBase.splitIdTriple) {
+                    outcomeSymbols[j, i] = Model.Machine.SlotMachineBase.spinOutcomeSymbols[j, i] - Model.Machine.SlotMachineBase.splitIdDouble;
                     outcomeSymbols[j, i] += Model.Machine.SlotMachineBase.nSymbols + Model.Machine.SlotMachineBase.currentMathData.specialSymbol.GetLength(0);     //connecting bonus symbol indexes(1100) with those cascading symbols 
-                } else if (Model.Machine.SlotMachineBase.spinOutcomeSymbols[j, i] >= 1200 && Model.Machine.SlotMachineBase.spinOutcomeSymbols[j, i] < 1300) {
-                    outcomeSymbols[j, i] = Model.Machine.SlotMachineBase.spinOutcomeSymbols[j, i] - 1200;
+                } else if (Model.Machine.SlotMachineBase.spinOutcomeSymbols[j, i] >= Model.Machine.SlotMachineBase.splitIdTriple && Model.Machine.SlotMachineBase.spinOutcomeSymbols[j, i] < Model.Machine.SlotMachineBase.splitIdQuad) {
+                    outcomeSymbols[j, i] = Model.Machine.SlotMachineBase.spinOutcomeSymbols[j, i] - Model.Machine.SlotMachineBase.splitIdTriple;
                     outcomeSymbols[j, i] += Model.Machine.SlotMachineBase.nSymbols + Model.Machine.SlotMachineBase.currentMathData.specialSymbol.GetLength(0) + Model.Machine.SlotMachineBase.currentMathData.splitDoubleSymbol.GetLength(0);     //adds the split symbols with remaining symbol lenght so it can be instatited accordingly
                 } else {
                     outcomeSymbols[j, i] = Model.Machine.SlotMachineBase.spinOutcomeSymbols[j, i];

@@ -111,16 +111,16 @@ public class SpinningManagerDefinition2 : SpinningManagerAbstract {
 				// Values of 5000 or more mark locked symbols, but only on a non-fresh spin. 5099
 				// becomes 5000 + nSymbols and plain 99 becomes nSymbols.
 				if(!Model.Machine.SlotMachineBase.freshSpin) {
-					if(tempOutcome[rowIndex, colIndex] >= 5000) {
-						valueOffset = 5000;
+					if(tempOutcome[rowIndex, colIndex] >= Model.Machine.SlotMachineBase.removedSymbolsId) {
+						valueOffset = Model.Machine.SlotMachineBase.removedSymbolsId;
 					} else {
 						valueOffset = 0;
 					}
 				}
 
-				if(tempOutcome[rowIndex, colIndex] == valueOffset + 99) {
+				if(tempOutcome[rowIndex, colIndex] == valueOffset + Model.Machine.SlotMachineBase.scatterId) {
 					tempOutcome[rowIndex, colIndex] = valueOffset + Model.Machine.SlotMachineBase.nSymbols;
-				} else if(tempOutcome[rowIndex, colIndex] == valueOffset + 100) {
+				} else if(tempOutcome[rowIndex, colIndex] == valueOffset + Model.Machine.SlotMachineBase.bonusId) {
 					tempOutcome[rowIndex, colIndex] = valueOffset + Model.Machine.SlotMachineBase.nSymbols + 1;
 				}
 			}
@@ -153,9 +153,9 @@ public class SpinningManagerDefinition2 : SpinningManagerAbstract {
 
 		for(int idy = 0; idy < columnCount; idy++) {
 			for(int idx = 0; idx < rowCount; idx++) {
-				if(tempArray[idx, idy] >= 5000) {
+				if(tempArray[idx, idy] >= Model.Machine.SlotMachineBase.removedSymbolsId) {
 					for(int idx_2 = 0; idx_2 < idx; idx_2++) {
-						if(tempArray[idx_2, idy] >= 5000) {
+						if(tempArray[idx_2, idy] >= Model.Machine.SlotMachineBase.removedSymbolsId) {
 							continue;
 						}
 						int temp = tempArray[idx_2, idy];

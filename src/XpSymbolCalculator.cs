@@ -65,14 +65,14 @@ public class XpSymbolCalculator : IExtraSymbolCalculator
                         int val = Model.Machine.SlotMachineBase.spinOutcomeSymbols[rowIndexes[k], colIndexes[j]];
                         // Regular symbols and the special values 99, 100 and 101 are left
                         // untouched; the cell is skipped and the next row tried.
-                        if (val < Model.Machine.SlotMachineBase.groupMemberCountPerReel.GetLength(0) || val == 99 || val == 100 || val == 101)
+                        if (val < Model.Machine.SlotMachineBase.groupMemberCountPerReel.GetLength(0) || val == Model.Machine.SlotMachineBase.scatterId || val == Model.Machine.SlotMachineBase.bonusId || val == Model.Machine.SlotMachineBase.bonusId2)
                         {
 
                             Model.Machine.SlotMachineBase.spinOutcomeSymbols[rowIndexes[k], colIndexes[j]] = val;
                         }
                         else
                         {
-                            Model.Machine.SlotMachineBase.spinOutcomeSymbols[rowIndexes[k], colIndexes[j]] = 999;
+                            Model.Machine.SlotMachineBase.spinOutcomeSymbols[rowIndexes[k], colIndexes[j]] = Model.Machine.SlotMachineBase.xpSymbolId;
                             Model.Machine.SlotMachineBase.xpSymbolWinned++;
                             matchedSymbols[colIndexes[j] * Model.Machine.SlotMachineBase.rowCount + rowIndexes[k]] = -1;
                             lastUsedColIndex = j;

@@ -88,7 +88,7 @@ namespace Model.Machine
         {
 
             // Special symbol k is written as 99+k, so the first three are 99, 100 and 101.
-            int specialSymbolOffset = 99;
+            int specialSymbolOffset = scatterId;
             int tempIndex = startIndex;
 
             //normal symbol setup
@@ -144,15 +144,15 @@ namespace Model.Machine
 					
 					if(symbolNumber==0)
 					{
-                   	 	modifierList.Insert(startIndex, 99);
+                   	 	modifierList.Insert(startIndex, scatterId);
 					}
 					else if(symbolNumber==1)
 					{
-						modifierList.Insert(startIndex, 100);
+						modifierList.Insert(startIndex, bonusId);
 					}
                     else if (symbolNumber == 2)
                     {
-                        modifierList.Insert(startIndex, 101);
+                        modifierList.Insert(startIndex, bonusId2);
                     }
 						
 					
@@ -229,17 +229,17 @@ namespace Model.Machine
 
 		protected bool ContainsScatter(int x)
 		{
-			return x == 99;
+			return x == scatterId;
 		}
 
 		protected bool ContainsBonus(int x)
 		{
-			return x == 100;
+			return x == bonusId;
 		}
 
         protected bool ContainsBonus2(int x)
         {
-            return x == 101;
+            return x == bonusId2;
         }
 
 
@@ -408,7 +408,7 @@ namespace Model.Machine
                             {
                                 checkIndex = j;
                             }
-                            if ( reel[checkIndex] == 99 || reel[checkIndex] == 100 )
+                            if ( reel[checkIndex] == scatterId || reel[checkIndex] == bonusId )
                             {
                                 startPos--;
                                 if ( startPos < 0 )
@@ -423,7 +423,7 @@ namespace Model.Machine
                             {
                                 checkIndex = reel.Length - j - 1;
                             }
-                            if ( reel[checkIndex] == 99 || reel[checkIndex] == 100 )
+                            if ( reel[checkIndex] == scatterId || reel[checkIndex] == bonusId )
                             {
                                 startPos++;
                                 if ( startPos == reel.Length )
@@ -549,7 +549,7 @@ namespace Model.Machine
 
                         // Scatter and bonus symbols are skipped here so that they are placed
                         // separately later and kept rowCount apart.
-                        while (reel[index] == 99 || reel[index] == 100)
+                        while (reel[index] == scatterId || reel[index] == bonusId)
                         {
                             index++;
                         }
@@ -560,7 +560,7 @@ namespace Model.Machine
                             index++;
                         }
 
-                        while (reel[index] == 99 || reel[index] == 100)
+                        while (reel[index] == scatterId || reel[index] == bonusId)
                         {
                             index++;
                         }
@@ -589,7 +589,7 @@ namespace Model.Machine
             {
                 if (i <= (index - 1))
                 {
-                    if (reel[i] == 99 || reel[i] == 100)
+                    if (reel[i] == scatterId || reel[i] == bonusId)
                     {
                         for (int j = startScatter; j < reel2.Length; j++)
                         {
