@@ -214,8 +214,8 @@ namespace Model.Machine
 	}
 
 	/// <summary>
-	/// value is always -1 in the shown code; the children are indexes into the same node list, not
-	/// references.
+	/// value starts at -1, and GetSpinOutcomePaylines sets it to the symbol on the node's cell each
+	/// spin; the children are indexes into the same node list, not references.
 	/// </summary>
 	[System.Serializable]
 	public class TreeNode
