@@ -34,12 +34,12 @@ public class PaylineGeneration : MonoBehaviour {
 
     public void InitializeLines()
     {
-        var symCntr = Model.Machine.SlotMachineBase.columnCount;
-        currentPaylineSymbolsPos = new Vector3[symCntr];
+        var columnCount = Model.Machine.SlotMachineBase.columnCount;
+        currentPaylineSymbolsPos = new Vector3[columnCount];
 
         // There is one point per column plus two end points, which stretch the line half a symbol
         // width beyond the first and last columns.
-        linePoints = new Vector2[symCntr + 2];
+        linePoints = new Vector2[columnCount + 2];
         line = new VectorLine("Payline", linePoints, lineMat, lineWidthConstant, LineType.Continuous, Joins.Weld);
         line.active = false;
         lines.Add(line);

@@ -194,7 +194,7 @@ public class PayoutCalculation : SlotMachineBase
 		
 		int bonusCount = 0;
 		
-		int bonusSymbol3Count = 0;
+		int bonus2Count = 0;
 
 
 		int[] tempRowIndex=SlotMachineFactory.GetRowStartIndex(machine);
@@ -233,7 +233,7 @@ public class PayoutCalculation : SlotMachineBase
                 }
                 else if(spinOutcomeSymbols [row, column] == bonusId2)
                 {
-                    bonusSymbol3Count++;
+                    bonus2Count++;
                 }
 			}
 
@@ -264,6 +264,6 @@ public class PayoutCalculation : SlotMachineBase
 
 		currentBonusCount = bonusCount;
 
-        currentBonus2Count = bonusSymbol3Count;
+        currentBonus2Count = bonus2Count;
 	}
 }

@@ -116,11 +116,11 @@ public class ReelSpinningIndividual : MonoBehaviour {
     /// <summary>
     /// Instantiating symbol into the reel
     /// </summary>
-    void InstantiateReelSymbols(GameObject iEmptySymbol, int index, bool isEmpty) {
+    void InstantiateReelSymbols(GameObject symbolPrefab, int index, bool isEmpty) {
         //instantiating symbol
-        if (iEmptySymbol != null) {
+        if (symbolPrefab != null) {
             if (!isEmpty) {
-                SymbolsReel[index] = Instantiate(iEmptySymbol, Vector3.zero, Quaternion.identity) as GameObject;
+                SymbolsReel[index] = Instantiate(symbolPrefab, Vector3.zero, Quaternion.identity) as GameObject;
             }
         } else {
             SymbolsReel[index] = new GameObject();
@@ -372,7 +372,7 @@ public class ReelSpinningIndividual : MonoBehaviour {
     /// It puts symbols into the actual position on camera view, It produces a bouncing effect.
     /// </summary>
     void SpinningStopEffect() {
-        int visibleReelCount = Model.Machine.SlotMachineBase.rowCount;
+        int visibleRowCount = Model.Machine.SlotMachineBase.rowCount;
         // springTween clamps time to 0–0.6 and returns -sin(5t)·e^(-t); at t=0.3 that is about
         // -0.74, which gives the bounce before settling.
         float offset = springTween(0f, UniversalTimer);
@@ -399,14 +399,14 @@ public class ReelSpinningIndividual : MonoBehaviour {
             EventManager.AnticipationSpin();
         }
 
-        for (int i = 0; i < visibleReelCount; i++)
+        for (int i = 0; i < visibleRowCount; i++)
         { //applying position to symbols
             Vector3 tpos = Vector3.zero; // position offset
             tpos.y = direction * offset;
             SymbolsReel[i].transform.localPosition = tpos;
             // Pool slots are laid out column by column, rowCount per reel; for example with 3
             // rows, reel 2, row 1 maps to slot 4.
-            int indexInList = (visibleReelCount * (reelID - 1) + i); //calculating index
+            int indexInList = (visibleRowCount * (reelID - 1) + i); //calculating index
             pool.SetSingleSymbolPosition(indexInList, tpos);//setting up symbol's pool position
         }
     }

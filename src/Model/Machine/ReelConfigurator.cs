@@ -514,9 +514,9 @@ namespace Model.Machine
             // Only the leading entries, as many as there are wilds, are shuffled; that count is
             // also where the non-wild symbols start.
             CollectionShuffler.ShuffleArray(ref reel, symbolCountForReel[0, reelNumber], randoms[reelNumber]);
-            int reelLength = symbolCountForReel[0, reelNumber];
+            int wildCount = symbolCountForReel[0, reelNumber];
 
-            RemoveAdjacentScatter(ref reel, reelLength, reelNumber);
+            RemoveAdjacentScatter(ref reel, wildCount, reelNumber);
 
 
             int expansionLength = rowCount - 1;
@@ -528,9 +528,9 @@ namespace Model.Machine
             // windows.
             int expandingReelSize = (reelSize - (reelSize % (expansionLength + 1))) / (expansionLength + 1);
 
-            int index = reelLength;
+            int index = wildCount;
 
-            for (int i = 0; i < reelLength; i++)
+            for (int i = 0; i < wildCount; i++)
             {
                 int initPos = randoms[reelNumber].Next(0, expandingReelSize);
                 // Each wild is marked with 50 on the last cell of a random window, with the cells
@@ -585,7 +585,7 @@ namespace Model.Machine
             int startNormal = 0;
             // Leftover entries fill the empty cells: scatters and bonuses that were skipped go at
             // least rowCount apart, and unused normal symbols go in order.
-            for (int i = reelLength; i < reel2.Length; i++)
+            for (int i = wildCount; i < reel2.Length; i++)
             {
                 if (i <= (index - 1))
                 {

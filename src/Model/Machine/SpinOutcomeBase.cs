@@ -279,10 +279,10 @@ namespace Model.Machine
                 previousWildPositions = new int[(columnCount) * (rowCount)];
                 for (int i = 0; i < ((columnCount) * (rowCount)); i++)
                 {
-                    int val1 = i % rowCount;
-                    int val2 = (i - val1) / rowCount;
+                    int row = i % rowCount;
+                    int column = (i - row) / rowCount;
 
-                    if (lOutcomeSymbols[val1, val2] == 0)
+                    if (lOutcomeSymbols[row, column] == 0)
                         previousWildPositions[i] = 1;
                     else
                         previousWildPositions[i] = 0;
@@ -293,14 +293,14 @@ namespace Model.Machine
 
             for (int i = 0; i < ((columnCount) * (rowCount)); i++)
             {
-                int val1 = i % rowCount;
-                int val2 = (i - val1) / rowCount;
+                int row = i % rowCount;
+                int column = (i - row) / rowCount;
 
-                if (lOutcomeSymbols[val1, val2] == 0)
+                if (lOutcomeSymbols[row, column] == 0)
                     previousWildPositions[i] = 1;
 
                 if (previousWildPositions[i] == 1)
-                    lOutcomeSymbols[val1, val2] = 0;
+                    lOutcomeSymbols[row, column] = 0;
             }
         }
     }
@@ -415,7 +415,7 @@ namespace Model.Machine
                         }
                         else if (t == rowCount - 1)
                         {
-                            int numZeroProbabilities = 0;
+                            int nonZeroProbabilities = 0;
                             float distributionAmount = columnProbabilities[chosenColumn];
 
                             columnProbabilities[chosenColumn] = 0;
@@ -423,14 +423,14 @@ namespace Model.Machine
                             for (int j = 0; j < randomWildColumnProbabilities.Length; j++)
                             {
                                 if (columnProbabilities[j] != 0)
-                                    numZeroProbabilities++;
+                                    nonZeroProbabilities++;
                             }
 
                             // No column has a free cell left, so the remaining wilds cannot be placed.
-                            if (numZeroProbabilities == 0)
+                            if (nonZeroProbabilities == 0)
                                 return;
 
-                            distributionAmount /= numZeroProbabilities;
+                            distributionAmount /= nonZeroProbabilities;
 
                             float totalProbabilities = 0f;
 
