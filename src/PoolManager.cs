@@ -406,7 +406,7 @@ public class PoolManager : MonoBehaviour
 				
 				// Gravity varies by cell position so cascading symbols fall at slightly different
 				// speeds; the result stays between 3 and 5.
-				rbody.gravityScale = 4 - Mathf.Cos (columnNumber - Mathf.Cos ((float)rowNumber));
+				rbody.gravityScale = 4 - Mathf.Cos (columnNumber - Mathf.Cos (rowNumber));
 				rbody.isKinematic = false;
 			}
 		}
@@ -435,7 +435,7 @@ public class PoolManager : MonoBehaviour
 				if (Model.Machine.SlotMachineBase.isCascading) {
 					Rigidbody2D rbody = symbolScripts [symbolPointer [index]].GetComponent<Rigidbody2D> ();
 					
-					rbody.gravityScale = 4 - Mathf.Cos (columnNumber - Mathf.Cos ((float)rowNumber));
+					rbody.gravityScale = 4 - Mathf.Cos (columnNumber - Mathf.Cos (rowNumber));
 					rbody.isKinematic = false;
 				}
 			}

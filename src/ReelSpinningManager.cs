@@ -100,9 +100,9 @@ public class ReelSpinningManager : MonoBehaviour {
         if (noOfColumn % 2 == 0) {
             // The grid is centred on the container: for 4 columns the first column sits 1.5·gapX
             // from the centre, and for 5 columns it sits 2·gapX from the centre.
-            offsetX = (((float)noOfColumn / (float)2) - 1 + .5f) * gapX - reelContainer.localPosition.x;
+            offsetX = (((float)noOfColumn / 2) - 1 + .5f) * gapX - reelContainer.localPosition.x;
         } else {
-            offsetX = (((float)noOfColumn - 1) / (float)2) * gapX - reelContainer.localPosition.x;
+            offsetX = (((float)noOfColumn - 1) / 2) * gapX - reelContainer.localPosition.x;
         }
         if (noOfRow % 2 == 0) {
             offsetY = (((float)noOfRow / 2) - 1 + .5f) * gap + reelContainer.localPosition.y;

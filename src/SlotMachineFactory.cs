@@ -9,8 +9,7 @@ public class SlotMachineFactory
 {
     public static PaylineConfigurator PayLineConfigObj(Network.Data.MathModelServerData data, int modelNumber)
     {
-        PaylineConfigurator payLineConfiguratorObj = new Model.Machine.PaylineConfigurator(data.allPaylines, data.PaylineGroup);
-        return payLineConfiguratorObj;
+        return new Model.Machine.PaylineConfigurator(data.allPaylines, data.PaylineGroup);
     }
 
     /// <summary>

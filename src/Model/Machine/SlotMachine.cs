@@ -61,7 +61,7 @@ namespace Model.Machine
 
             // The payline configurator is built but not kept; only its construction is needed
             // here.
-            var payLineConfigurator = SlotMachineFactory.PayLineConfigObj(data, modelNumber);
+            SlotMachineFactory.PayLineConfigObj(data, modelNumber);
             reelConfigurator = SlotMachineFactory.ReelConfigObj(data, modelNumber);
             spinOutcomeCalculator = SlotMachineFactory.SpinOutcomeObj(data, modelNumber);
 
@@ -79,13 +79,7 @@ namespace Model.Machine
             mathProcessCompleted = false;
             if (threaded)
             {
-                Action function = () =>
-                    {
-                        ExecuteMathProcess();
-                        return;
-                    };
-
-                ThreadingManager.RunAsync(function);
+                ThreadingManager.RunAsync(ExecuteMathProcess);
             }
             else
             {
@@ -103,8 +97,7 @@ namespace Model.Machine
             {
                 reelConfigurator.ReelConfigurationSetup();
 
-                int[,] paylines = null;
-                paylines = spinOutcomeCalculator.GetPaylinesCurrentSpin();
+                int[,] paylines = spinOutcomeCalculator.GetPaylinesCurrentSpin();
 
                 // When a cascading outcome is being loaded, the payout step is skipped for this
                 // spin.

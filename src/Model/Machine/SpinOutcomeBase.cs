@@ -66,8 +66,7 @@ namespace Model.Machine
         /// </summary>
         public int[,] GetSpinOutcomePaylines(int[,] outcomeSymbols)
         {
-            int paylineCount = 0;
-            paylineCount = SlotMachineBase.paylineCount;
+            int paylineCount = SlotMachineBase.paylineCount;
 
             // In all-payline mode this only fills the suffix tree nodes and returns null. Entry 0
             // is skipped, and callers must read the tree instead of the return value.
@@ -145,8 +144,7 @@ namespace Model.Machine
         public int[,] GetPaylinesCurrentSpin()
         {
             GetSpinOutcomeSymbols();
-            int[,] sOutcomeSymbols = SlotMachineBase.spinOutcomeSymbols;
-            return GetSpinOutcomePaylines(sOutcomeSymbols);
+            return GetSpinOutcomePaylines(spinOutcomeSymbols);
         }
     }
 
@@ -222,8 +220,7 @@ namespace Model.Machine
         public int[,] GetPaylinesCurrentSpin()
         {
             GetSpinOutcomeSymbols();
-            int[,] sOutcomeSymbols = SlotMachineBase.spinOutcomeSymbols;
-            return GetSpinOutcomePaylines(sOutcomeSymbols);
+            return GetSpinOutcomePaylines(spinOutcomeSymbols);
         }
     }
 
@@ -338,8 +335,7 @@ namespace Model.Machine
 
         public void AddRandomWilds()
         {
-            float randomProbabilityIndex = 0;
-            randomProbabilityIndex = random.Next(1, 101) * 0.01f;
+            float randomProbabilityIndex = random.Next(1, 101) * 0.01f;
             int wildsToBeAwarded = 0;
             float probability = 0.0f;
             for (int i = 0; i < randomWildCountProbabilities.Length; i++)
