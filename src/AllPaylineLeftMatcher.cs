@@ -114,7 +114,7 @@ public class AllPaylineLeftMatcher : AbstractMatcher
         // the wild run if it pays more.
         for (int i = 0; i < SlotMachineBase.paylineCount; i++)
         {
-            float awardedCoins = 0, awardedCoins1 = 0;
+            float awardedCoins = 0, wildAwardedCoins = 0;
             bool[] matched = new bool[SlotMachineBase.columnCount];
             for (int j = 1; j < SlotMachineBase.nSymbols; j++)
             {
@@ -130,16 +130,16 @@ public class AllPaylineLeftMatcher : AbstractMatcher
 
             }
             // Symbol 0 is the wild; a pure wild run is priced on its own table.
-            awardedCoins1 = CalculateOutputValues(0, currentWildCounts[i], currentBet);
-            if (awardedCoins >= awardedCoins1)
+            wildAwardedCoins = CalculateOutputValues(0, currentWildCounts[i], currentBet);
+            if (awardedCoins >= wildAwardedCoins)
             {
                 SlotMachineBase.winnedCoins += awardedCoins;
             }
             else
             {
-                SlotMachineBase.winnedCoins += awardedCoins1;
+                SlotMachineBase.winnedCoins += wildAwardedCoins;
                 // A winning wild run replaces the symbol highlight with the wild cells.
-                if (awardedCoins1 > 0)
+                if (wildAwardedCoins > 0)
                 {
                     for (int index = 0; index < SlotMachineBase.columnCount; index++)
                     {
@@ -151,7 +151,7 @@ public class AllPaylineLeftMatcher : AbstractMatcher
                     }
                 }
             }
-            if (awardedCoins > 0 || awardedCoins1 > 0)
+            if (awardedCoins > 0 || wildAwardedCoins > 0)
             {
                 SlotMachineBase.matchData.Add(new MatchingData(i, matched));
             }

@@ -197,7 +197,7 @@ public class PayoutCalculation : SlotMachineBase
 		int bonus2Count = 0;
 
 
-		int[] tempRowIndex=SlotMachineFactory.GetRowStartIndex(machine);
+		int[] rowStartIndex=SlotMachineFactory.GetRowStartIndex(machine);
 
 		int partialHorizontalColumnMatch=0;
 
@@ -205,12 +205,12 @@ public class PayoutCalculation : SlotMachineBase
 
 		for (int column = 0; column < columnCount; column++) 
 		{
-			int firstElement=spinOutcomeSymbols[tempRowIndex[column],column];
+			int firstElement=spinOutcomeSymbols[rowStartIndex[column],column];
 
 			bool fullConsecutiveColumnMatch=true;
 
 			// Only the visible rows count: from the column's start offset through its row count.
-			for (int row = tempRowIndex[column]; row < tempRowIndex[column]+rowCountirregular[column]; row++) 
+			for (int row = rowStartIndex[column]; row < rowStartIndex[column]+rowCountirregular[column]; row++) 
 			{
 				int currentElement=spinOutcomeSymbols[row,column];
 

@@ -501,17 +501,17 @@ public class PoolManager : MonoBehaviour
 			return;
 		}
 		
-		bool has = false;
+		bool hasWild = false;
 		for (int i = 0; i < Model.Machine.SlotMachineBase.rowCount; i++ ) {
 			// Symbol 0 is the id checked for on this reel; without one the expanding effect is not
 			// started.
 			if ( Model.Machine.SlotMachineBase.spinOutcomeSymbols[i,columnNumber] == 0 ){
-				has = true;
+				hasWild = true;
 				break;
 			}
 		}
 		
-		if (!has) return;
+		if (!hasWild) return;
 		
 		for (int i = 0; i < Model.Machine.SlotMachineBase.matchData.Count; i++ ) {
 			if ( Model.Machine.SlotMachineBase.matchData[i].matching.Get(columnNumber)) {

@@ -89,7 +89,7 @@ public class SlotMachineFactory
     {
         List<IExtraSymbolCalculator> extraCalculatorObjList = new List<IExtraSymbolCalculator>();
         // This list is always empty, so XpSymbolCalculator gets no columns.
-        List<int> particularColArr = new List<int>();
+        List<int> notAllowedColumns = new List<int>();
 
 
         if (data[modelNumber].hasSpecialSymbol)
@@ -98,7 +98,7 @@ public class SlotMachineFactory
         }
 
         // An XP calculator is always added, whatever the model data says.
-        extraCalculatorObjList.Add(new XpSymbolCalculator(particularColArr));
+        extraCalculatorObjList.Add(new XpSymbolCalculator(notAllowedColumns));
 
 
         return extraCalculatorObjList;

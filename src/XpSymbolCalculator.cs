@@ -8,9 +8,9 @@ using System.Collections.Generic;
 public class XpSymbolCalculator : IExtraSymbolCalculator
 {
     private List<int> NotAllowedColumns;
-    public XpSymbolCalculator(List<int> lst)
+    public XpSymbolCalculator(List<int> notAllowedColumns)
     {
-        NotAllowedColumns = lst;
+        NotAllowedColumns = notAllowedColumns;
     }
     public void Calculate(ref int[] matchedSymbols, System.Random generator)
     {
