@@ -76,19 +76,18 @@ public class LeftMatcher : AbstractMatcher
             }
             else
             {
-                float val = 0f, val2 = 0f;
-                val = this.CalculateOutputValues(0, this.wildCount, currentBet);
-                val2 = this.CalculateOutputValues(this.symbolToMatch, this.matchingSymbolCount, currentBet);
+                float wildsPay = this.CalculateOutputValues(0, this.wildCount, currentBet);
+                float runPay = this.CalculateOutputValues(this.symbolToMatch, this.matchingSymbolCount, currentBet);
                 // Pay whichever is larger: the leading wilds alone or the full run with wilds as
                 // the symbol; ties go to wilds.
-                if (val >= val2)
+                if (wildsPay >= runPay)
                 {
                     this.matchingSymbolCount = this.wildCount;
-                    this.coinsAwarded = val;
+                    this.coinsAwarded = wildsPay;
                 }
                 else
                 {
-                    this.coinsAwarded = val2;
+                    this.coinsAwarded = runPay;
                 }
             }
             if (this.coinsAwarded > 0f)
