@@ -17,7 +17,7 @@ public class LeftMatcher : AbstractMatcher
     public LeftMatcher(PayoutCalculation payoutCalculator) : base(payoutCalculator)
     {
     }
-    public override void StartMatching(int[,] iOutcomePaylines, float currentBet, System.Random random1)
+    public override void StartMatching(int[,] iOutcomePaylines, float currentBet, System.Random random)
     {
         this.splitCalculated = false;
         SlotMachineBase.splitExists = false;
@@ -76,19 +76,18 @@ public class LeftMatcher : AbstractMatcher
             }
             else
             {
-                float val = 0f, val2 = 0f;
-                val = this.CalculateOutputValues(0, this.wildCount, currentBet);
-                val2 = this.CalculateOutputValues(this.symbolToMatch, this.matchingSymbolCount, currentBet);
+                float wildsPay = this.CalculateOutputValues(0, this.wildCount, currentBet);
+                float runPay = this.CalculateOutputValues(this.symbolToMatch, this.matchingSymbolCount, currentBet);
                 // Pay whichever is larger: the leading wilds alone or the full run with wilds as
                 // the symbol; ties go to wilds.
-                if (val >= val2)
+                if (wildsPay >= runPay)
                 {
                     this.matchingSymbolCount = this.wildCount;
-                    this.coinsAwarded = val;
+                    this.coinsAwarded = wildsPay;
                 }
                 else
                 {
-                    this.coinsAwarded = val2;
+                    this.coinsAwarded = runPay;
                 }
             }
             if (this.coinsAwarded > 0f)
@@ -99,7 +98,7 @@ public class LeftMatcher : AbstractMatcher
                 }
                 SlotMachineBase.matchData.Add(md);
                 // Subclasses may change coinsAwarded here, before it is added to the total.
-                OnCoinsAwarded(md,currentBet,random1);
+                OnCoinsAwarded(md,currentBet,random);
                 SlotMachineBase.winnedCoins += this.coinsAwarded;
             }
         }
@@ -108,7 +107,7 @@ public class LeftMatcher : AbstractMatcher
     /// <summary>
     /// Hook for machine-specific multipliers on a winning line.
     /// </summary>
-    protected virtual void OnCoinsAwarded(MatchingData data,float currentBet, System.Random random1)
+    protected virtual void OnCoinsAwarded(MatchingData data,float currentBet, System.Random random)
     {
     }
 }

@@ -27,7 +27,7 @@ public class PayoutCalculation : SlotMachineBase
 
     AbstractMatcher matcher;
 
-    Random random1;
+    Random random;
 	
 	MachineType machine;
 
@@ -67,8 +67,8 @@ public class PayoutCalculation : SlotMachineBase
 
         // Reseeded on every call from the clock, so two calls within one tick can draw the same
         // sequence.
-        Random n1 = new Random((int)DateTime.Now.Ticks & 0x0F00F00F);
-        random1 = new Random(((int)DateTime.Now.Ticks) + n1.Next());
+        Random seed = new Random((int)DateTime.Now.Ticks & 0x0F00F00F);
+        random = new Random(((int)DateTime.Now.Ticks) + seed.Next());
 
         Match(iOutcomePaylines);
 		
@@ -117,7 +117,7 @@ public class PayoutCalculation : SlotMachineBase
 
             for (int i = 0; i < ExtraSymbolList.Count; i++)
             {
-                ExtraSymbolList[i].Calculate(ref matchedSymbols, random1);
+                ExtraSymbolList[i].Calculate(ref matchedSymbols, random);
             }
 			// With all paylines enabled the win is scaled by bet/1000 rather than by the full bet.
 			if(allPaylines==false)
@@ -177,7 +177,7 @@ public class PayoutCalculation : SlotMachineBase
 
     void Match(int[,] iOutcomePaylines)
     {
-        matcher.StartMatching(iOutcomePaylines, currentBet, random1);
+        matcher.StartMatching(iOutcomePaylines, currentBet, random);
        
         SpecialSymbolMatching();
 
@@ -194,10 +194,10 @@ public class PayoutCalculation : SlotMachineBase
 		
 		int bonusCount = 0;
 		
-		int bonusSymbol3Count = 0;
+		int bonus2Count = 0;
 
 
-		int[] tempRowIndex=SlotMachineFactory.GetRowStartIndex(machine);
+		int[] rowStartIndex=SlotMachineFactory.GetRowStartIndex(machine);
 
 		int partialHorizontalColumnMatch=0;
 
@@ -205,12 +205,12 @@ public class PayoutCalculation : SlotMachineBase
 
 		for (int column = 0; column < columnCount; column++) 
 		{
-			int firstElement=spinOutcomeSymbols[tempRowIndex[column],column];
+			int firstElement=spinOutcomeSymbols[rowStartIndex[column],column];
 
 			bool fullConsecutiveColumnMatch=true;
 
 			// Only the visible rows count: from the column's start offset through its row count.
-			for (int row = tempRowIndex[column]; row < tempRowIndex[column]+rowCountirregular[column]; row++) 
+			for (int row = rowStartIndex[column]; row < rowStartIndex[column]+rowCountirregular[column]; row++) 
 			{
 				int currentElement=spinOutcomeSymbols[row,column];
 
@@ -223,17 +223,17 @@ public class PayoutCalculation : SlotMachineBase
 				}
 
                 // 99 and 5099 both count as scatter, 100 as bonus and 101 as the second bonus.
-                if (spinOutcomeSymbols [row, column] == 99 || spinOutcomeSymbols [row, column] == 5099)
+                if (spinOutcomeSymbols [row, column] == scatterId || spinOutcomeSymbols [row, column] == 5099)
                 {
 					scatterCount++;
 				}
-                else if (spinOutcomeSymbols [row, column] == 100)
+                else if (spinOutcomeSymbols [row, column] == bonusId)
                 {
 					bonusCount++;
                 }
-                else if(spinOutcomeSymbols [row, column] == 101)
+                else if(spinOutcomeSymbols [row, column] == bonusId2)
                 {
-                    bonusSymbol3Count++;
+                    bonus2Count++;
                 }
 			}
 
@@ -264,6 +264,6 @@ public class PayoutCalculation : SlotMachineBase
 
 		currentBonusCount = bonusCount;
 
-        currentBonus2Count = bonusSymbol3Count;
+        currentBonus2Count = bonus2Count;
 	}
 }

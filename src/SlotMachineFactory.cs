@@ -9,8 +9,7 @@ public class SlotMachineFactory
 {
     public static PaylineConfigurator PayLineConfigObj(Network.Data.MathModelServerData data, int modelNumber)
     {
-        PaylineConfigurator payLineConfiguratorObj = new Model.Machine.PaylineConfigurator(data.allPaylines, data.PaylineGroup);
-        return payLineConfiguratorObj;
+        return new Model.Machine.PaylineConfigurator(data.allPaylines, data.PaylineGroup);
     }
 
     /// <summary>
@@ -90,7 +89,7 @@ public class SlotMachineFactory
     {
         List<IExtraSymbolCalculator> extraCalculatorObjList = new List<IExtraSymbolCalculator>();
         // This list is always empty, so XpSymbolCalculator gets no columns.
-        List<int> particularColArr = new List<int>();
+        List<int> notAllowedColumns = new List<int>();
 
 
         if (data[modelNumber].hasSpecialSymbol)
@@ -99,7 +98,7 @@ public class SlotMachineFactory
         }
 
         // An XP calculator is always added, whatever the model data says.
-        extraCalculatorObjList.Add(new XpSymbolCalculator(particularColArr));
+        extraCalculatorObjList.Add(new XpSymbolCalculator(notAllowedColumns));
 
 
         return extraCalculatorObjList;

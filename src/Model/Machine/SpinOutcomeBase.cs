@@ -66,8 +66,7 @@ namespace Model.Machine
         /// </summary>
         public int[,] GetSpinOutcomePaylines(int[,] outcomeSymbols)
         {
-            int paylineCount = 0;
-            paylineCount = SlotMachineBase.paylineCount;
+            int paylineCount = SlotMachineBase.paylineCount;
 
             // In all-payline mode this only fills the suffix tree nodes and returns null. Entry 0
             // is skipped, and callers must read the tree instead of the return value.
@@ -145,8 +144,7 @@ namespace Model.Machine
         public int[,] GetPaylinesCurrentSpin()
         {
             GetSpinOutcomeSymbols();
-            int[,] sOutcomeSymbols = SlotMachineBase.spinOutcomeSymbols;
-            return GetSpinOutcomePaylines(sOutcomeSymbols);
+            return GetSpinOutcomePaylines(spinOutcomeSymbols);
         }
     }
 
@@ -222,8 +220,7 @@ namespace Model.Machine
         public int[,] GetPaylinesCurrentSpin()
         {
             GetSpinOutcomeSymbols();
-            int[,] sOutcomeSymbols = SlotMachineBase.spinOutcomeSymbols;
-            return GetSpinOutcomePaylines(sOutcomeSymbols);
+            return GetSpinOutcomePaylines(spinOutcomeSymbols);
         }
     }
 
@@ -279,10 +276,10 @@ namespace Model.Machine
                 previousWildPositions = new int[(columnCount) * (rowCount)];
                 for (int i = 0; i < ((columnCount) * (rowCount)); i++)
                 {
-                    int val1 = i % rowCount;
-                    int val2 = (i - val1) / rowCount;
+                    int row = i % rowCount;
+                    int column = (i - row) / rowCount;
 
-                    if (lOutcomeSymbols[val1, val2] == 0)
+                    if (lOutcomeSymbols[row, column] == 0)
                         previousWildPositions[i] = 1;
                     else
                         previousWildPositions[i] = 0;
@@ -293,14 +290,14 @@ namespace Model.Machine
 
             for (int i = 0; i < ((columnCount) * (rowCount)); i++)
             {
-                int val1 = i % rowCount;
-                int val2 = (i - val1) / rowCount;
+                int row = i % rowCount;
+                int column = (i - row) / rowCount;
 
-                if (lOutcomeSymbols[val1, val2] == 0)
+                if (lOutcomeSymbols[row, column] == 0)
                     previousWildPositions[i] = 1;
 
                 if (previousWildPositions[i] == 1)
-                    lOutcomeSymbols[val1, val2] = 0;
+                    lOutcomeSymbols[row, column] = 0;
             }
         }
     }
@@ -314,8 +311,8 @@ namespace Model.Machine
         public float[] randomWildCountProbabilities;
         public float[] randomWildColumnProbabilities;
         public int[] randomWildCountAwarded;
-        System.Random seed1;
-        System.Random random1;
+        System.Random seed;
+        System.Random random;
 
         public SpinOutcomeRandomWild(float[] iWildCountProbabilties, int[] iWildCountAwarded, float[] iColumnProbabilities)
         {
@@ -325,8 +322,8 @@ namespace Model.Machine
             localOutcomeSymbols = new int[rowCount, columnCount];
             // The weights are assumed to be 0 to 1 and to sum to 1. The draw of 0.01 to 1.00 picks
             // the first entry whose running total reaches it. If none does, no wilds are added.
-            seed1 = new System.Random((int)System.DateTime.Now.Ticks & 266530831);
-            random1 = new System.Random((int)System.DateTime.Now.Ticks + seed1.Next());
+            seed = new System.Random((int)System.DateTime.Now.Ticks & 266530831);
+            random = new System.Random((int)System.DateTime.Now.Ticks + seed.Next());
         }
 
         public int[,] GetPaylinesCurrentSpin()
@@ -338,8 +335,7 @@ namespace Model.Machine
 
         public void AddRandomWilds()
         {
-            float randomProbabilityIndex = 0;
-            randomProbabilityIndex = random1.Next(1, 101) * 0.01f;
+            float randomProbabilityIndex = random.Next(1, 101) * 0.01f;
             int wildsToBeAwarded = 0;
             float probability = 0.0f;
             for (int i = 0; i < randomWildCountProbabilities.Length; i++)
@@ -380,7 +376,7 @@ namespace Model.Machine
                     // Column weights are scaled to percent to compare with a draw of 1 to 100. If
                     // rounding leaves the total under 100, the draw finds no column and is
                     // retried.
-                    randomProbabilityIndex = random1.Next(1, 101);
+                    randomProbabilityIndex = random.Next(1, 101);
                     int chosenColumn = -1;
 
 
@@ -415,7 +411,7 @@ namespace Model.Machine
                         }
                         else if (t == rowCount - 1)
                         {
-                            int numZeroProbabilities = 0;
+                            int nonZeroProbabilities = 0;
                             float distributionAmount = columnProbabilities[chosenColumn];
 
                             columnProbabilities[chosenColumn] = 0;
@@ -423,14 +419,14 @@ namespace Model.Machine
                             for (int j = 0; j < randomWildColumnProbabilities.Length; j++)
                             {
                                 if (columnProbabilities[j] != 0)
-                                    numZeroProbabilities++;
+                                    nonZeroProbabilities++;
                             }
 
                             // No column has a free cell left, so the remaining wilds cannot be placed.
-                            if (numZeroProbabilities == 0)
+                            if (nonZeroProbabilities == 0)
                                 return;
 
-                            distributionAmount /= numZeroProbabilities;
+                            distributionAmount /= nonZeroProbabilities;
 
                             float totalProbabilities = 0f;
 
@@ -462,13 +458,11 @@ namespace Model.Machine
         /// </summary>
         private void ShuffleArray(int[] iArray)
         {
-            System.Random rand = random1;
-
             for (var t = iArray.Length; t > 0; t--)
             {
-                int rndm1 = rand.Next(0, t);
-                var temp = iArray[rndm1];
-                iArray[rndm1] = iArray[t - 1];
+                int randomIndex = random.Next(0, t);
+                var temp = iArray[randomIndex];
+                iArray[randomIndex] = iArray[t - 1];
                 iArray[t - 1] = temp;
             }
         }
