@@ -29,12 +29,12 @@ public class EgyptianController : Controller
     {
         if (initialized)
         {
-            EventManager.FreeSpinEndEvent += HandleEndSpinEvent;
+            EventManager.FreeSpinEndEvent += HandleFreeSpinEndEvent;
             EventManager.FreeSpinStartEvent += HandleFreeSpinStartEvent;
         }
         else
         {
-            EventManager.FreeSpinEndEvent -= HandleEndSpinEvent;
+            EventManager.FreeSpinEndEvent -= HandleFreeSpinEndEvent;
             EventManager.FreeSpinStartEvent -= HandleFreeSpinStartEvent;
         }
     }
@@ -44,7 +44,7 @@ public class EgyptianController : Controller
         pool.ShowStickyWild(2, false);
     }
 
-    void HandleEndSpinEvent()
+    void HandleFreeSpinEndEvent()
     {
         Debug.Log("StartFreeSpinEvent");
         pool.HideStickyWild(-1);

@@ -11,15 +11,15 @@ public class GemsController : ControllerAbstract
     {
         if (initialized)
         {
-            EventManager.FreeSpinEndEvent += HandleStartSpinEvent;
+            EventManager.FreeSpinEndEvent += HandleFreeSpinEndEvent;
         }
         else
         {
-            EventManager.FreeSpinEndEvent -= HandleStartSpinEvent;
+            EventManager.FreeSpinEndEvent -= HandleFreeSpinEndEvent;
         }
     }
 
-    void HandleStartSpinEvent()
+    void HandleFreeSpinEndEvent()
     {
         // Sticky wilds are hidden only when the state is no longer FreeSpin at the time the end
         // event fires.

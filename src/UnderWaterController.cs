@@ -6,12 +6,12 @@ public class UnderWaterController : Controller
     {
         if (initialized)
         {
-            EventManager.FreeSpinEndEvent += HandleEndSpinEvent;
+            EventManager.FreeSpinEndEvent += HandleFreeSpinEndEvent;
             EventManager.FreeSpinStartEvent += HandleFreeSpinStartEvent;
         }
         else
         {
-            EventManager.FreeSpinEndEvent -= HandleEndSpinEvent;
+            EventManager.FreeSpinEndEvent -= HandleFreeSpinEndEvent;
             EventManager.FreeSpinStartEvent -= HandleFreeSpinStartEvent;
         }
     }
@@ -25,7 +25,7 @@ public class UnderWaterController : Controller
        pool.ShowStickyWild(2, false);
     }
 
-    void HandleEndSpinEvent()
+    void HandleFreeSpinEndEvent()
     {
         Debug.Log("StartFreeSpinEvent");
         pool.HideStickyWild(-1);
