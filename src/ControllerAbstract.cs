@@ -502,23 +502,22 @@ public abstract class ControllerAbstract
         EconomyManager.saveData.bonusGameWinned = false;
         // ActiveBonusDialogBox must have stored miniGameCallBack first, or this throws.
         miniGameCallBack.Invoke();
-        float a = iCoins;
 
         // A bonus game started from free spins adds to the free-spin total as well as to
         // totalCoins. ActiveGameScreen runs after this test, because it clears the entry state.
         if (specialGameEntryState == GameStatesTypes.FreeSpin)
         {
-            SlotMachineBase.FreeSpinWinnedCoins += a;
-            EconomyManager.totalCoins += a;
+            SlotMachineBase.FreeSpinWinnedCoins += iCoins;
+            EconomyManager.totalCoins += iCoins;
             EventManager.ChangeWinningCoins(SlotMachineBase.FreeSpinWinnedCoins);
         }
         else
         {
-            EventManager.ChangeWinningCoins(a);
-            // With a == 0 this reports the spin's own win, because UpdateData treats zero as "not
+            EventManager.ChangeWinningCoins(iCoins);
+            // With iCoins == 0 this reports the spin's own win, because UpdateData treats zero as "not
             // given".
-            UpdateData(false, a);
-            EconomyManager.totalCoins += a;
+            UpdateData(false, iCoins);
+            EconomyManager.totalCoins += iCoins;
             EventManager.ChangeTotalCoins(EconomyManager.totalCoins, 0, 20);
             EconomyManager.SaveDataToFile(true);
         }
@@ -589,18 +588,17 @@ public abstract class ControllerAbstract
 
     public void DoubleUpOver(float iCoins)
     {
-        float a = iCoins;
-        EventManager.ChangeWinningCoins(a);
+        EventManager.ChangeWinningCoins(iCoins);
 
-        UpdateData(false, a);
+        UpdateData(false, iCoins);
         // The win is already in the total: a double-up result above it adds the difference, and a
         // result of 0 takes the win back. Any other result leaves the total unchanged. With a win
         // of 200, a result of 400 adds 200 and a result of 0 subtracts 200.
-        if (a > SlotMachineBase.winnedCoins)
+        if (iCoins > SlotMachineBase.winnedCoins)
         {
-            EconomyManager.totalCoins += a - SlotMachineBase.winnedCoins;
+            EconomyManager.totalCoins += iCoins - SlotMachineBase.winnedCoins;
         }
-        else if (a == 0)
+        else if (iCoins == 0)
         {
             EconomyManager.totalCoins -= SlotMachineBase.winnedCoins;
         }

@@ -123,7 +123,7 @@ public class GameController : MonoBehaviour {
 
         // The second argument is true only while rewarded free spins remain.
         BetHandler.SetBetCurrentMachine(ControllerInstance.MachineType, 
-			(ControllerInstance.currentfreeSpinsRewardedCount > 0) ? true : false);
+			ControllerInstance.currentfreeSpinsRewardedCount > 0);
 
         InitializeSlotMachine ();
 		isShowingLoadingScreen = false;
