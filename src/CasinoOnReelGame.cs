@@ -16,7 +16,7 @@ public class CasinoOnReelGame : MonoBehaviour
     int currentIndex;
     bool canPlay;
 
-    System.Action callBak;
+    System.Action callBack;
 
     private void Awake()
     {
@@ -65,7 +65,7 @@ public class CasinoOnReelGame : MonoBehaviour
     {
         maths = SlotMachineBase.currentMathData.specialMathData;
         // The event payload must be a System.Action, or the cast throws.
-        callBak = (System.Action)data;
+        callBack = (System.Action)data;
 
         BottomPanelScript.ActiveFairyReelBonus();
 
@@ -101,7 +101,7 @@ public class CasinoOnReelGame : MonoBehaviour
         // Rolls 0.001 to 1.000 in 0.001 steps and walks the cumulative odds. With odds {0.5, 0.3,
         // 0.2}, a roll of 0.62 passes 0.5, stops at 0.8 and picks cashRewarded[1]. If the odds sum
         // below the roll, award stays 0.
-        float randomRange = (float)ran.Next(1, 1001) * 0.001f;
+        float randomRange = ran.Next(1, 1001) * 0.001f;
 
         float prob = 0;
         for (int i = 0; i < maths.cashRewardedProbability.Length; i++)
@@ -152,7 +152,7 @@ public class CasinoOnReelGame : MonoBehaviour
 
         // A multiplier of 5 on a total bet of 200 credits 1000 coins.
         float coinsWon = cashAwarded * BetHandler.totalBet;
-        OnReelExitDialogBox.Activate(coinsWon, callBak);
+        OnReelExitDialogBox.Activate(coinsWon, callBack);
         EconomyManager.totalCoins += coinsWon;
         GameController.ControllerInstance.UpdateData(false, coinsWon);
         EventManager.ChangeWinningCoins(coinsWon);
@@ -179,11 +179,11 @@ public class CasinoOnReelGame : MonoBehaviour
 
         SlotMachineBase.minigame2Winned = false;
         GameController.ControllerInstance.spinStates = SpinStatesTypes.Idle;
-        if (instance.callBak != null)
+        if (instance.callBack != null)
         {
-            instance.callBak.Invoke();
+            instance.callBack.Invoke();
             // Cleared so the callback runs once per round.
-            instance.callBak = null;
+            instance.callBack = null;
         }
         if (GameController.ControllerInstance.GameStates == GameStatesTypes.FreeSpin)
         {
