@@ -46,22 +46,22 @@ public class InGameJackpot : MonoBehaviour
     /// </summary>
     void AdjustJackpotView()
     {
-        string TournamentMessage = string.Empty;
+        string statusText = string.Empty;
         if (!API.IsInternetAvailable(false))
-            TournamentMessage = "No Internet";
+            statusText = "No Internet";
 
         else
             if (API.state == OnlineState.LOGGED_IN)
-                TournamentMessage = " 0";
+                statusText = " 0";
 
             else
                 if (!AndroidUtility.updateRequired)
-                    TournamentMessage = "Connection Issue";
+                    statusText = "Connection Issue";
                 else
-                    TournamentMessage = "Offline mode";
+                    statusText = "Offline mode";
 
-        MiniJackpotLabel.text = TournamentMessage;
-        MajorJackpotLabel.text = TournamentMessage;
+        MiniJackpotLabel.text = statusText;
+        MajorJackpotLabel.text = statusText;
     }
 
     void ServerEvents_MAJOR_JACKPOT_UPDATE(string winAmount)

@@ -19,7 +19,7 @@ public class JackpotResultHandler : MonoBehaviour
 
     bool isRunning;
 
-    static Queue<JackpotResultData> tournamentResults;
+    static Queue<JackpotResultData> jackpotResults;
 
     JackpotResultData data;
 
@@ -62,7 +62,7 @@ public class JackpotResultHandler : MonoBehaviour
     static JackpotResultHandler() 
     {
         ServerEvents.MAJOR_JACKPOT_WINNER += ServerEvents_MAJOR_JACKPOT_WINNER;
-        tournamentResults = new Queue<JackpotResultData>();
+        jackpotResults = new Queue<JackpotResultData>();
     }
 
     void Awake()
@@ -81,18 +81,18 @@ public class JackpotResultHandler : MonoBehaviour
     {
         if (data != null)
         {
-            tournamentResults.Enqueue(data);
+            jackpotResults.Enqueue(data);
         }
 
         // Results are shown only while scene 1 is loaded; otherwise they stay queued until a later
         // event.
-        if (Application.loadedLevel == 1 && tournamentResults.Count >= 1)
+        if (Application.loadedLevel == 1 && jackpotResults.Count >= 1)
         {
-            instance.StartCoroutine(instance.ShowTournamentOver());
+            instance.StartCoroutine(instance.ShowJackpotResult());
         }
     }
 
-    IEnumerator ShowTournamentOver()
+    IEnumerator ShowJackpotResult()
     {
         // Waits one frame before taking the next result.
         yield return null;
@@ -101,7 +101,7 @@ public class JackpotResultHandler : MonoBehaviour
         if (!isRunning)
         {
             isRunning = true;
-            data = tournamentResults.Dequeue();
+            data = jackpotResults.Dequeue();
             if (data.JackpotType == "Min")
             {
                 if (data.PlayerWon)
@@ -232,9 +232,9 @@ public class JackpotResultHandler : MonoBehaviour
         }
         isClicked = false;
         isRunning = false;
-        if (tournamentResults.Count > 0)
+        if (jackpotResults.Count > 0)
         {
-            StartCoroutine(ShowTournamentOver());
+            StartCoroutine(ShowJackpotResult());
         }
     }
 
