@@ -32,30 +32,30 @@ public static class BetHandler
     {
         // MachineType values start at 1, so the margin table is indexed from zero.
         int machineIndex = (int)machine - 1;
-        float[][] t = EconomyManager.data.BetMargins();
+        float[][] margins = EconomyManager.data.BetMargins();
         float distBetForDef = float.MaxValue, totalBetForDef = -1;
-        bool b = true;
+        bool searching = true;
         int j = 0;
-        while (b)
+        while (searching)
         {
-            float currBetInMargin = t[machineIndex][j];
+            float currBetInMargin = margins[machineIndex][j];
             // currentLevel is 1-based, hence the -1 into the per-level tables.
             float dist = UnityEngine.Mathf.Abs(EconomyManager.data.defaultBet[EconomyManager.currentLevel - 1] - currBetInMargin);
             if (dist < distBetForDef)
             {
                 distBetForDef = dist;
                 j++;
-                if (j >= t[machineIndex].Length)
+                if (j >= margins[machineIndex].Length)
                 {
-                    b = false;
+                    searching = false;
                     // Every margin got closer, so the last one is the nearest.
-                    totalBetForDef = t[machineIndex][j - 1];
+                    totalBetForDef = margins[machineIndex][j - 1];
                 }
             }
             else
             {
-                b = false;
-                totalBetForDef = t[machineIndex][j - 1];
+                searching = false;
+                totalBetForDef = margins[machineIndex][j - 1];
             }
         }
 
@@ -70,23 +70,23 @@ public static class BetHandler
     {
         int tempIndex = EconomyManager.betIndex;
         tempIndex += 1;
-        float[][] t = EconomyManager.data.BetMargins();
+        float[][] margins = EconomyManager.data.BetMargins();
         int machineIndex = (int)machine - 1;
-        int maxBetMarginIndex = t[machineIndex].Length - 1;
+        int maxBetMarginIndex = margins[machineIndex].Length - 1;
         // At the top margin the clamp keeps the index unchanged.
         tempIndex = UnityEngine.Mathf.Clamp(tempIndex, 0, maxBetMarginIndex);
-        if (t[machineIndex][tempIndex] <= EconomyManager.data.maxBet[EconomyManager.currentLevel - 1])
+        if (margins[machineIndex][tempIndex] <= EconomyManager.data.maxBet[EconomyManager.currentLevel - 1])
         {
             EconomyManager.betIndex = tempIndex;
             if (!Model.Machine.SlotMachineBase.AllPaylines)
             {
                 // In payline mode the margin is the total across lines; in all-paylines mode it is
                 // the bet itself.
-                betPerLine = t[machineIndex][tempIndex] / paylineCount;
+                betPerLine = margins[machineIndex][tempIndex] / paylineCount;
             }
             else
             {
-                betPerLine = t[machineIndex][tempIndex];
+                betPerLine = margins[machineIndex][tempIndex];
             }
         }
 
@@ -112,19 +112,19 @@ public static class BetHandler
     {
         int tempIndex = EconomyManager.betIndex;
         tempIndex -= 1;
-        float[][] t = EconomyManager.data.BetMargins();
+        float[][] margins = EconomyManager.data.BetMargins();
         int machineIndex = (int)machine - 1;
-        int maxBetMarginIndex = t[machineIndex].Length - 1;
+        int maxBetMarginIndex = margins[machineIndex].Length - 1;
         tempIndex = UnityEngine.Mathf.Clamp(tempIndex, 0, maxBetMarginIndex);
         
         EconomyManager.betIndex = tempIndex;
         if (!Model.Machine.SlotMachineBase.AllPaylines)
         {
-            betPerLine = t[machineIndex][tempIndex] / paylineCount;
+            betPerLine = margins[machineIndex][tempIndex] / paylineCount;
         }
         else
         {
-            betPerLine = t[machineIndex][tempIndex];
+            betPerLine = margins[machineIndex][tempIndex];
         }
 
 
