@@ -296,8 +296,7 @@ public class BallCatching : MonoBehaviour
 
     void LoadData(object data)
     {
-        string txtData = (string)data;
-        Load_GameData(txtData);
+        Load_GameData((string)data);
         if (!isTesting)
         {
             EventManager.MiniGameLoaded();
@@ -311,8 +310,7 @@ public class BallCatching : MonoBehaviour
     public void Load_GameData(string txtData)
     {
         mathModel.Clear();
-        string GameDataInString = txtData;
-        string[] str = GameDataInString.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+        string[] str = txtData.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
         mathModel.Add(int.Parse(str[1].Split('\t')[0]), float.Parse(str[0].Split('\t')[0], CultureInfo.InvariantCulture));
         mathModel.Add(int.Parse(str[1].Split('\t')[1]), float.Parse(str[0].Split('\t')[1], CultureInfo.InvariantCulture));
         mathModel.Add(int.Parse(str[1].Split('\t')[2]), float.Parse(str[0].Split('\t')[2], CultureInfo.InvariantCulture));
@@ -344,7 +342,6 @@ public class BallCatching : MonoBehaviour
         anim.ball.transform.localPosition = new Vector3(anim.dots[startDotIndex].localPosition.x, startPos.y, 0);
         // The barrel is chosen before the path, because CalculatePath steers toward it.
         barrelToPot = GetBarrelToPot();
-        string arr = string.Empty;
         CalculatePath();
         pathIndex = new string[numberOfRows];
         for (int i = 0; i < numberOfRows; i++)
@@ -356,7 +353,6 @@ public class BallCatching : MonoBehaviour
                     // Row and column are joined with no separator, so single-digit rows and
                     // columns are assumed to match dot names.
                     pathIndex[i] = i + string.Empty + j;
-                    arr += (i + string.Empty + j + ",");
                 }
             }
         }

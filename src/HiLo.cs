@@ -138,19 +138,19 @@ public class HiLo : MonoBehaviour {
 		anim.inTransition = true;
 
 		// previous
-		int oldPrev = previousNum;
+		int previous = previousNum;
 
 		// previous gonna be current
 		GenerateNumber();
 
 		// current
-		int oldCur = previousNum;
+		int current = previousNum;
 
 		SetWinAmount();
 
 		// The new number is drawn and the prize set before the spin starts, so the animation only
 		// reveals a result already decided.
-		StartCoroutine(anim.Spin(oldCur, oldPrev, !isFinished));
+		StartCoroutine(anim.Spin(current, previous, !isFinished));
 
 		// Reaching step 10 ends the round even when the guess was right.
 		if(winTimes == 10)
@@ -293,8 +293,7 @@ public class HiLo : MonoBehaviour {
 
 	private void LoadData(object data)
 	{
-		string unparsedTxt = (string)data;
-		Load_GameData(unparsedTxt);
+		Load_GameData((string)data);
 
 		if(!isTesting)
 			EventManager.MiniGameLoaded();
@@ -304,11 +303,9 @@ public class HiLo : MonoBehaviour {
 	{
 		mathModel.Clear();
 
-		string parsedTxt = txtData;
-
 		// Row 0 holds chances, row 1 prize factors and row 2 step keys, tab separated with 10
 		// columns each; fewer rows or columns throw.
-		string[] lines = parsedTxt.Split(new char[]{'\n'}, StringSplitOptions.RemoveEmptyEntries);
+		string[] lines = txtData.Split(new char[]{'\n'}, StringSplitOptions.RemoveEmptyEntries);
 
 		for(int i = 0 ; i < 10; i++)
 		{

@@ -136,11 +136,9 @@ public class HiLoAnimator {
 
 	void SetArrow()
 	{
-		Vector3 temp = new Vector3(arrowFrom, 0f, 0f);
-		Vector3 temp2 = new Vector3(arrowTo, 0f, 0f);
 		// The arrow moves back and forth in a loop along x between arrowFrom and arrowTo.
-		tweenPos = TweenPosition.Begin(arrow, 1f, temp2);
-		tweenPos.from = temp;
+		tweenPos = TweenPosition.Begin(arrow, 1f, new Vector3(arrowTo, 0f, 0f));
+		tweenPos.from = new Vector3(arrowFrom, 0f, 0f);
 		tweenPos.style = UITweener.Style.Loop;
 	}
 

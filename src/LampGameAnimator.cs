@@ -10,7 +10,7 @@ using UnityEngine;
 /// </summary>
 public class LampGameAnimator: MonoBehaviour {
 
-	private int MAX;
+	private int maxPrize;
 	
     public GameObject lampAnimationPrefab;
 	private GameObject lampAnimation;
@@ -115,7 +115,7 @@ public class LampGameAnimator: MonoBehaviour {
 		StartCoroutine(ShowScore());
 
 		// The top prize also plays the genie animation in place of the lamp animation.
-		if (bonus == MAX)
+		if (bonus == maxPrize)
 		{
 			StartCoroutine(WaitAndShowGenie(lampSelected));
 			lampAnimation.SetActive(false);
@@ -154,7 +154,7 @@ public class LampGameAnimator: MonoBehaviour {
 		sprites[1].color = this.winBoxColor;
 		label.color = this.winTextColor;
 
-		if(bonus == MAX)
+		if(bonus == maxPrize)
 		{
 			// A panel with a higher sorting order draws the top-prize score above the genie;
 			// toggling the object again makes the new panel take effect.
@@ -197,7 +197,7 @@ public class LampGameAnimator: MonoBehaviour {
 			scores[i].SetActive(false);
 		
 		// to revert back its position to normal
-		if (bonus == MAX)
+		if (bonus == maxPrize)
         {
 			scores[index].transform.localPosition += new Vector3(0f, 1f, 0f);
             genieAnimation.GetComponentInChildren<Animator>().enabled = true;
@@ -215,10 +215,10 @@ public class LampGameAnimator: MonoBehaviour {
 
 		// reset score to normal back
 		scores[index].SetActive(true);
-		var content = scores[index].GetComponentsInChildren<UISprite>(true);
+		var sprites = scores[index].GetComponentsInChildren<UISprite>(true);
 		var label = scores[index].GetComponentsInChildren<UILabel>(true)[0];
-		content[0].color = this.loseBoxColor;
-		content[1].color = this.loseBoxColor;
+		sprites[0].color = this.loseBoxColor;
+		sprites[1].color = this.loseBoxColor;
 		label.color = this.loseTextColor;
 		scores[index].SetActive(false);
 
@@ -244,11 +244,11 @@ public class LampGameAnimator: MonoBehaviour {
 	public void StartBonusGame()
 	{
 		content.SetActive(true);
-		// Prizes and chances come from the loaded table; their order must match, and MAX marks the
+		// Prizes and chances come from the loaded table; their order must match, and maxPrize marks the
 		// top prize for the genie.
 		LampGame.prizes = this.mathModel.Keys.ToList();
 		LampGame.probability = this.mathModel.Values.ToArray() ;
-		MAX = this.mathModel.Keys.Max()  ;
+		maxPrize = this.mathModel.Keys.Max()  ;
 
 		if (!isTesting)
 		{
@@ -306,8 +306,7 @@ public class LampGameAnimator: MonoBehaviour {
 
 	private void LoadData(object data)
 	{
-		string unparsedTxt = (string)data;
-		Load_GameData(unparsedTxt);
+		Load_GameData((string)data);
 
 		if(!isTesting)
 			EventManager.MiniGameLoaded();
@@ -317,9 +316,7 @@ public class LampGameAnimator: MonoBehaviour {
 	{
 		mathModel.Clear();
 
-		string parsedTxt = txtData;
-
-		string[] lines = parsedTxt.Split(new char[]{'\n'}, StringSplitOptions.RemoveEmptyEntries);
+		string[] lines = txtData.Split(new char[]{'\n'}, StringSplitOptions.RemoveEmptyEntries);
 
 		// Row 0 holds chances and row 1 prizes, five tab-separated columns each; a repeated prize
 		// throws on Add.

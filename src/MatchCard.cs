@@ -129,13 +129,13 @@ public class MatchCard : MonoBehaviour
     /// Builds the reveal order: the drawn prize appears exactly four times, the last entry always
     /// being the fourth copy, and other prizes fill the rest.
     /// </summary>
-    public int[] PrizeCalculation(List<KeyValueObject> CardProbility, List<KeyValueObject> MatchingProbility)
+    public int[] PrizeCalculation(List<KeyValueObject> cardProbability, List<KeyValueObject> matchingProbability)
     {
         prizeCount.Clear();
         // CalculateProbability writes the picked index into reject, so the winning prize is left
         // out of the filler pool below.
         reject = -1;
-        prizeValue = CalculateProbability(CardProbility,rand);
+        prizeValue = CalculateProbability(cardProbability,rand);
         for (int i = 0; i < 4; i++)
         {
             if (i == reject)
@@ -143,13 +143,13 @@ public class MatchCard : MonoBehaviour
             else
             {
                 // Only the first four entries of the card list are used as prizes.
-                prizeCount.Add(new PrizeCount(CardProbility[i].Bonus,0));
+                prizeCount.Add(new PrizeCount(cardProbability[i].Bonus,0));
             }
         }
         
         // The match count decides how many cards are revealed in total; it must be at least 4 or
         // fewer than three free slots remain and the loop below never ends.
-        int matchValue = CalculateProbability(MatchingProbility,rand);
+        int matchValue = CalculateProbability(matchingProbability,rand);
         int[] matchData = new int[matchValue];
         matchData[matchValue - 1] = prizeValue;
         List<int> tempindex = new List<int>();
@@ -183,8 +183,7 @@ public class MatchCard : MonoBehaviour
                 prizeCount[pos].count++;
                 if (prizeCount[pos].count <= 3)
                 {
-                    int tableObj = prizeCount[pos].prize;
-                    matchData[i] = tableObj;
+                    matchData[i] = prizeCount[pos].prize;
                 }
                 else
                 {
@@ -226,9 +225,8 @@ public class MatchCard : MonoBehaviour
             probabilitySum +=  list[i].Probability;
             if (probabilityThreshold <= probabilitySum)
             {
-                int tableObj = list[i].Bonus;
                 reject = i;
-                return tableObj;
+                return list[i].Bonus;
             }
         }
         return -1;
@@ -262,8 +260,7 @@ public class MatchCard : MonoBehaviour
 
     void LoadData(object data)
     {
-        string content = (string)data;
-        Load_GameData(content);
+        Load_GameData((string)data);
         if (!isTesting)
             EventManager.MiniGameLoaded();
     }
@@ -272,10 +269,9 @@ public class MatchCard : MonoBehaviour
     {
         RoundOneList = new List<KeyValueObject>();
         RoundTwoList = new List<KeyValueObject>();
-        string txt = txtData;
         // Expected layout: rows 0-3 hold round-one odds in column 0 and rows 4-7 their prizes;
         // rows 0-8 hold round-two odds in column 1 and rows 9-17 their counts.
-        string[] data = txt.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
+        string[] data = txtData.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
         for (int i = 0,j=4;i < 4; i++,j++)
         {
             RoundOneList.Add(new KeyValueObject(float.Parse(data[i].Split('\t')[0], CultureInfo.InvariantCulture),int.Parse(data[j].Split('\t')[0])));

@@ -87,10 +87,10 @@ public class MatchTwo : MonoBehaviour
 
             // The higher round has no top prize, so it cannot unlock another round.
             maxPrize = string.Empty;
-            float winloop = rates[Random.Range(0, rates.Count)] * bet * MiniGameMultiplier;
-            winningPrize = string.Format("{0:n0}", winloop);
+            float winAmount = rates[Random.Range(0, rates.Count)] * bet * MiniGameMultiplier;
+            winningPrize = string.Format("{0:n0}", winAmount);
             // Added to the lower-round win rather than replacing it.
-            FinalAmount += winloop;
+            FinalAmount += winAmount;
         }
         else
         {
@@ -232,8 +232,7 @@ public class MatchTwo : MonoBehaviour
     void LoadData(object data)
     {
         Debug.Log("Data : " + data);
-        string content = (string)data;
-        Load_GameData(content);
+        Load_GameData((string)data);
         if (!isTesting)
             EventManager.MiniGameLoaded();
     }
@@ -242,10 +241,9 @@ public class MatchTwo : MonoBehaviour
     {
         mathModelLower.Clear();
         mathModelHigher.Clear();
-        string txt = txtData;
         // Expected layout: rows 0-4 are lower-round key and probability, rows 5-9 are higher-round
         // ones; duplicate keys throw.
-        string[] data = txt.Split(new string[] {"\n"}, System.StringSplitOptions.RemoveEmptyEntries);
+        string[] data = txtData.Split(new string[] {"\n"}, System.StringSplitOptions.RemoveEmptyEntries);
         for (int i = 0; i < 5; i++)
         {
             mathModelLower.Add(int.Parse(data[i].Split('\t')[0]), float.Parse(data[i].Split('\t')[1], CultureInfo.InvariantCulture));

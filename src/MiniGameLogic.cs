@@ -158,7 +158,7 @@ public class MiniGameLogic
     /// </summary>
     public int CalculateBonus(float[] probabilities, int[] bonus, System.Random rnd)
     {
-        CalculateCumultive(probabilities, rnd);
+        CalculateCumulative(probabilities, rnd);
 
         if (cumulativeProbabilities[0] >= randomNo)
         {
@@ -182,7 +182,7 @@ public class MiniGameLogic
         }
         return -1;
     }
-    private void CalculateCumultive(float[] probabilities, System.Random rnd)
+    private void CalculateCumulative(float[] probabilities, System.Random rnd)
     {
         double cumulative = 0;
         // Kept in a field because CalculateBonus compares against it after this call.

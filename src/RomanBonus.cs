@@ -456,8 +456,7 @@ public class RomanBonus : MonoBehaviour
 
     void LoadData(object data)
     {
-        string rawData = (string)data;
-        Load_GameData(rawData);
+        Load_GameData((string)data);
         if (!isTesting)
             EventManager.MiniGameLoaded();
     }
@@ -470,11 +469,10 @@ public class RomanBonus : MonoBehaviour
     public void Load_GameData(string txtData)
     {
         mathModel.Clear();
-        string rawData = txtData;
-        string[] Firststrings = rawData.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
-        for (int i = 0; i < Firststrings.Length; i++)
+        string[] lines = txtData.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+        for (int i = 0; i < lines.Length; i++)
         {
-            mathModel.Add(int.Parse(Firststrings[i].Split(new char[] { '\t' })[1]), float.Parse(Firststrings[i].Split(new char[] { '\t' })[0], CultureInfo.InvariantCulture));
+            mathModel.Add(int.Parse(lines[i].Split(new char[] { '\t' })[1]), float.Parse(lines[i].Split(new char[] { '\t' })[0], CultureInfo.InvariantCulture));
         }
         LoadMathData();
     }
