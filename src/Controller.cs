@@ -205,7 +205,7 @@ public class Controller : ControllerAbstract
 		
 		// Experience is xpSymbolWinned × totalBet × 0.2. For example, 3 symbols at a bet of 50
 		// gives 30 XP.
-		EconomyManager.ChangeXp(Model.Machine.SlotMachineBase.xpSymbolWinned * BetHandler.totalBet * 0.2f);
+		EconomyManager.ChangeXp(Model.Machine.SlotMachineBase.xpSymbolWinned * BetHandler.totalBet * EconomyManager.betToXpRatio);
         HandleWinnedCoins();
         OnWinCelebration();
 

@@ -182,7 +182,7 @@ public abstract class ControllerAbstract
                     cascading_totalWinnedCoins = 0;
                     StarAwardManager.ShowStar(new Vector3(0, 0, 0));
                     EconomyManager.totalCoins -= BetHandler.totalBet;
-                    EconomyManager.ChangeXp(BetHandler.totalBet * 0.2f);
+                    EconomyManager.ChangeXp(BetHandler.totalBet * EconomyManager.betToXpRatio);
                     EventManager.ChangeTotalCoins(EconomyManager.totalCoins, -1, 50);
                 }
             }

@@ -269,7 +269,7 @@ public class GemsController : ControllerAbstract
             // XP is awarded only on a fresh spin, not on a cascade. It equals the XP symbols won
             // times ceil(20% of the total bet); for example, 3 symbols with a bet of 12 give 3 × 3
             // = 9.
-            EconomyManager.ChangeXp(Model.Machine.SlotMachineBase.xpSymbolWinned * Mathf.Ceil(BetHandler.totalBet * 0.2f));
+            EconomyManager.ChangeXp(Model.Machine.SlotMachineBase.xpSymbolWinned * Mathf.Ceil(BetHandler.totalBet * EconomyManager.betToXpRatio));
         }
         if (Model.Machine.SlotMachineBase.winnedCoins > 0)
         {
