@@ -114,7 +114,7 @@ public class LiveTournamentMediator : MonoBehaviour
     {
     }
 
-	void ServerEvents_TOURNAMENT_OVER(TournamentResultData1 data)
+	void ServerEvents_TOURNAMENT_OVER(TournamentResultData data)
     {
     }
 

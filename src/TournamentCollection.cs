@@ -116,7 +116,7 @@ public class TournamentCollection : MonoBehaviour
         Debug.Log("--------- ServerEvents_CONNECTION_BREAK");
     }
 
-    private void ServerEvents_TOURNAMENT_OVER(TournamentResultData1 data)
+    private void ServerEvents_TOURNAMENT_OVER(TournamentResultData data)
     {
         Debug.Log("--------- ServerEvents_TOURNAMENT_OVER TournamentResultData : " + data);
     }

@@ -273,7 +273,7 @@ public class TournamentHandler : MonoBehaviour {
         Debug.Log("MachineType : " + GameController.ControllerInstance.MachineType);
     }
 
-    void ServerEvents_TOURNAMENT_OVER(TournamentResultData1 data)
+    void ServerEvents_TOURNAMENT_OVER(TournamentResultData data)
     {
         // Reacts only in scene index 2 and only for this machine's tournament.
         if (Application.loadedLevel == 2 && data.MachineID == (int)GameController.ControllerInstance.MachineType)

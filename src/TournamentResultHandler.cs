@@ -20,7 +20,7 @@ public class TournamentResultHandler : MonoBehaviour {
 
 	long WinAmount;
 
-	Queue<TournamentResultData1> tournamentResults;
+	Queue<TournamentResultData> tournamentResults;
 
 	bool isRunning;
 
@@ -30,14 +30,14 @@ public class TournamentResultHandler : MonoBehaviour {
 
 		private Action callBack;
 
-		TournamentResultData1 data;
+		TournamentResultData data;
 
 	void Awake () {
 		instance = this;
 
 		popUp = winPopUp.transform.parent.gameObject;
 
-		tournamentResults = new Queue<TournamentResultData1>();
+		tournamentResults = new Queue<TournamentResultData>();
 
 		// Handlers are removed in OnDestroy so a reloaded scene does not leave a dead instance
 		// subscribed.
@@ -57,7 +57,7 @@ public class TournamentResultHandler : MonoBehaviour {
 		DeactiveCoinPFX();
 	}
 
-	void ServerEvents_TOURNAMENT_OVER (TournamentResultData1 data)
+	void ServerEvents_TOURNAMENT_OVER (TournamentResultData data)
 	{
 
 		// A null payload means "show whatever is already queued", used when the scene loads after
@@ -67,7 +67,7 @@ public class TournamentResultHandler : MonoBehaviour {
 		
             // A result whose Id is already queued or on screen is ignored, so a repeated server
             // event never shows the same pop-up twice.
-            foreach (TournamentResultData1 t in tournamentResults)
+            foreach (TournamentResultData t in tournamentResults)
             {
                 if (t.Id == data.Id)
                     return;

@@ -177,7 +177,7 @@ public class TournamentTests : GameTest
 		lock (Server.Sync)
 			foreach (string id in new[] { "1", "2" })
 				Server.Data.Rewards.Add(new RewardRecord { Id = id });
-		Action<string> result = id => ServerEvents.TriggerTournamentOver(new TournamentResultData1("{\"id\":\"" + id + "\",\"prize\":100,\"machine_id\":2,\"rank\":1,\"point\":40,\"machine_name\":\"Pirate\"}"));
+		Action<string> result = id => ServerEvents.TriggerTournamentOver(new TournamentResultData("{\"id\":\"" + id + "\",\"prize\":100,\"machine_id\":2,\"rank\":1,\"point\":40,\"machine_name\":\"Pirate\"}"));
 		double coins = EconomyManager.totalCoins;
 		// The first result holds the machine's queue, so the second comes again before its turn.
 		result("1");
@@ -256,11 +256,11 @@ public class TournamentTests : GameTest
 	public void AResultDroppedByAConnectionBreakDoesNotHoldBackTheNextOne()
 	{
 		Lobby();
-		ServerEvents.TriggerTournamentOver(new TournamentResultData1("{\"id\":\"1\",\"prize\":100,\"machine_id\":1,\"rank\":2,\"point\":40,\"machine_name\":\"Roman\"}"));
+		ServerEvents.TriggerTournamentOver(new TournamentResultData("{\"id\":\"1\",\"prize\":100,\"machine_id\":1,\"rank\":2,\"point\":40,\"machine_name\":\"Roman\"}"));
 		ServerEvents.TriggerConnectionBreak();
 		EngineHost.Run(0.5f);
 		Assert.False(Shown("TournamentResultPopUp"));
-		ServerEvents.TriggerTournamentOver(new TournamentResultData1("{\"id\":\"2\",\"prize\":500,\"machine_id\":1,\"rank\":1,\"point\":90,\"machine_name\":\"Roman\"}"));
+		ServerEvents.TriggerTournamentOver(new TournamentResultData("{\"id\":\"2\",\"prize\":500,\"machine_id\":1,\"rank\":1,\"point\":90,\"machine_name\":\"Roman\"}"));
 		WaitFor(() => Shown("TournamentWin"), "the next result");
 		Assert.Equal("500", Text("TournamentWin/Prize"));
 	}

@@ -361,7 +361,7 @@ namespace SlotGameServer
 			c.Push(Routes.ON_GAME_OVER, result);
 		}
 
-		/// <summary>TournamentResultData1 keys; id is the reward's id (to PUT) or the tournament's for an unranked result.</summary>
+		/// <summary>TournamentResultData keys; id is the reward's id (to PUT) or the tournament's for an unranked result.</summary>
 		JsonObject Result(int machine, string tournamentId, int rank, long points, long prize, string rewardId)
 		{
 			return new JsonObject

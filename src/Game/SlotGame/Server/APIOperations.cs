@@ -72,7 +72,7 @@ namespace Game.SlotGame.Server
 					break;
 
 				case Operations.OP_GAME_OVER:
-					ServerEvents.TriggerTournamentOver(new TournamentResultData1(data.ToString()));
+					ServerEvents.TriggerTournamentOver(new TournamentResultData(data.ToString()));
 					break;
 
 				case Operations.OP_BROADCAST_RE:

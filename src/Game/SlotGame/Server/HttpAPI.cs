@@ -201,7 +201,7 @@ namespace Game.SlotGame.Server
             }
         }
 
-        public static void TournamentStatus(Action<List<TournamentResultData1>> callBack = null)
+        public static void TournamentStatus(Action<List<TournamentResultData>> callBack = null)
         {
             if (API.IsInternetAvailable(false))
             {
@@ -218,10 +218,10 @@ namespace Game.SlotGame.Server
                         JSONObject j = new JSONObject(request.response.Text);
                         Logger.UnityLog("Tournament Status : " + request.response.Text);
                         int length = j.Count;
-                        List<TournamentResultData1> list = new List<TournamentResultData1>();
+                        List<TournamentResultData> list = new List<TournamentResultData>();
                         for (int i = 0; i < length; i++)
                         {
-                            list.Add(new TournamentResultData1(j[i].ToString()));
+                            list.Add(new TournamentResultData(j[i].ToString()));
                         }
 
                         if (callBack != null)

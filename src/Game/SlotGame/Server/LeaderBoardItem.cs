@@ -15,7 +15,7 @@ using UnityEngine;
 			public static Texture DefaultTexture;
 			
 			private int points;
-			private string name;
+			private string id;
 			private int rank;
 			private string playerName;
 			private string playerImage;
@@ -24,7 +24,7 @@ using UnityEngine;
 			{
 				JsonObject jsonObj = SimpleJson.SimpleJson.DeserializeObject<JsonObject>( jsonData );
 				
-				name = APIDataParser.ParseString( jsonObj["playerId"] );
+				id = APIDataParser.ParseString( jsonObj["playerId"] );
 				rank = APIDataParser.ParseInt( jsonObj["rank"] );
 				points = APIDataParser.ParseInt( jsonObj["points"] );
 				
@@ -47,7 +47,7 @@ using UnityEngine;
 					texture.mainTexture = DefaultTexture;
 				
 				if(TournamentHandler.downloadedImages.ContainsKey(Id))
-					texture.mainTexture = (Texture)TournamentHandler.downloadedImages[Id];
+					texture.mainTexture = TournamentHandler.downloadedImages[Id];
 				else if(playerImage != null && playerImage.Length > 0 )	
 					API.instance.StartCoroutine(WaitAndLoadImage());
 			}
@@ -94,10 +94,10 @@ using UnityEngine;
 			
 			public string Id {
 				get {
-					return name;
+					return id;
 				}
 				set {
-					name = value;
+					id = value;
 				}
 			}
 			

@@ -19,7 +19,7 @@ namespace Game.SlotGame.Server
 		public static event Action<LeaderBoardData> LB_UPDATE;
 		public static event Action<int> POINTS_UPDATE;
 		public static event Action TOURNAMENT_STARTED;
-		public static event Action<TournamentResultData1> TOURNAMENT_OVER;
+		public static event Action<TournamentResultData> TOURNAMENT_OVER;
 		public static event Action<int> STARTS_IN;
 
 		public static void TriggerConnectionBreak()
@@ -94,7 +94,7 @@ namespace Game.SlotGame.Server
 		/// <summary>
 		/// Null adds no result; listeners then show whatever they already hold.
 		/// </summary>
-		public static void TriggerTournamentOver(TournamentResultData1 data)
+		public static void TriggerTournamentOver(TournamentResultData data)
 		{
 			if (TOURNAMENT_OVER != null)
 				TOURNAMENT_OVER(data);

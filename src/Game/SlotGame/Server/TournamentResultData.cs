@@ -2,7 +2,7 @@ using SimpleJson;
 
 namespace Game.SlotGame.Server
 {
-    public class TournamentResultData1
+    public class TournamentResultData
     {
         private int rank;
         private int points;
@@ -11,7 +11,7 @@ namespace Game.SlotGame.Server
         private string machineName;
         private string id;
 
-        public TournamentResultData1(string jsonData)
+        public TournamentResultData(string jsonData)
         {
             JsonObject jd = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(jsonData);
             if (jd.ContainsKey("id"))
