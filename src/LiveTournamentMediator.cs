@@ -206,10 +206,10 @@ public class LiveTournamentMediator : MonoBehaviour
 				
 				Debug.Log("------- LoopThroughMachines - Load with index " + index);
 				
-				// currentIndex is set before Do, so it names the machine whose request was just
+				// currentIndex is set before JoinMachineAt, so it names the machine whose request was just
 				// sent.
 				currentIndex = index;
-				Do(index);
+				JoinMachineAt(index);
 				
 				// Increment
 				index++;
@@ -234,7 +234,7 @@ public class LiveTournamentMediator : MonoBehaviour
 		isRefreshing = false;
 	}
 
-	private void Do(int index)
+	private void JoinMachineAt(int index)
 	{
 		// Indices map to MachineType values, not to positions in List. Index 1 is Arabian here
 		// while List has Pirate second.

@@ -183,7 +183,7 @@ public class TournamentCollection : MonoBehaviour
     /// Maps a loop index to a machine type. The same index chooses the Cache slot, so this order
     /// must match the order of the panels under List.
     /// </summary>
-    private void Do(int index)
+    private void JoinMachineAt(int index)
     {
         switch (index)
         {
@@ -279,7 +279,7 @@ public class TournamentCollection : MonoBehaviour
 
                 Debug.Log("------- LoopThroughMachines - Load with index " + index);
                 currentIndex = index;
-                Do(index);
+                JoinMachineAt(index);
 
                 index += 1;
                 if (index > 8)
@@ -358,8 +358,7 @@ public class TournamentCollection : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        TournamentInformation[] allPredictions = List.GetComponentsInChildren<TournamentInformation>();
-        Tournamenten = allPredictions;
+        Tournamenten = List.GetComponentsInChildren<TournamentInformation>();
         int items = Tournamenten.Length;
         Cache = new CacheData[items];
 

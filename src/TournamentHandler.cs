@@ -40,7 +40,7 @@ public class TournamentHandler : MonoBehaviour {
     private JoinData JoinDataObj;
     private TimeSpan TimeValue;
     private UIPanel PrizeListPanel;
-    private DateTime lastPausedTime;
+    private DateTime lastTickTime;
     /// <summary>
     /// Static, so the cache is shared by every instance; each Awake replaces it with an empty
     /// dictionary.
@@ -167,7 +167,6 @@ public class TournamentHandler : MonoBehaviour {
     /// </summary>
     void LoginResponse(SimpleJson.JsonObject response)
     {
-        SimpleJson.JsonObject data = response;
         if (response == null)
         {
             SiginingIn.SetActive(false);
@@ -278,12 +277,12 @@ public class TournamentHandler : MonoBehaviour {
         // Reacts only in scene index 2 and only for this machine's tournament.
         if (Application.loadedLevel == 2 && data.MachineID == (int)GameController.ControllerInstance.MachineType)
         {
-            CoroutineStarter.Instance.StartCoroutine(SendTournamnetOver());
+            CoroutineStarter.Instance.StartCoroutine(SendTournamentOver());
             EnterTournamentSlider.fillAmount = 0;
         }
     }
 
-    IEnumerator SendTournamnetOver()
+    IEnumerator SendTournamentOver()
     {
         // Waits 1.5 s before sending levelUpdated.
         yield return new WaitForSeconds(1.5f);
@@ -502,7 +501,7 @@ public class TournamentHandler : MonoBehaviour {
     /// </summary>
     void ShowTimer(UILabel timertext, TimeSpan time)
     {
-        lastPausedTime = DateTime.Now;
+        lastTickTime = DateTime.Now;
         UpdateTimerText = timertext;
         TimeValue = time;
         CancelInvoke("Timer");
@@ -513,8 +512,8 @@ public class TournamentHandler : MonoBehaviour {
     {
         // Subtracts the real time since the last tick instead of a fixed second, so uneven
         // InvokeRepeating gaps do not drift the countdown.
-        TimeValue = TimeValue.Subtract(DateTime.Now.Subtract(lastPausedTime));
-        lastPausedTime = DateTime.Now;
+        TimeValue = TimeValue.Subtract(DateTime.Now.Subtract(lastTickTime));
+        lastTickTime = DateTime.Now;
 
         if (TimeValue.TotalSeconds > 0)
         {
@@ -574,7 +573,7 @@ public class TournamentHandler : MonoBehaviour {
             int diff = JoinDataObj.PointsRequired - JoinDataObj.PlayerPoints;
             PointsToEnter.text = diff + "";
 
-            EnterTournamentSlider.fillAmount = ((float)JoinDataObj.PlayerPoints / (float)JoinDataObj.PointsRequired);
+            EnterTournamentSlider.fillAmount = ((float)JoinDataObj.PlayerPoints / JoinDataObj.PointsRequired);
         }
         else
         {
@@ -607,10 +606,10 @@ public class TournamentHandler : MonoBehaviour {
     void MoreContent(bool isFirstSelected, bool isSecondSelected)
     {
         Transform Selection = MoreContents.transform.GetChild(0);
-        string boolBtn = isFirstSelected ? "HUD_BTN_Top3 Select" : "HUD_BTN_Top3 Deselect1";
-        Selection.GetChild(0).GetChild(0).GetComponent<UISprite>().spriteName = boolBtn;
-        boolBtn = isSecondSelected ? "HUD_BTN_Top3 Select" : "HUD_BTN_Top3 Deselect1";
-        Selection.GetChild(1).GetChild(0).GetComponent<UISprite>().spriteName = boolBtn;
+        string spriteName = isFirstSelected ? "HUD_BTN_Top3 Select" : "HUD_BTN_Top3 Deselect1";
+        Selection.GetChild(0).GetChild(0).GetComponent<UISprite>().spriteName = spriteName;
+        spriteName = isSecondSelected ? "HUD_BTN_Top3 Select" : "HUD_BTN_Top3 Deselect1";
+        Selection.GetChild(1).GetChild(0).GetComponent<UISprite>().spriteName = spriteName;
 
         MoreContents.transform.GetChild(1).gameObject.SetActive(isFirstSelected);
         MoreContents.transform.GetChild(2).gameObject.SetActive(isSecondSelected);

@@ -28,31 +28,31 @@ using UnityEngine;
 				machineNumber = APIDataParser.ParseInt( jsonObj["machineNumber"] );
 				
 				//get top three players
-				JSONObject topThreeList = new JSONObject( jsonObj["topThreeList"].ToString() );
-				int count = topThreeList.Count;
+				JSONObject jsonList = new JSONObject( jsonObj["topThreeList"].ToString() );
+				int count = jsonList.Count;
 				
 				topThree = new List<LeaderBoardItem>();
 				if(count>0){
 					for(int i=0;i<count;i++)
-						topThree.Add(new LeaderBoardItem(topThreeList[i].ToString()));
+						topThree.Add(new LeaderBoardItem(jsonList[i].ToString()));
 				}
 				
-				topThreeList = new JSONObject( jsonObj["remainingList"].ToString() );
-				count = topThreeList.Count;
+				jsonList = new JSONObject( jsonObj["remainingList"].ToString() );
+				count = jsonList.Count;
 				//get other players you may need display fifth, sixth, seventy, and so on...
 				neighbors = new List<LeaderBoardItem>();
 				if(count>0){
 					for(int i=0;i<count;i++)
-						neighbors.Add(new LeaderBoardItem(topThreeList[i].ToString()));
+						neighbors.Add(new LeaderBoardItem(jsonList[i].ToString()));
 				}
 				
-				topThreeList = new JSONObject( jsonObj["awards"].ToString() );
-				count = topThreeList.Count;
+				jsonList = new JSONObject( jsonObj["awards"].ToString() );
+				count = jsonList.Count;
 				//getprizes;
 				prizes = new List<long>();
 				if(count>0){
 					for(int i=0;i<count;i++)
-						prizes.Add(APIDataParser.ParseLong(topThreeList[i].ToString()));
+						prizes.Add(APIDataParser.ParseLong(jsonList[i].ToString()));
 				}
 				
 				// The number of winners equals the number of awards, for example three awards give
