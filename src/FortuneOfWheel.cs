@@ -119,10 +119,10 @@ public class FortuneOfWheel : MonoBehaviour {
         // stays 0 and ChangeDaysImg resets the streak.
         if (!PlayerPrefs.GetString("CurrentDate").Equals(String.Empty)) {
             if (PlayerPrefs.GetInt("DayCount") < 5) {
-                DateTime commendTime = Convert.ToDateTime(PlayerPrefs.GetString("CurrentDate"));
+                DateTime lastClaimTime = Convert.ToDateTime(PlayerPrefs.GetString("CurrentDate"));
                 // Whole days only. Exactly one day since the last claim continues the streak; any
                 // other value restarts it.
-                DayDifference = (int)DateTime.Now.Subtract(commendTime).TotalDays;
+                DayDifference = (int)DateTime.Now.Subtract(lastClaimTime).TotalDays;
             }
         }
         // Assumes every day panel has the same number of labels as the first one.
@@ -273,23 +273,21 @@ public class FortuneOfWheel : MonoBehaviour {
             ProbValueList.Add(new KeyValueObject(Probability[i], WinValues[i]));
         }
         CalculatedWinAmount = CalculateWinValue();
-        int selectedIndex = Array.FindIndex(WinValues, val => CalculatedWinAmount == val);
     }
 
     private int CalculateWinValue() {
         ProbValueList.Sort(new KeyComparer());
-        double confirm = 0;
+        double cumulativeProbability = 0;
         System.Random rnd = new System.Random();
         // Draw of 0.01 to 1.00 in steps of 0.01. After sorting, a weight of 0.03 covers three of
         // these hundred draws.
         double selectedValue = rnd.Next(1, 101) * 0.01f;
         for (int i = 0; i < ProbValueList.Count; i++) {
-            confirm += ProbValueList[i].Probability;
+            cumulativeProbability += ProbValueList[i].Probability;
             // Rounding keeps float sums such as 0.03 + 0.06 from landing just under a band edge,
             // so a draw of 1.00 still hits the last entry.
-            if (Math.Round(selectedValue, 2) <= Math.Round(confirm, 2)) {
-                int winningValue = ProbValueList[i].Bonus;
-                return winningValue;
+            if (Math.Round(selectedValue, 2) <= Math.Round(cumulativeProbability, 2)) {
+                return ProbValueList[i].Bonus;
             }
         }
         // Reached only if the weights add up to less than the drawn value.

@@ -245,25 +245,23 @@ public class FortuneOfWheelForAdd : MonoBehaviour
             ProbValueList.Add(new KeyValueObject(Probability[i], WinValues[i]));
         }
         CalculatedWinAmount = CalculateWinValue();
-        int selectedIndex = Array.FindIndex(WinValues, val => CalculatedWinAmount == val);
     }
 
     private int CalculateWinValue()
     {
         ProbValueList.Sort(new KeyComparer());
-        double confirm = 0;
+        double cumulativeProbability = 0;
         System.Random rnd = new System.Random();
         // Draw of 0.01 to 1.00; sorted weights are added until the total reaches it.
         double selectedValue = rnd.Next(1, 101) * 0.01f;
         for (int i = 0; i < ProbValueList.Count; i++)
         {
-            confirm += ProbValueList[i].Probability;
+            cumulativeProbability += ProbValueList[i].Probability;
             // Rounds the running sum to two places so float error does not leave a draw of 1.00
             // unmatched.
-            if (Math.Round(selectedValue, 2) <= Math.Round(confirm, 2))
+            if (Math.Round(selectedValue, 2) <= Math.Round(cumulativeProbability, 2))
             {
-                int winningValue = ProbValueList[i].Bonus;
-                return winningValue;
+                return ProbValueList[i].Bonus;
             }
         }
         // Only reached if the weights add up to less than the draw.

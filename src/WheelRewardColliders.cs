@@ -22,7 +22,7 @@ public class WheelRewardColliders : MonoBehaviour {
 			// The 0.2 s delay lets the wheel carry a little past the edge before it stops.
 			Invoke("DelayForWheelStop",0.2f);
 		}
-		RewardName = (gameObject.name.Replace(",",string.Empty)).ToString();
+		RewardName = gameObject.name.Replace(",",string.Empty);
 		}
 		
 	}

@@ -22,7 +22,7 @@ public class WheelRewardForAddColliders : MonoBehaviour
 
                 Invoke("DelayForWheelStop", 0.2f);
             }
-            RewardName = (gameObject.name.Replace(",", string.Empty)).ToString();
+            RewardName = gameObject.name.Replace(",", string.Empty);
         }
 
     }
