@@ -66,7 +66,6 @@ public class LoadingScreen : MonoBehaviour
     {
         MachineLoading.Activate(true, true);
         // args must be a boxed int, the machine number; any other type throws on the cast.
-        int id = (int)args;
         machine = (MachineType)((int)args);
         gameObject.SetActive(true);
         gameObject.SetActive(true);
@@ -93,8 +92,7 @@ public class LoadingScreen : MonoBehaviour
     /// </summary>
     public IEnumerator LoadSplash(MachineType machine)
     {
-        string tempPath = "Machines/" + ((int)machine);
-        ResourceRequest splashLoading = Resources.LoadAsync<GameObject>(tempPath + "/Screen");
+        ResourceRequest splashLoading = Resources.LoadAsync<GameObject>("Machines/" + ((int)machine) + "/Screen");
         yield return splashLoading;
 
 

@@ -70,7 +70,6 @@ public class LobbyMachines : MonoBehaviour
     {
         if (progressBarActivated)
         {
-            float temp = GameController.downloaders[downloaderIndex].fld.progress;
             if (!GameController.downloaders[downloaderIndex].Downloading)
             {
                 HideDownloadingBar();
