@@ -142,11 +142,10 @@ public class LobbyMenu : MonoBehaviour
 		// notification is scheduled for the same moment.
 		if (PlayerPrefs.GetString("TargetTime") == string.Empty)
 		{
-			TimeSpan timespan = new TimeSpan(2, 0, 0);
+			TimeSpan timespan = new TimeSpan(EconomyManager.hourlyBonusGap, 0, 0);
 			PlayerPrefs.SetString("TargetTime", (DateTime.Now.Add(timespan)).ToString());
 			// local notification for bonus gift
-			Double time = 2 * 60 * 60;
-			LocalNotification.SendNotification(1, (long)time, "Slot Machines: Casino Frenzy", "Get your HOURLY BONUS!", new Color32(0xff, 0x44, 0x44, 0xff), true, true, true, "");
+			LocalNotification.SendNotification(1, EconomyManager.hourlyBonusGap * 60 * 60, "Slot Machines: Casino Frenzy", "Get your HOURLY BONUS!", new Color32(0xff, 0x44, 0x44, 0xff), true, true, true, "");
 		}
 		CalculateBonus();
 		LevelNoLabel.text = EconomyManager.currentLevel.ToString();
@@ -237,7 +236,7 @@ public class LobbyMenu : MonoBehaviour
 		IncrementSeconds = 0;
 
 		TargetTime = Convert.ToDateTime(PlayerPrefs.GetString("TargetTime"));
-		InitialTime = Convert.ToDateTime(DateTime.Now);
+		InitialTime = DateTime.Now;
 
 		if (InitialTime >= TargetTime)
 		{
@@ -380,19 +379,18 @@ public class LobbyMenu : MonoBehaviour
 
 		EconomyManager.totalCoins += AddedCoins;
 		// restart with new notification for bonus gift
-		Double seconds = 2 * 60 * 60;
 		// Uses the same id (1) as the first-launch notification.
-		LocalNotification.SendNotification(1, (long)seconds, "Slot Machines: Casino Frenzy", "Get your HOURLY BONUS!", new Color32(0xff, 0x44, 0x44, 0xff), true, true, true, "");
+		LocalNotification.SendNotification(1, EconomyManager.hourlyBonusGap * 60 * 60, "Slot Machines: Casino Frenzy", "Get your HOURLY BONUS!", new Color32(0xff, 0x44, 0x44, 0xff), true, true, true, "");
 		AmtLbl.transform.parent.gameObject.SetActive(true);
 		EconomyManager.SaveDataToFile(true);
-		EventManager.ChangeTotalCoins(EconomyManager.totalCoins, 1.2f, (long)50);
+		EventManager.ChangeTotalCoins(EconomyManager.totalCoins, 1.2f, 50);
 		CollectBonusPFX.SetActive(true);
 		Audiomanager.Audio.PlaySfx(SFX.NewCollectBonus1);
 		Invoke("DeactivePFX", 3.0f);
 		CollectButton.SetActive(false);
 		this.Timer.gameObject.SetActive(true);
 		CollectBonusTextLabel.SetActive(true);
-		TimeSpan timespan = new TimeSpan(2, 0, 0);
+		TimeSpan timespan = new TimeSpan(EconomyManager.hourlyBonusGap, 0, 0);
 		FillAmount = 0;
 		CollectBonusProgressBar.fillAmount = FillAmount;
 		// The new target is written before CalculateBonus, which reads it back from PlayerPrefs.
