@@ -173,7 +173,7 @@ namespace SlotHost
 				for (int i = 0; i < Pages[p].Length; i++)
 					Tile(list[p], Pages[p][i], i);
 			}
-			TestOfCenterChild arrows = Add<TestOfCenterChild>(carousel, "go", center, "ListObjects", list, "SpringPanelRef", spring);
+			TestOfCenterChild arrows = Add<TestOfCenterChild>(carousel, "centerOnChild", center, "ListObjects", list, "SpringPanelRef", spring);
 			arrows.LeftShiftButton = Tap("LeftArrow", carousel, arrows, "ClickOnLeftButton");
 			arrows.RightShiftButton = Tap("RightArrow", carousel, arrows, "ClickOnRightButton");
 		}

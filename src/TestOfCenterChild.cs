@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class TestOfCenterChild : MonoBehaviour
 {
-	public UICenterOnChild go; 
+	public UICenterOnChild centerOnChild; 
 	public GameObject[] ListObjects;
 	int tick;
 	float incrementInTick;
@@ -72,17 +72,17 @@ public class TestOfCenterChild : MonoBehaviour
         // work off idle frames.
         if (SpringPanelRef.enabled)
         {
-                if(go.centeredObject == ListObjects[0])
+                if(centerOnChild.centeredObject == ListObjects[0])
                 {
                     LeftShiftButton.SetActive(false);
                     RightShiftButton.SetActive(true);
                 }
-                else if(go.centeredObject == ListObjects[1])
+                else if(centerOnChild.centeredObject == ListObjects[1])
                 {
                     RightShiftButton.SetActive(true);
                     LeftShiftButton.SetActive(true);
                 }
-                else if(go.centeredObject == ListObjects[2])
+                else if(centerOnChild.centeredObject == ListObjects[2])
                 {
                     RightShiftButton.SetActive(false);
                     LeftShiftButton.SetActive(true);
@@ -95,9 +95,9 @@ public class TestOfCenterChild : MonoBehaviour
     /// </summary>
 	public void ClickOnRightButton()
 	{
-		if (go.centeredObject == ListObjects [0])
+		if (centerOnChild.centeredObject == ListObjects [0])
 			ListObjects [1].GetComponent<UICenterOnClick> ().OnClick ();
-		else if (go.centeredObject == ListObjects [1])
+		else if (centerOnChild.centeredObject == ListObjects [1])
 			ListObjects [2].GetComponent<UICenterOnClick> ().OnClick ();
 	}
 
@@ -106,9 +106,9 @@ public class TestOfCenterChild : MonoBehaviour
     /// </summary>
 	public void ClickOnLeftButton()
     {
-		if (go.centeredObject == ListObjects [1])
+		if (centerOnChild.centeredObject == ListObjects [1])
 			ListObjects [0].GetComponent<UICenterOnClick> ().OnClick ();
-		else if (go.centeredObject == ListObjects [2])
+		else if (centerOnChild.centeredObject == ListObjects [2])
 			ListObjects [1].GetComponent<UICenterOnClick> ().OnClick ();
 	}
 }
