@@ -178,7 +178,7 @@ public class CollectGiftsDialogBox : MonoBehaviour
           // Reward amounts are read once for display; collection recomputes them, so a loyalty
           // change in between can make the label differ from what is granted.
           int tempCoins = Loyaltycoinsgift();
-          int tempFreeSpis = Loyaltyfreespinsgift();
+          int tempFreeSpins = Loyaltyfreespinsgift();
           GridView.Reposition();
           for (int i = 0; i < data.Count; i++)
           {
@@ -198,7 +198,7 @@ public class CollectGiftsDialogBox : MonoBehaviour
             }
             else if (GiftRecievedList[i].Gift_type == "freespins")
             {
-              temp.transform.GetChild(1).GetComponent<UILabel>().text = "Recieved " + tempFreeSpis.ToString() + " Free Spins";
+              temp.transform.GetChild(1).GetComponent<UILabel>().text = "Recieved " + tempFreeSpins.ToString() + " Free Spins";
             }
           }
           GridView.Reposition();
@@ -351,9 +351,9 @@ public class CollectGiftsDialogBox : MonoBehaviour
   /// Binds a NGUI click to the named method on this dialog and passes the row object as its first
   /// parameter, named "param".
   /// </summary>
-  public void CreateEventParam(string field, GameObject temp, UIEventTrigger trg)
+  public void CreateEventParam(string methodName, GameObject temp, UIEventTrigger trg)
   {
-    EventDelegate eventDelegate = new EventDelegate(this, field);
+    EventDelegate eventDelegate = new EventDelegate(this, methodName);
     trg.onClick.Add(eventDelegate);
     eventDelegate.parameters[0] = new EventDelegate.Parameter(temp, "param");
   }

@@ -28,7 +28,7 @@ public class ConnectionLostPopUp : MonoBehaviour
     }
   }
 
-  private void OnSomeError()
+  private void OnRetryFailed()
   {
     isFBRetryOpen = false;
     API.Disconnect(true);
@@ -43,7 +43,7 @@ public class ConnectionLostPopUp : MonoBehaviour
     // Only timeout code 5, the code used by the retry request, is treated as an error.
     if (obj == 5)
     {
-      OnSomeError();
+      OnRetryFailed();
     }
   }
 
@@ -60,7 +60,7 @@ public class ConnectionLostPopUp : MonoBehaviour
     // again.
     if (connecting)
     {
-      OnSomeError();
+      OnRetryFailed();
       return;
     }
     // Facebook players outside scene 0 are marked for a Facebook retry, which keeps ShowPopUp from

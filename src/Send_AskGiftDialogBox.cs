@@ -57,16 +57,16 @@ public class Send_AskGiftDialogBox : MonoBehaviour {
 				isDownloading = false;
 				if(gameObject.activeInHierarchy)
 				{
-					bool anyGiftSent = false;
+					bool anyGiftUnsent = false;
 					for (int j = 0; j < data.Count; j++) {
 						if (!data [j].GiftSent) {
-							anyGiftSent = true;
+							anyGiftUnsent = true;
 							break;
 						}
 					}
 
 					friendsList = data;
-					if (data.Count > 0 && anyGiftSent)
+					if (data.Count > 0 && anyGiftUnsent)
 					{
 						LoadingText.SetActive (false);
 					} 
@@ -184,9 +184,9 @@ public class Send_AskGiftDialogBox : MonoBehaviour {
 		}
 	}
 
-	public void CreateEventParam(string field, GameObject temp, UIEventTrigger trg)
+	public void CreateEventParam(string methodName, GameObject temp, UIEventTrigger trg)
 	{
-		EventDelegate eventDelegate = new EventDelegate(this,field);
+		EventDelegate eventDelegate = new EventDelegate(this,methodName);
 		trg.onClick.Add(eventDelegate);
 		eventDelegate.parameters[0] = new EventDelegate.Parameter(temp, "param");
 	}

@@ -116,15 +116,15 @@ public class SideBarCollectibles : MonoBehaviour {
     /// Assigns the remaining celebration counts .
     /// Currents the counts are set to 10.
     /// </summary>
-    /// <param name="remainingCount">Remaining count.</param>
-    void AssignCelebrationCount(int remainingCount)
+    /// <param name="winIndex">Index of the win just counted.</param>
+    void AssignCelebrationCount(int winIndex)
     {
         // The winning slot first shows its count minus one, and the coroutine then raises it to
         // the real value, so the number appears to tick up. Example: with a count of 3, the label
         // shows "2 / 10" and then "3 / 10".
         for (int count = 0; count < 5; count++)
         {
-            if (remainingCount == count)
+            if (winIndex == count)
                 CelebrationCount[count].text = (EconomyManager.celebrationCount[count] - 1) + " / 10";
             else
                 CelebrationCount[count].text = EconomyManager.celebrationCount[count] + " / 10";
@@ -138,11 +138,11 @@ public class SideBarCollectibles : MonoBehaviour {
     /// </summary>
     /// <returns>The celebration count.</returns>
     /// <param name="celebCount">Celeb count.</param>
-    /// <param name="arrayCount">Array count.</param>
-    IEnumerator ShowCelebrationCount(int celebCount, int arrayCount)
+    /// <param name="winIndex">Index of the win just counted.</param>
+    IEnumerator ShowCelebrationCount(int celebCount, int winIndex)
     {
         yield return new WaitForSeconds(0.7f);
-        CelebrationCount[arrayCount].text = celebCount + " / 10";
+        CelebrationCount[winIndex].text = celebCount + " / 10";
         yield return new WaitForSeconds(1.0f);
         SideBar.PlayReverse();
         // Scales are reset to 1 and the tweens disabled, so a later activation starts from a clean
