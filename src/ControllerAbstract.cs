@@ -286,7 +286,7 @@ public abstract class ControllerAbstract
             ChangeGameState(GameStatesTypes.NormalSpin);
         }
 
-        View.MininGameStopped(0, 0, 0);
+        View.MiniGameStopped(0, 0, 0);
 
         CoroutineStarter.Instance.StartCoroutine(CommandQueue.StartExecution());
     }

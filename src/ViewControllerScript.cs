@@ -46,7 +46,7 @@ public class ViewControllerScript : MonoBehaviour
 		BottomPanelScript.DeactiveBottomPanel();
 	}
 
-	public void MininGameStopped(float lTotalCoins, float lTotalDiamonds, int lWinninedCoins)
+	public void MiniGameStopped(float lTotalCoins, float lTotalDiamonds, int lWinninedCoins)
 	{
 		BottomPanelScript.ActiveBottomPanel();
 		gameObject.SetActive(true);
