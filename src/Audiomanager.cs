@@ -104,7 +104,7 @@ public class Audiomanager : MonoBehaviour
         yield return new WaitForSeconds(time);
       
     }
-    public void symbolMactchingSound()
+    public void symbolMatchingSound()
     {
         Audio.PlaySfx(SFX.MagicalSymbol1);
     }

@@ -100,7 +100,7 @@ public class PaylineGeneration : MonoBehaviour {
         // once. After that the timer restarts at 0, giving a gap of 2.0 s, or 0.5 s with fast auto
         // or free spins.
         paylinesTimeGap = paylineTimer + 0.1f;
-        Audiomanager.Audio.symbolMactchingSound();
+        Audiomanager.Audio.symbolMatchingSound();
         EnableLines();
         currentMatchDataIndex = -1;
         isShowingPaylines = true;
