@@ -24,20 +24,16 @@ public class Audiomanager : MonoBehaviour
 
     void Awake( )
 	{
-		int index=0;
 		// Dictionary.Add throws if an SFX or Music value appears twice in the inspector arrays.
 		foreach (SFXItem sfxitem in _sfxitems)
          {
 			audioClipDictionary.Add(sfxitem._sfx,sfxitem._audioClip);
-			index++;
 
 		}
 
-		int musicIndex=0;
 		foreach (MusicItem item in _musicItems)
          {
 			audioMusicDictionary.Add(item._music,item._audioMusic);
-			musicIndex++;
 
 		}
 
