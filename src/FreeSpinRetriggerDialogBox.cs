@@ -12,7 +12,7 @@ public class FreeSpinRetriggerDialogBox : MonoBehaviour {
 
     UITweener UITweenAlpha;
 
-    private static FreeSpinRetriggerDialogBox temp_Instance;
+    private static FreeSpinRetriggerDialogBox instance;
 
     private System.Action callBack;
     // Use this for initialization
@@ -21,7 +21,7 @@ public class FreeSpinRetriggerDialogBox : MonoBehaviour {
         // Static handles set in Start; Activate fails if it is called before this.
         FreeSpinRetriggerDialogBox_go = this.gameObject;   
         UITweenAlpha=this.transform.GetComponent<UITweener>();
-        temp_Instance = FreeSpinRetriggerDialogBox_go.GetComponent<FreeSpinRetriggerDialogBox>();
+        instance = FreeSpinRetriggerDialogBox_go.GetComponent<FreeSpinRetriggerDialogBox>();
         FreeSpinRetriggerDialogBox_go.SetActive(false);
     }
     void OnEnable()
@@ -48,8 +48,8 @@ public class FreeSpinRetriggerDialogBox : MonoBehaviour {
         FreeSpinRetriggerDialogBox_go.SetActive(true);
         // The callback is stored and runs once when the player dismisses the dialog, after the
         // fade.
-        temp_Instance.callBack = callBack;
-        temp_Instance.ShowLabel(freeSpinCount);
+        instance.callBack = callBack;
+        instance.ShowLabel(freeSpinCount);
     }
 
     public void StartTheGame()
@@ -82,6 +82,6 @@ public class FreeSpinRetriggerDialogBox : MonoBehaviour {
     private void OnDestroy()
     {
         FreeSpinRetriggerDialogBox_go = null;
-        temp_Instance = null;
+        instance = null;
     }
 }

@@ -11,12 +11,12 @@ public class UpdatedFreeSpinOutroDialogBox : MonoBehaviour {
 	public UILabel WinningAmountLabel;
 	
 	private UITweener UITweenAlpha;
-	private static UpdatedFreeSpinOutroDialogBox temp_Instance;
+	private static UpdatedFreeSpinOutroDialogBox instance;
 	
 	void Start () {
 		FreeSpinOutroDialogBox_go = gameObject;
 		UITweenAlpha = transform.GetComponent<UITweener>();
-		temp_Instance = FreeSpinOutroDialogBox_go.GetComponent<UpdatedFreeSpinOutroDialogBox>();
+		instance = FreeSpinOutroDialogBox_go.GetComponent<UpdatedFreeSpinOutroDialogBox>();
 		// The dialog starts hidden, and Start registers the static references before it is
 		// deactivated.
 		FreeSpinOutroDialogBox_go.SetActive(false);
@@ -34,7 +34,7 @@ public class UpdatedFreeSpinOutroDialogBox : MonoBehaviour {
 	
 	public static void Activate(float coins, int freeSpinCount,Action callBack=null) {
 		FreeSpinOutroDialogBox_go.SetActive(true);
-		temp_Instance.ShowLabel(coins, freeSpinCount);
+		instance.ShowLabel(coins, freeSpinCount);
 		// The callback runs as soon as the dialog opens, not when it closes.
 		if(callBack != null)
 			callBack();
@@ -42,7 +42,7 @@ public class UpdatedFreeSpinOutroDialogBox : MonoBehaviour {
 
 	public static void Activate(float coins, int freeSpinCount, int multiplier, Action callBack=null) {
 		FreeSpinOutroDialogBox_go.SetActive(true);
-		temp_Instance.ShowLabel(coins, freeSpinCount, multiplier);
+		instance.ShowLabel(coins, freeSpinCount, multiplier);
 		if(callBack != null)
 			callBack();
 	}
@@ -75,6 +75,6 @@ public class UpdatedFreeSpinOutroDialogBox : MonoBehaviour {
 	void OnDestroy()
 	{
 		FreeSpinOutroDialogBox_go = null;
-		temp_Instance = null;
+		instance = null;
 	}
 }
