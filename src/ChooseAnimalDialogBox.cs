@@ -44,14 +44,14 @@ public class ChooseAnimalDialogBox : MonoBehaviour
 
   public void ChooseAnimal(GameObject animal)
   {
-    int animel;
+    int choice;
 
     // A button name that is not a number is passed on as mode -1.
-    if (!int.TryParse(animal.name, out animel))
+    if (!int.TryParse(animal.name, out choice))
     {
-      animel = -1;
+      choice = -1;
     }
-    GameController.ControllerInstance.ChooseFreeSpinMode(animel);
+    GameController.ControllerInstance.ChooseFreeSpinMode(choice);
     gameObject.SetActive(false);
   }
 
