@@ -38,8 +38,7 @@ public class AnimatedText : MonoBehaviour
 			}
 		}
 		if (targetCamera != null) {
-			Object resource = null;
-			resource = Resources.Load ("AnimatedText/AnimatedText", typeof(GameObject));
+			Object resource = Resources.Load ("AnimatedText/AnimatedText", typeof(GameObject));
 			GameObject animatedText = NGUITools.AddChild (targetCamera.gameObject, resource);
 			animatedText.transform.name = "AnimatedText";
 		    AnimatedText animatedTextScript = animatedText.GetComponent<AnimatedText> ();
@@ -82,7 +81,7 @@ public class AnimatedText : MonoBehaviour
 	public void Show ()
 	{
         gameObject.SetActive (true);
-        	transform.position = new Vector3(from.x, from.y, from.z);
+        	transform.position = from;
 
 	}
 	/// <summary>

@@ -16,7 +16,7 @@ public class CameraShake : MonoBehaviour {
         camTransformSymbols = GameObject.Find("ReelCamera").transform;
         if (camTransformSymbols == null)
         {
-            camTransformSymbols = GetComponent(typeof(Transform)) as Transform;
+            camTransformSymbols = transform;
 
         }
         // The rest position is captured once, so moving the camera later gets undone by the snap

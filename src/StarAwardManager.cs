@@ -26,7 +26,7 @@ public class StarAwardManager : MonoBehaviour {
 		else
 		{
 			posA = Camera.main.WorldToScreenPoint(posA);
-			posA =  thisGameObject.gameObject.transform.parent.camera.ScreenToWorldPoint(posA);
+			posA =  thisGameObject.transform.parent.camera.ScreenToWorldPoint(posA);
 			posA.z = 0;
 		}
 

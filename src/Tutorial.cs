@@ -178,7 +178,7 @@ public class Tutorial : MonoBehaviour {
 		
 		// When all paylines are active, the bet per line is shown as the total.
 		if(!SlotMachineBase.AllPaylines) {
-			TotalBetLabel.text = ((float)(PayLineNo * totalBet)).ToString();
+			TotalBetLabel.text = (PayLineNo * totalBet).ToString();
 		}
 		else {
 			TotalBetLabel.text = totalBet.ToString();
