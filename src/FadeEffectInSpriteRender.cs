@@ -25,7 +25,6 @@ public class FadeEffectInSpriteRender : MonoBehaviour
 		// the array stays null and fading would throw.
 		spriteCount = GetComponentsInChildren<SpriteRenderer>().Length;
 		if (spriteCount > 0) {
-			sprites = new SpriteRenderer[spriteCount];
 			sprites = GetComponentsInChildren<SpriteRenderer>();
 		}
 	}
