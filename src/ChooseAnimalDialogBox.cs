@@ -12,13 +12,12 @@ public class ChooseAnimalDialogBox : MonoBehaviour
   /// Single scene instance reached through the static Activate; it is null until Start runs and
   /// after destroy.
   /// </summary>
-  private static ChooseAnimalDialogBox ChooseAnimalDialogBox_go = null;
+  private static ChooseAnimalDialogBox instance = null;
 
   void Start()
   {
-    ChooseAnimalDialogBox_go = null;
-    ChooseAnimalDialogBox_go = this;
-    ChooseAnimalDialogBox_go.gameObject.SetActive(false);
+    instance = this;
+    instance.gameObject.SetActive(false);
   }
 
   /// <summary>
@@ -27,14 +26,14 @@ public class ChooseAnimalDialogBox : MonoBehaviour
   /// </summary>
   public static void Activate(int freeSpinCount, int multiplier, Action a = null)
   {
-    ChooseAnimalDialogBox_go.gameObject.SetActive(true);
+    instance.gameObject.SetActive(true);
     if (freeSpinCount != -1)
     {
-      ChooseAnimalDialogBox_go.FreeSpinCountLabel.text = freeSpinCount.ToString();
+      instance.FreeSpinCountLabel.text = freeSpinCount.ToString();
     }
     if (multiplier != -1)
     {
-      ChooseAnimalDialogBox_go.MultiplierCount.text = multiplier.ToString();
+      instance.MultiplierCount.text = multiplier.ToString();
     }
     if (a != null)
     {
@@ -57,6 +56,6 @@ public class ChooseAnimalDialogBox : MonoBehaviour
 
   void OnDestroy()
   {
-    ChooseAnimalDialogBox_go = null;
+    instance = null;
   }
 }

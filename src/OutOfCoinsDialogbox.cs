@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class OutOfCoinsDialogbox : MonoBehaviour 
 {
-	private static OutOfCoinsDialogbox OutOfCoinsDialogbox_go;
+	private static OutOfCoinsDialogbox instance;
 
 	public UILabel titleLabel;
 	public UILabel coinsLabel;
@@ -20,14 +20,14 @@ public class OutOfCoinsDialogbox : MonoBehaviour
 	
 	void Start () 
 	{
-		OutOfCoinsDialogbox_go = this;
-		OutOfCoinsDialogbox_go.gameObject.SetActive(false);
+		instance = this;
+		instance.gameObject.SetActive(false);
 	}
 	
 	void OnEnable()
 	{
 		// Skipped on the first enable, before Start has registered the instance.
-		if (OutOfCoinsDialogbox_go != null)
+		if (instance != null)
 		{
 			Transparent.GetComponent<TweenAlpha>().PlayForward();
 			OutOfCoinContents.GetComponent<TweenScale>().PlayForward();
@@ -36,16 +36,16 @@ public class OutOfCoinsDialogbox : MonoBehaviour
 
 	public static void Activate(string text, System.Action callBack = null)
 	{
-		OutOfCoinsDialogbox_go.titleLabel.text = text;
+		instance.titleLabel.text = text;
 		// Loyalty values are recalculated first so the offer shown below reflects the current
 		// level.
 		PurchaseDialogBox.PurchaseDialogBox_go.IAPLoyaltyRewardCalculator();
 		
 		// Index 3 of the purchase dialog's default values is the amount offered here.
-		OutOfCoinsDialogbox_go.coinsLabel.text = StringHelper.GetKMBString(PurchaseDialogBox.PurchaseDialogBox_go.givenDefaultValues [3]);
+		instance.coinsLabel.text = StringHelper.GetKMBString(PurchaseDialogBox.PurchaseDialogBox_go.givenDefaultValues [3]);
 		
-		OutOfCoinsDialogbox_go.gameObject.SetActive (true);
-		OutOfCoinsDialogbox_go.callBack = callBack;
+		instance.gameObject.SetActive (true);
+		instance.callBack = callBack;
 	}
 	
 	public void DeactiveOutOfCoinsDialogbox()
@@ -64,7 +64,7 @@ public class OutOfCoinsDialogbox : MonoBehaviour
 		{
 			callBack();
 		}
-		OutOfCoinsDialogbox_go.gameObject.SetActive (false);
+		instance.gameObject.SetActive (false);
 	}
 	
 	public void ActiveInAppPurchase()
@@ -80,6 +80,6 @@ public class OutOfCoinsDialogbox : MonoBehaviour
 
 	void OnDestroy()
 	{
-		OutOfCoinsDialogbox_go = null;
+		instance = null;
 	}
 }
