@@ -35,12 +35,12 @@ public class BetDialogueBox : MonoBehaviour
             betDialogueBox.minusIcon.SetActive(false);
             // The amount shown is 20% of the total bet, rounded up, matching
             // StarSymbolValueChanger.
-            betDialogueBox.dimondLabel.text = Mathf.Ceil(BetHandler.totalBet * 0.2f).ToString();
+            betDialogueBox.dimondLabel.text = Mathf.Ceil(BetHandler.totalBet * EconomyManager.betToXpRatio).ToString();
             betDialogueBox.isActive = true;
         }
         else
         {
-            betDialogueBox.dimondLabel.text = Mathf.Ceil(BetHandler.totalBet * 0.2f).ToString();
+            betDialogueBox.dimondLabel.text = Mathf.Ceil(BetHandler.totalBet * EconomyManager.betToXpRatio).ToString();
             betDialogueBox.plusIcon.SetActive(true);
             betDialogueBox.minusIcon.SetActive(false);
 
@@ -57,12 +57,12 @@ public class BetDialogueBox : MonoBehaviour
             BetDialogueBox_go.SetActive(true);
             betDialogueBox.plusIcon.SetActive(false);
             betDialogueBox.minusIcon.SetActive(true);
-            betDialogueBox.dimondLabel.text = Mathf.Ceil(BetHandler.totalBet * 0.2f).ToString();
+            betDialogueBox.dimondLabel.text = Mathf.Ceil(BetHandler.totalBet * EconomyManager.betToXpRatio).ToString();
             betDialogueBox.isActive = true;
         }
         else
         {
-            betDialogueBox.dimondLabel.text = Mathf.Ceil(BetHandler.totalBet * 0.2f).ToString();
+            betDialogueBox.dimondLabel.text = Mathf.Ceil(BetHandler.totalBet * EconomyManager.betToXpRatio).ToString();
             betDialogueBox.plusIcon.SetActive(false);
             betDialogueBox.minusIcon.SetActive(true);
             betDialogueBox.isActive = false;

@@ -29,7 +29,7 @@ public class PiratesLeftMatcher : LeftMatcher
                 }
             }
             coinsAwarded *= revisedCoinsAwarded;
-            AnimatedText.CreateAnimatedText("X " + revisedCoinsAwarded, wildCountIndex, "1", currentPaylineNo);
+            AnimatedText.CreateAnimatedText("X " + revisedCoinsAwarded, wildCountIndex, AnimatedText.MULTIPLIER, currentPaylineNo);
         }
     }
 }

@@ -90,7 +90,7 @@ public class SpecialSymbolCalculator : IExtraSymbolCalculator
                             float amount = Model.Machine.SlotMachineBase.currentMathData.specialMathData.cashRewarded[j] * BetHandler.totalBet;
                             Model.Machine.SlotMachineBase.FreeSpinWinnedCoins += amount;
                             EconomyManager.totalCoins += amount;
-                            AnimatedText.CreateAnimatedText(amount + " coins", matchIndex, "3", -1);
+                            AnimatedText.CreateAnimatedText(amount + " coins", matchIndex, AnimatedText.COINS, -1);
                             break;
                         }
                     }

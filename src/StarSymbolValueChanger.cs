@@ -34,7 +34,7 @@ public class StarSymbolValueChanger : MonoBehaviour
         {
 
             // Example: a total bet of 47 gives Ceil(9.4), which shows as 10.
-            label.Text = Mathf.Ceil(BetHandler.totalBet * 0.2f).ToString();
+            label.Text = Mathf.Ceil(BetHandler.totalBet * EconomyManager.betToXpRatio).ToString();
 
             ChangeDiamondBgSize();
             isDiamondValueUpdated = true;

@@ -27,7 +27,7 @@ public class UnderWaterLeftMatcher : LeftMatcher
                 }
             }
             coinsAwarded *= revisedCoinsAwarded;
-            AnimatedText.CreateAnimatedText("X " + revisedCoinsAwarded, wildCountIndex, "1", currentPaylineNo);
+            AnimatedText.CreateAnimatedText("X " + revisedCoinsAwarded, wildCountIndex, AnimatedText.MULTIPLIER, currentPaylineNo);
         }
     }
 }
